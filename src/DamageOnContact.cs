@@ -1,0 +1,30 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+/// <summary>
+/// Deals damage per second of contact by scaling damage with deltaTime, so the total does not
+/// depend on frame rate.
+/// </summary>
+[Serializable]
+public class DamageOnContact : MonoBehaviour
+{
+	public float damage = 1f;
+
+	public bool removeOnContact;
+
+	public virtual void OnCollisionStay(Collision collide)
+	{
+		bool flag = true;
+		collide.gameObject.BroadcastMessage("Damage", damage * Time.deltaTime, SendMessageOptions.DontRequireReceiver);
+		// When removeOnContact is set, the object is removed after its first contact frame.
+		if (removeOnContact == flag)
+		{
+			UnityEngine.Object.Destroy(base.gameObject);
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,82 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+/// <summary>
+/// Holds the empires this one is at war with and passes distress calls on to its ships.
+/// </summary>
+[Serializable]
+public class Empire : MonoBehaviour
+{
+	public GameObject[] warringEmpires;
+
+	public bool warHungry;
+
+	public GameObject[] ships;
+
+	public float updateDelay = 4f;
+
+	private float lastUpdate = float.NegativeInfinity;
+
+	public bool advancedTargeting;
+
+	public virtual void Start()
+	{
+		WarHunger(warHungry);
+	}
+
+	public virtual void WarHunger(bool wh)
+	{
+		bool flag = true;
+		// Calls made within updateDelay seconds of the last change are ignored; lastUpdate starts
+		// at negative infinity, so the first call always goes through.
+		if (!(Time.timeSinceLevelLoad < lastUpdate + updateDelay))
+		{
+			if (wh == flag)
+			{
+				GameObject[] array = GameObject.FindGameObjectsWithTag("Empire");
+				UnityScript.Lang.Array array2 = new UnityScript.Lang.Array();
+				int i = 0;
+				GameObject[] array3 = array;
+				for (int length = array3.Length; i < length; i++)
+				{
+					// The name test is on this empire, so an empire named Unaligned ends up at war
+					// with nobody.
+					if (array3[i] != base.gameObject && base.transform.name != "Unaligned")
+					{
+						array2.Add(array3[i]);
+					}
+				}
+				warringEmpires = (GameObject[])array2.ToBuiltin(typeof(GameObject));
+				warHungry = true;
+			}
+			else
+			{
+				// At peace, warringEmpires is null rather than empty, and readers check for null.
+				warringEmpires = null;
+				warHungry = false;
+			}
+			lastUpdate = Time.timeSinceLevelLoad;
+		}
+	}
+
+	public virtual void DCall(Transform dest)
+	{
+		GameObject[] array = GameObject.FindGameObjectsWithTag("Ship");
+		int i = 0;
+		GameObject[] array2 = array;
+		for (int length = array2.Length; i < length; i++)
+		{
+			// Every Ship-tagged object is cast to SpaceVehicle without a null check, so each one
+			// must carry that component.
+			if ((bool)array2[i] && ((SpaceVehicle)array2[i].GetComponent(typeof(SpaceVehicle))).empire == base.transform)
+			{
+				array2[i].BroadcastMessage("DistressCall", dest);
+			}
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+/// <summary>
+/// Records which empire transform an object belongs to.
+/// </summary>
+[Serializable]
+public class EmpireInfo : MonoBehaviour
+{
+	public Transform empire;
+
+	public virtual void Main()
+	{
+	}
+}

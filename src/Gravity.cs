@@ -1,0 +1,61 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Gravity : MonoBehaviour
+{
+	private Collider[] cs;
+	public float gravityForce = 1f;
+	public float gravityDist = 30f;
+	private float initMass;
+
+	public Gravity() { }
+
+	virtual public void Update()
+	{
+		// Skipped while paused, since the force is scaled by deltaTime.
+		if ( Time.timeScale != 0 ) { UpdateGravity(); }
+	}
+
+	virtual public void UpdateGravity()
+	{
+		// Reach is recomputed only when mass changed since the last NewDist.
+		if ( rigidbody.mass != initMass ) { NewDist(); }
+		cs = Physics.OverlapSphere(transform.position, gravityDist);
+		
+		foreach ( Collider c in cs ) 
+		{ 
+			Rigidbody rb = c.attachedRigidbody;
+			// Skips colliders without a rigidbody and this body's own colliders.
+			if ( rb && rb != rigidbody ) { this.ApplyGravity(rb); }
+		}
+	}
+
+	virtual public void NewDist()
+	{
+		// Mass 25 gives sqrt(875)+60, about 89.6 units of reach.
+		gravityDist = Mathf.Sqrt((transform.rigidbody.mass*30 + 125)) + 60;
+		initMass = rigidbody.mass;
+	}
+
+	virtual public void ApplyGravity(Rigidbody rb)
+	{		
+		float realDist = Vector3.Distance(transform.position, rb.transform.position);
+		if ( rb && !(realDist > gravityDist) )
+		{
+			Vector3 direct = Vector3.Normalize(transform.position-rb.transform.position);
+			// Inverse-square pull scaled by deltaTime; realDist of zero gives an infinite force.
+			float magn2 = 10f * ((transform.rigidbody.mass*rb.mass) / Mathf.Pow((float)realDist,(float)2))*Time.deltaTime;
+			
+			Vector3 gra = magn2 * direct;
+			
+			// In multiplayer the force is passed to the body via SendForce instead of being
+			// applied here.
+			if ( Application.loadedLevelName != "Multiplayer" ) { rb.AddForce(gra); }
+			else { rb.SendMessage("SendForce", gra, SendMessageOptions.DontRequireReceiver); }
+		}
+	}
+
+	public void Main() {
+	}
+}

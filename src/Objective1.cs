@@ -1,0 +1,9 @@
+/// <summary>
+/// The same order as Objective, without none.
+/// </summary>
+public enum Objective1{
+	explore,
+	mine,
+	gohome,
+	attack
+}

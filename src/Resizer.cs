@@ -1,0 +1,125 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+/// <summary>
+/// Grows the target with the left button and shrinks it with the right, at a rate per second that
+/// rises with level.
+/// </summary>
+[Serializable]
+public class Resizer : MonoBehaviour
+{
+	private float modRate = 0.25f;
+
+	[HideInInspector]
+	public float initModRate = 0.25f;
+
+	public float levelMod = 0.25f;
+
+	public float minScale = 0.2f;
+
+	public float maxScale = 2.75f;
+
+	public float distance = 1000f;
+
+	private LineRenderer lineRenderer;
+
+	public Vector3 offset;
+
+	public GameObject modHit;
+
+	public int experience = 5;
+
+	public virtual void Start()
+	{
+		lineRenderer = (LineRenderer)base.gameObject.GetComponent(typeof(LineRenderer));
+		lineRenderer.enabled = false;
+	}
+
+	public virtual void Update()
+	{
+		// With defaults at level 3, 0.25 + 0.25 * 3 = 1, so the scale grows by about deltaTime
+		// each frame.
+		modRate = initModRate + levelMod * (float)PlayerPrefs.GetInt("GL", 1);
+		if (!(Time.timeScale <= 0f))
+		{
+			RaycastHit raycastHit = default(RaycastHit);
+			lineRenderer.SetPosition(0, base.transform.position + offset);
+			if (Input.GetMouseButton(0) && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance))
+			{
+				Vector3 localScale = raycastHit.transform.localScale;
+				// Growth is proportional, so the scale compounds over time instead of growing in a
+				// straight line.
+				Vector3 vector = localScale * (1f + modRate * Time.deltaTime);
+				// The limit is checked on the magnitude of the scale vector, so a uniform scale s
+				// stops near s * 1.732 = 2.75, about s = 1.59.
+				if (!(vector.magnitude >= maxScale))
+				{
+					if ((bool)(Consume)raycastHit.transform.GetComponent(typeof(Consume)))
+					{
+						((Consume)raycastHit.transform.GetComponent(typeof(Consume))).newScale = vector;
+					}
+					// Both components must get the new size before localScale is set, so their own
+					// scaling starts from the resized value.
+					if ((bool)(MassSizeFromResources)raycastHit.transform.GetComponent(typeof(MassSizeFromResources)))
+					{
+						((MassSizeFromResources)raycastHit.transform.GetComponent(typeof(MassSizeFromResources))).initScale = vector;
+						// Over the component's own limit, the size is set back to a uniform 99% of
+						// x; initScale keeps the unclamped value.
+						if (!(vector.magnitude <= ((MassSizeFromResources)raycastHit.transform.GetComponent(typeof(MassSizeFromResources))).maxScale))
+						{
+							float num = 0.99f * vector.x;
+							vector = new Vector3(num, num, num);
+						}
+					}
+					raycastHit.transform.localScale = vector;
+					lineRenderer.enabled = true;
+					lineRenderer.SetPosition(1, raycastHit.point);
+					UnityEngine.Object.Instantiate(modHit, raycastHit.point, Quaternion.Euler(raycastHit.normal));
+				}
+			}
+			else if (Input.GetMouseButton(1) && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance))
+			{
+				Vector3 localScale2 = raycastHit.transform.localScale;
+				Vector3 vector2 = localScale2 * (1f - modRate * Time.deltaTime);
+				// Shrinking stops once the magnitude would reach minScale; there is no
+				// per-component cap on this side.
+				if (!(vector2.magnitude <= minScale))
+				{
+					if ((bool)(Consume)raycastHit.transform.GetComponent(typeof(Consume)))
+					{
+						((Consume)raycastHit.transform.GetComponent(typeof(Consume))).newScale = vector2;
+					}
+					if ((bool)(MassSizeFromResources)raycastHit.transform.GetComponent(typeof(MassSizeFromResources)))
+					{
+						((MassSizeFromResources)raycastHit.transform.GetComponent(typeof(MassSizeFromResources))).initScale = vector2;
+					}
+					raycastHit.transform.localScale = vector2;
+					lineRenderer.enabled = true;
+					lineRenderer.SetPosition(1, raycastHit.point);
+					UnityEngine.Object.Instantiate(modHit, raycastHit.point, Quaternion.Euler(raycastHit.normal));
+				}
+			}
+			else
+			{
+				lineRenderer.enabled = false;
+			}
+			// Rewards come once per press of either button, even when the scale limit blocks the
+			// change.
+			if (Input.GetMouseButtonDown(0) && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance))
+			{
+				GameObject.FindWithTag("KongStats").BroadcastMessage("GPUse", "editor", SendMessageOptions.DontRequireReceiver);
+				Camera.main.BroadcastMessage("Experience", experience);
+			}
+			if (Input.GetMouseButtonDown(1) && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance))
+			{
+				GameObject.FindWithTag("KongStats").BroadcastMessage("GPUse", "editor", SendMessageOptions.DontRequireReceiver);
+				Camera.main.BroadcastMessage("Experience", experience);
+			}
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

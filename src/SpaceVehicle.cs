@@ -1,0 +1,651 @@
+using System;
+
+[Serializable]
+public class SpaceVehicle : UnityEngine.MonoBehaviour
+{
+	public UnityEngine.GameObject home;
+
+	public float scanWait = 0.5f;
+
+	public float lastScan = float.NegativeInfinity;
+
+	public bool miner;
+
+	public bool fighter;
+
+	public UnityEngine.GameObject[] thrusters;
+
+	public float thrustForce = 20;
+
+	public float maxSpeed = 30;
+
+	public float rotateSpeed = 4;
+
+	public float scanDist = 175;
+
+	public float helpDist = 250;
+
+	public float mineDist = 5;
+
+	public float mineSpeed = 10;
+
+	public float dockDist = 12.5f;
+
+	public float exploreDist = 400;
+
+	public float objAvoidDist = 2.5f;
+
+	public float maxAvoid = 2000;
+
+	public float avoidCalcRadius = 0.5f;
+
+	private Objective objective;
+
+	private UnityEngine.Vector3 thrustDir;
+
+	private UnityEngine.Vector3 destination;
+
+	private UnityEngine.GameObject enemy;
+
+	public UnityEngine.GameObject mineTarget;
+
+	public UnityEngine.GameObject laser;
+
+	private float initDrag;
+
+	private float initAngDrag;
+
+	public bool advancedTargeting;
+
+	public UnityEngine.LineRenderer lineRenderer;
+
+	public UnityEngine.Transform empire;
+
+	private float objAvoid = 100;
+
+	public virtual void Start()
+	{
+		UnityEngine.GameObject[] thrusters;
+		thrusters = this.thrusters;
+		int i_thruster = 0;
+		int onlyAssignOnce_thruster = thrusters.Length;
+		for (; i_thruster < onlyAssignOnce_thruster; i_thruster++)
+		{
+			UnityEngine.GameObject thruster;
+			thruster = thrusters[i_thruster];
+			thruster.transform.particleSystem.enableEmission = false;
+		}
+		if (this.gameObject.GetComponent("LineRenderer"))
+		{
+			this.lineRenderer = (UnityEngine.LineRenderer)this.gameObject.GetComponent("LineRenderer");
+			this.lineRenderer.enabled = false;
+		}
+		// Ships begin by exploring, and the first Update scans immediately because lastScan starts
+		// at negative infinity.
+		this.objective = Objective.explore;
+		this.initDrag = this.rigidbody.drag;
+		this.initAngDrag = this.rigidbody.angularDrag;
+		UnityEngine.Component[] weapons;
+		weapons = this.transform.GetComponentsInChildren(typeof(Weapon));
+		int i_weapon = 0;
+		int onlyAssignOnce_weapon = weapons.Length;
+		for (; i_weapon < onlyAssignOnce_weapon; i_weapon++)
+		{
+			UnityEngine.Component weapon;
+			weapon = weapons[i_weapon];
+			// Weapons receive the advanced targeting flag once at startup; a later change to
+			// advancedTargeting is never passed on.
+			weapon.SendMessage("SetAT", this.advancedTargeting);
+		}
+	}
+
+	public virtual void Scan()
+	{
+		// Objective is reset first so each check below only has to set it on success; explore is
+		// the fallback when neither finds anything.
+		this.objective = Objective.none;
+		if (this.fighter)
+		{
+			this.EnemyCheck();
+			if (this.objective == Objective.attack)
+			{
+				this.EnableWeapons(true);
+			}
+			else
+			{
+				this.EnableWeapons(false);
+			}
+		}
+		if (this.objective == Objective.none)
+		{
+			if (this.miner)
+			{
+				this.MineCheck();
+			}
+			if (this.objective == Objective.none)
+			{
+				this.objective = Objective.explore;
+			}
+		}
+		// The next scan time is jittered by up to 10% of scanWait either way, so ships spawned
+		// together do not all scan on the same frame; with scanWait 0.5 the offset lies in [-0.05,
+		// 0.05] seconds.
+		this.lastScan = UnityEngine.Time.time + UnityEngine.Random.Range(-0.1f * this.scanWait, 0.1f * this.scanWait);
+	}
+
+	public virtual void EnemyCheck()
+	{
+		UnityEngine.Rigidbody[] ships;
+		ships = (UnityEngine.Rigidbody[])UnityEngine.Object.FindObjectsOfType(typeof(UnityEngine.Rigidbody));
+		UnityEngine.Rigidbody ship;
+		UnityEngine.GameObject closest = null;
+		var minScore = UnityEngine.Mathf.Infinity;
+		var score = UnityEngine.Mathf.Infinity;
+		int i_ship = 0;
+		int onlyAssignOnce_ship = ships.Length;
+		for (; i_ship < onlyAssignOnce_ship; i_ship++)
+		{
+			ship = ships[i_ship];
+			if ((ship.tag == "Ship") && (this.empire != null))
+			{
+				if (!(ship.GetComponent(typeof(SpaceVehicle))))
+				{
+					continue;
+				}
+				else if (this.empire.name == "Unaligned" && ((SpaceVehicle)ship.GetComponent(typeof(SpaceVehicle))).home != this.home)
+				{
+					score = UnityEngine.Vector3.Distance(this.transform.position, ship.transform.position);
+				}
+				else if (((SpaceVehicle)ship.GetComponent(typeof(SpaceVehicle))).empire != this.empire && ((bool)(this.empire) && !System.Object.ReferenceEquals(((Empire)this.empire.GetComponent(typeof(Empire))).warringEmpires, null)))
+				{
+					UnityEngine.GameObject[] warringEmpires;
+					warringEmpires = ((Empire)this.empire.GetComponent(typeof(Empire))).warringEmpires;
+					UnityEngine.GameObject warringEmpire;
+					int i_warringEmpire = 0;
+					int onlyAssignOnce_warringEmpire = warringEmpires.Length;
+					for (; i_warringEmpire < onlyAssignOnce_warringEmpire; i_warringEmpire++)
+					{
+						warringEmpire = warringEmpires[i_warringEmpire];
+						if (((SpaceVehicle)ship.GetComponent(typeof(SpaceVehicle))).empire == warringEmpire.transform)
+						{
+							score = UnityEngine.Vector3.Distance(this.transform.position, ship.transform.position);
+						}
+					}
+				}
+			}
+			// score carries over from the previous rigidbody when the current one is not a hostile
+			// ship, so an ignored rigidbody can claim closest again only if its carried score is
+			// lower than minScore, which a carried value never is; its effect is to keep the last
+			// scored value for the range check below.
+			if (score < minScore)
+			{
+				closest = ship.gameObject;
+				minScore = score;
+			}
+		}
+		// The range check uses score, the value left by the last rigidbody in the array, not
+		// minScore, so whether an enemy is accepted depends on array order as well as on the
+		// closest distance.
+		if ((bool)(closest) && !(score > this.scanDist))
+		{
+			this.enemy = closest;
+			// Every receiver of DCall under the empire hierarchy is told about this enemy, which
+			// lets nearby allies join through DistressCall.
+			this.empire.gameObject.BroadcastMessage("DCall", this.enemy.transform);
+			this.objective = Objective.attack;
+		}
+		else
+		{
+			this.enemy = null;
+		}
+	}
+
+	public virtual void MineCheck()
+	{
+		UnityEngine.Rigidbody[] asteroids;
+		asteroids = (UnityEngine.Rigidbody[])UnityEngine.Object.FindObjectsOfType(typeof(UnityEngine.Rigidbody));
+		UnityEngine.Rigidbody asteroid;
+		UnityEngine.GameObject closest = null;
+		var minScore = UnityEngine.Mathf.Infinity;
+		var score = UnityEngine.Mathf.Infinity;
+		int i_asteroid = 0;
+		int onlyAssignOnce_asteroid = asteroids.Length;
+		for (; i_asteroid < onlyAssignOnce_asteroid; i_asteroid++)
+		{
+			asteroid = asteroids[i_asteroid];
+			if (((asteroid.tag == "Asteroid") || (asteroid.tag == "Nebula")))
+			{
+				score = UnityEngine.Vector3.Distance(this.transform.position, asteroid.transform.position);
+			}
+			if (score < minScore)
+			{
+				closest = asteroid.gameObject;
+				minScore = score;
+			}
+		}
+		// As in EnemyCheck, the range test reads the last score in the loop rather than minScore,
+		// and here the bound is exclusive: a target exactly at scanDist is rejected, while
+		// EnemyCheck accepts one at exactly scanDist.
+		if ((bool)(closest) && !(score >= this.scanDist))
+		{
+			this.mineTarget = closest;
+			this.objective = Objective.mine;
+		}
+		else
+		{
+			this.mineTarget = null;
+		}
+	}
+
+	public virtual void Attack()
+	{
+		UnityEngine.Vector3 enemyDir;
+		// The enemy's normalized velocity is added to its position so the ship aims one unit ahead
+		// of where the enemy is moving.
+		enemyDir = this.enemy.rigidbody.velocity.normalized;
+		this.Follow(this.enemy.transform.position + enemyDir);
+		var distToEnemy = UnityEngine.Vector3.Distance(this.transform.position, this.enemy.transform.position);
+		// Thrust scales with distance: full range gives 1.15, contact gives 0.15, so the ship
+		// never stops pushing toward the enemy. For example, at half of scanDist the factor is
+		// 0.65.
+		var proxiPower = UnityEngine.Mathf.Clamp01(distToEnemy / this.scanDist) + 0.15f;
+		var force = this.thrustForce * proxiPower;
+		this.Thrust(force);
+	}
+
+	public virtual void Explore()
+	{
+		float distToHome = 0;
+		if ((bool)(this.home))
+		{
+			distToHome = UnityEngine.Vector3.Distance(this.home.transform.position, this.transform.position);
+		}
+		if (distToHome >= this.exploreDist)
+		{
+			var homeDir = UnityEngine.Vector3.Normalize(this.home.transform.position - this.transform.position);
+			// Beyond exploreDist the destination is pulled back to 0.9 of exploreDist from home;
+			// at distance 450 with exploreDist 400 the ship heads 90 units homeward.
+			var homeVec = (distToHome - 0.9f * this.exploreDist) * homeDir;
+			this.destination = this.transform.position + homeVec;
+		}
+		else
+		{
+			// Otherwise the ship wanders toward a random point within 10% of exploreDist on each
+			// axis, 40 units for the default of 400.
+			var randX = UnityEngine.Random.Range(- this.exploreDist * 0.1f, (this.exploreDist * 0.1f));
+			var randY = UnityEngine.Random.Range(- this.exploreDist * 0.1f, (this.exploreDist * 0.1f));
+			var randZ = UnityEngine.Random.Range(- this.exploreDist * 0.1f, (this.exploreDist * 0.1f));
+			var randV = new UnityEngine.Vector3(randX, randY, randZ);
+			this.destination = this.transform.position + randV;
+		}
+		this.Follow(this.destination);
+		this.Thrust(this.thrustForce);
+	}
+
+	public virtual void Mine()
+	{
+		this.Follow(this.mineTarget.transform.position);
+		UnityEngine.RaycastHit hit;
+		hit = new UnityEngine.RaycastHit();
+		var mineTargetDist = UnityEngine.Vector3.Distance(this.transform.position, this.mineTarget.transform.position);
+		var ray = this.mineTarget.transform.position - this.transform.position;
+		// When the ray hits the target's collider, the distance to its surface replaces the center
+		// distance, so large bodies are reachable within mineDist of their surface.
+		if (UnityEngine.Physics.Raycast(this.transform.position, ray, out hit))
+		{
+			if (hit.transform.gameObject == this.mineTarget)
+			{
+				mineTargetDist = UnityEngine.Vector3.Distance(this.transform.position, hit.point);
+			}
+		}
+		if (!(mineTargetDist > this.mineDist))
+		{
+			UnityEngine.Vector2 toMine;
+			toMine = new UnityEngine.Vector2(((Res)this.transform.GetComponent(typeof(Res))).metal, ((Res)this.transform.GetComponent(typeof(Res))).maxMetal);
+			UnityEngine.Vector2 toHarvest;
+			toHarvest = new UnityEngine.Vector2(((Res)this.transform.GetComponent(typeof(Res))).hydrogen, ((Res)this.transform.GetComponent(typeof(Res))).maxHydrogen);
+			this.lineRenderer.enabled = true;
+			this.lineRenderer.SetPosition(0, this.laser.transform.position);
+			this.lineRenderer.SetPosition(1, this.mineTarget.transform.position);
+			if (this.mineTarget.tag == "Asteroid")
+			{
+				if (!(toMine.x >= toMine.y))
+				{
+					this.lineRenderer.enabled = true;
+					var addRscMetal = this.mineSpeed * UnityEngine.Time.deltaTime;
+					// Each frame's take is capped by the remaining hold space and then by what the
+					// target still holds, so neither side goes negative or overfills.
+					if (addRscMetal > toMine.y - toMine.x)
+					{
+						addRscMetal = toMine.y - toMine.x;
+					}
+					var metal = ((Res)this.mineTarget.GetComponent(typeof(Res))).metal;
+					if (addRscMetal > metal)
+					{
+						addRscMetal = metal;
+					}
+					((Res)this.mineTarget.GetComponent(typeof(Res))).metal = (((Res)this.mineTarget.GetComponent(typeof(Res))).metal - addRscMetal);
+					((Res)this.transform.GetComponent(typeof(Res))).metal = (((Res)this.transform.GetComponent(typeof(Res))).metal + addRscMetal);
+					// metal is read before the subtraction, so the target is destroyed only on a
+					// frame when it was already empty, one frame after it runs out.
+					if (metal <= 0)
+					{
+						this.mineTarget.SendMessage("Death", UnityEngine.SendMessageOptions.DontRequireReceiver);
+						this.mineTarget = null;
+						this.lineRenderer.enabled = false;
+					}
+				}
+			}
+			else
+			{
+				if (this.mineTarget.tag == "Nebula")
+				{
+					if (!(toHarvest.x >= toHarvest.y))
+					{
+						this.lineRenderer.enabled = true;
+						var addRscHydrogen = this.mineSpeed * UnityEngine.Time.deltaTime;
+						if (addRscHydrogen > toHarvest.y - toHarvest.x)
+						{
+							addRscHydrogen = toHarvest.y - toHarvest.x;
+						}
+						var hydrogen = ((Res)this.mineTarget.GetComponent(typeof(Res))).hydrogen;
+						if (addRscHydrogen > hydrogen)
+						{
+							addRscHydrogen = hydrogen;
+						}
+						((Res)this.mineTarget.GetComponent(typeof(Res))).hydrogen = (((Res)this.mineTarget.GetComponent(typeof(Res))).hydrogen - addRscHydrogen);
+						((Res)this.transform.GetComponent(typeof(Res))).hydrogen = (((Res)this.transform.GetComponent(typeof(Res))).hydrogen + addRscHydrogen);
+						if (hydrogen <= 0)
+						{
+							this.mineTarget.SendMessage("Death", UnityEngine.SendMessageOptions.DontRequireReceiver);
+							this.mineTarget = null;
+							this.lineRenderer.enabled = false;
+						}
+					}
+				}
+			}
+			this.ThrustOff();
+		}
+		else
+		{
+			// distToMine holds a force, not a distance; out of range the ship simply flies toward
+			// the target at full thrust.
+			var distToMine = this.thrustForce;
+			this.Thrust(distToMine);
+			this.lineRenderer.enabled = false;
+		}
+	}
+
+	public virtual void GoHome()
+	{
+		UnityEngine.RaycastHit hit;
+		hit = new UnityEngine.RaycastHit();
+		var distToHome = UnityEngine.Vector3.Distance(this.transform.position, this.home.transform.position);
+		var ray = this.home.transform.position - this.transform.position;
+		if (UnityEngine.Physics.Raycast(this.transform.position, ray, out hit))
+		{
+			// Docking uses the distance to the home's surface when the ray reaches it, so big home
+			// bodies still dock at dockDist from their edge.
+			if (hit.transform.gameObject == this.home)
+			{
+				distToHome = UnityEngine.Vector3.Distance(this.transform.position, hit.point);
+			}
+		}
+		if (distToHome > this.dockDist)
+		{
+			this.Follow(this.home.transform.position);
+			this.Thrust(this.thrustForce);
+			this.lineRenderer.enabled = false;
+		}
+		else
+		{
+			((Res)this.home.GetComponent(typeof(Res))).metal = (((Res)this.home.GetComponent(typeof(Res))).metal + ((Res)this.transform.GetComponent(typeof(Res))).metal);
+			((Res)this.transform.GetComponent(typeof(Res))).metal = 0;
+			((Res)this.home.GetComponent(typeof(Res))).hydrogen = (((Res)this.home.GetComponent(typeof(Res))).hydrogen + ((Res)this.transform.GetComponent(typeof(Res))).hydrogen);
+			((Res)this.transform.GetComponent(typeof(Res))).hydrogen = 0;
+			this.home.SendMessage("Dock", this.gameObject);
+		}
+	}
+
+	public virtual void Update()
+	{
+		if (this.home == null)
+		{
+			// A ship with no home takes its empire's ManufactureShips object as home; if none
+			// exists, or the empire is Unaligned, the ship is destroyed through Death.
+			if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.empire, "Unaligned") && (bool)(((ManufactureShips)this.empire.GetComponentInChildren(typeof(ManufactureShips)))))
+			{
+				this.home = ((ManufactureShips)this.empire.GetComponentInChildren(typeof(ManufactureShips))).gameObject;
+			}
+			else
+			{
+				this.gameObject.BroadcastMessage("Death", UnityEngine.SendMessageOptions.DontRequireReceiver);
+			}
+		}
+		else if (this.empire == null)
+		{
+			// The empire is inherited from the home's Planet when it was never set.
+			this.empire = ((Planet)this.home.GetComponent(typeof(Planet))).empire;
+		}
+		// Scans are skipped while going home or attacking, so those objectives persist until
+		// GoHome docks or the enemy is destroyed.
+		if (!(UnityEngine.Time.time <= (this.lastScan + this.scanWait)) && this.objective != Objective.gohome && this.objective != Objective.attack)
+		{
+			this.Scan();
+		}
+		UnityEngine.Vector2 toMine;
+		UnityEngine.Vector2 toHarvest;
+		if (this.objective == Objective.attack)
+		{
+			if (this.enemy != null)
+			{
+				this.Attack();
+			}
+			else
+			{
+				this.enemy = null;
+				this.objective = Objective.explore;
+			}
+		}
+		else
+		{
+			if (this.objective == Objective.mine)
+			{
+				if (this.mineTarget != null)
+				{
+					toMine = new UnityEngine.Vector2(((Res)this.transform.GetComponent(typeof(Res))).metal, ((Res)this.transform.GetComponent(typeof(Res))).maxMetal);
+					toHarvest = new UnityEngine.Vector2(((Res)this.transform.GetComponent(typeof(Res))).hydrogen, ((Res)this.transform.GetComponent(typeof(Res))).maxHydrogen);
+					// Either hold being full sends the ship home, even if the other resource still
+					// has room.
+					if (toMine.x == toMine.y || toHarvest.x == toHarvest.y)
+					{
+						this.objective = Objective.gohome;
+						this.lineRenderer.enabled = false;
+					}
+					else
+					{
+						this.Mine();
+					}
+				}
+				else
+				{
+					mineTarget = null;
+				}
+			}
+		}
+		if (this.objective == Objective.gohome)
+		{
+			this.GoHome();
+		}
+		if (this.objective == Objective.explore)
+		{
+			this.Explore();
+		}
+		var playingSound = true;
+		// Play is called every frame the beam is on, which restarts the clip each frame.
+		if ((this.lineRenderer != null) && this.lineRenderer.enabled == playingSound)
+		{
+			this.audio.Play();
+		}
+		if ((this.lineRenderer != null) && !this.lineRenderer.enabled)
+		{
+			this.audio.Stop();
+		}
+		UnityEngine.Collider[] obstacles;
+		// The avoidance radius scales with the ship's x scale so larger ships react from farther
+		// away.
+		obstacles = UnityEngine.Physics.OverlapSphere(this.transform.position, this.objAvoidDist * this.transform.localScale.x);
+		UnityEngine.Collider obstacle;
+		int i_obstacle = 0;
+		int onlyAssignOnce_obstacle = obstacles.Length;
+		for (; i_obstacle < onlyAssignOnce_obstacle; i_obstacle++)
+		{
+			obstacle = obstacles[i_obstacle];
+			if (!(obstacle))
+			{
+				continue;
+			}
+			if ((bool)(((Gravity)obstacle.GetComponent(typeof(Gravity)))) && !(UnityEngine.Time.timeScale <= 0))
+			{
+				var obsPoint = obstacle.ClosestPointOnBounds(this.transform.position);
+				var dotVec = UnityEngine.Vector3.Normalize(obsPoint - this.transform.position) * this.transform.localScale.x * this.avoidCalcRadius;
+				var dist = UnityEngine.Vector3.Distance(obsPoint, this.transform.position);
+				var forceVec = obsPoint - dotVec;
+				if (!(forceVec.magnitude <= 0.01f))
+				{
+					// Gravity bodies push the ship away with a force proportional to the product
+					// of masses over distance squared, halved. Non-asteroids are capped at
+					// maxAvoid/2, the others at maxAvoid.
+					var force = 0.5f * ((this.transform.rigidbody.mass * obstacle.rigidbody.mass) / UnityEngine.Mathf.Pow(dist, 2));
+					if ((force > this.maxAvoid / 2 * this.rigidbody.mass) && !(obstacle.tag == "Asteroid"))
+					{
+						force = this.maxAvoid / 2;
+					}
+					else
+					{
+						if (force > this.maxAvoid * this.rigidbody.mass)
+						{
+							force = this.maxAvoid;
+						}
+					}
+					this.rigidbody.AddForce(forceVec.normalized * -force);
+				}
+			}
+			if (((obstacle.tag == "Ship") && !(UnityEngine.Time.timeScale <= 0)) && (obstacle.gameObject != this.gameObject))
+			{
+				var obsPoint = obstacle.ClosestPointOnBounds(this.transform.position);
+				var dotVec = UnityEngine.Vector3.Normalize(obsPoint - this.transform.position) * this.transform.localScale.x * this.avoidCalcRadius;
+				// Unlike the gravity case, this distance is measured from the offset vector dotVec
+				// rather than from the ship's position.
+				var dist = UnityEngine.Vector3.Distance(obsPoint, dotVec);
+				var forceVec = obsPoint - dotVec;
+				if (!(forceVec.magnitude <= 0.01f))
+				{
+					var shipForce = (this.transform.rigidbody.mass + obstacle.rigidbody.mass) / UnityEngine.Mathf.Pow(dist, 2);
+					if (shipForce > this.maxAvoid * this.rigidbody.mass)
+					{
+						shipForce = this.maxAvoid;
+					}
+					this.rigidbody.AddForce(forceVec.normalized * -shipForce);
+				}
+			}
+		}
+	}
+
+	public virtual void Thrust(float force)
+	{
+		// Drag values are restored here because ThrustOff raises them to 2 to brake the ship while
+		// it mines.
+		this.rigidbody.drag = this.initDrag;
+		this.rigidbody.angularDrag = this.initAngDrag;
+		UnityEngine.GameObject[] thrusters;
+		thrusters = this.thrusters;
+		int i_thruster = 0;
+		int onlyAssignOnce_thruster = thrusters.Length;
+		for (; i_thruster < onlyAssignOnce_thruster; i_thruster++)
+		{
+			UnityEngine.GameObject thruster;
+			thruster = thrusters[i_thruster];
+			thruster.transform.particleSystem.enableEmission = true;
+		}
+		// Force is multiplied by mass and scale so ships of any size accelerate alike, and by
+		// deltaTime so thrust does not depend on frame rate.
+		var thrustDir = (this.transform.forward) * force * this.rigidbody.mass * this.transform.localScale.x * UnityEngine.Time.deltaTime;
+		this.transform.rigidbody.AddForce(thrustDir);
+	}
+
+	public virtual void ThrustOff()
+	{
+		UnityEngine.GameObject[] thrusters;
+		thrusters = this.thrusters;
+		int i_thruster = 0;
+		int onlyAssignOnce_thruster = thrusters.Length;
+		for (; i_thruster < onlyAssignOnce_thruster; i_thruster++)
+		{
+			UnityEngine.GameObject thruster;
+			thruster = thrusters[i_thruster];
+			thruster.transform.particleSystem.enableEmission = false;
+			this.rigidbody.drag = 2;
+			this.rigidbody.angularDrag = 2;
+		}
+	}
+
+	public virtual void Follow(UnityEngine.Vector3 target)
+	{
+		var hitRot = UnityEngine.Quaternion.LookRotation(target - this.transform.position);
+		// Slerp with rotateSpeed times deltaTime turns the ship gradually toward the target
+		// instead of snapping to it.
+		this.transform.rotation = UnityEngine.Quaternion.Slerp(this.transform.rotation, hitRot, this.rotateSpeed * UnityEngine.Time.deltaTime);
+	}
+
+	public virtual void DistressCall(UnityEngine.Transform newEnemy)
+	{
+		// A distress call is ignored while the ship is going home or already attacking, and when
+		// the enemy is beyond helpDist.
+		if (!(this.objective == Objective.gohome) && !(this.objective == Objective.attack) && !(UnityEngine.Vector3.Distance(this.transform.position, newEnemy.position) > this.helpDist))
+		{
+			this.objective = Objective.attack;
+			this.enemy = newEnemy.gameObject;
+		}
+	}
+
+	public virtual void SetEmpire(UnityEngine.Transform t)
+	{
+		this.empire = (UnityEngine.Transform)t;
+		UnityEngine.Component[] weapons;
+		weapons = this.transform.GetComponentsInChildren(typeof(Weapon));
+		UnityEngine.Component weapon;
+		int i_weapon = 0;
+		int onlyAssignOnce_weapon = weapons.Length;
+		for (; i_weapon < onlyAssignOnce_weapon; i_weapon++)
+		{
+			weapon = weapons[i_weapon];
+			// The new empire is forwarded to every child weapon so that they share the ship's
+			// allegiance.
+			weapon.SendMessage("SetEmpire", this.empire);
+		}
+	}
+
+	public virtual void EnableWeapons(bool @bool)
+	{
+		UnityEngine.Component[] weapons;
+		weapons = this.transform.GetComponentsInChildren(typeof(Weapon));
+		UnityEngine.Component weapon;
+		int i_weapon = 0;
+		int onlyAssignOnce_weapon = weapons.Length;
+		for (; i_weapon < onlyAssignOnce_weapon; i_weapon++)
+		{
+			weapon = weapons[i_weapon];
+			Boo.Lang.Runtime.RuntimeServices.SetProperty(weapon, "enabled", @bool);
+		}
+	}
+
+	public virtual void SetSource(UnityEngine.GameObject g)
+	{
+		this.home = g;
+	}
+
+	public virtual void Main()
+	{
+	}
+}
