@@ -1,6 +1,5 @@
 using UnityEngine;
 
-public enum MenuLevels { MainMenu, LevelSelect, Rename, Multiplayer, Credits};
 
 [System.Serializable]
 public class Menu : MonoBehaviour {
