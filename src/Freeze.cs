@@ -111,6 +111,6 @@ public class Freeze : MonoBehaviour {
     {
         Transform temp = ro.transform.parent;
         ro.transform.parent = null;
-        Destroy(null);
+        Destroy(temp.gameObject);
     }
 }

@@ -61,7 +61,7 @@ public class Portal : MonoBehaviour
 						// Detaching first keeps hitObj1 alive when its former parent is destroyed.
 						Transform parent = hitObj1.transform.parent;
 						hitObj1.transform.parent = null;
-						UnityEngine.Object.Destroy(parent);
+						UnityEngine.Object.Destroy(parent.gameObject);
 						hitObj1 = null;
 						hitObj2 = null;
 					}
@@ -74,7 +74,7 @@ public class Portal : MonoBehaviour
 				{
 					Transform parent2 = hitObj1.transform.parent;
 					hitObj1.transform.parent = null;
-					UnityEngine.Object.Destroy(parent2);
+					UnityEngine.Object.Destroy(parent2.gameObject);
 					hitObj1 = null;
 					hitObj2 = null;
 				}
