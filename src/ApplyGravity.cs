@@ -13,6 +13,7 @@ public class ApplyGravity : MonoBehaviour
 	{
 		if ( Time.timeScale != 0 && !rigidbody.IsSleeping() )
 		{
+			UpdateGravity();
 		}
 	}
 

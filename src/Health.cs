@@ -95,9 +95,6 @@ public class Health : MonoBehaviour
         //Dead?
         if (curHealth <= 0)
         {
-            // Death runs directly and then again through SendMessage, which reaches this
-            // component's Death too, so the death work can run twice in one frame.
-            Death();
             gameObject.SendMessage("Death", SendMessageOptions.DontRequireReceiver);
         }
 
