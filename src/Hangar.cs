@@ -200,7 +200,7 @@ public class Hangar : MonoBehaviour
 		if (ships > 1)
 		{
 			GameObject[] array = new GameObject[ships - 1];
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < ships; i++)
 			{
 				if (i < dsInt)
 				{
@@ -215,10 +215,9 @@ public class Hangar : MonoBehaviour
 					// Spawns on a sphere around the hangar; at scale 2 the radius is 10 * 2 + 5 =
 					// 25.
 					gameObject.transform.position = base.transform.position + UnityEngine.Random.onUnitSphere * (10f * base.transform.localScale.x + 5f);
-					array[i] = dockedShips[i + 1];
 					continue;
 				}
-				array[i] = dockedShips[i + 1];
+				array[i - 1] = dockedShips[i];
 			}
 			dockedShips = array;
 			ships--;
