@@ -132,3 +132,12 @@ static class Game
 
     public static int Experience { get { return Camera.main.GetComponent<GodLevel>().experience; } }
 }
+
+static class Peek
+{
+    // Reads a script's private state where the job leaves no other trace.
+    public static T Field<T>(object target, string name)
+    {
+        return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(target);
+    }
+}
