@@ -48,6 +48,8 @@ namespace UnityEngine
 
         public static IReadOnlyList<GuiItem> Drawn { get { return Scene.S.drawn; } }
         public static IReadOnlyList<string> Log { get { return Scene.S.log; } }
+        // Whether Debug also writes each line to the console (a host printing Log itself turns it off).
+        public static bool EchoLog { get; set; } = true;
         public static IReadOnlyList<object[]> ExternalCalls { get { return Scene.S.externalCalls; } }
         public static IReadOnlyList<string> ExternalEvals { get { return Scene.S.externalEvals; } }
         public static bool QuitRequested { get { return Scene.S.quit; } }

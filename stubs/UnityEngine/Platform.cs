@@ -147,7 +147,7 @@ namespace UnityEngine
         {
             string line = level + (message == null ? "Null" : message.ToString());
             Scene.S.log.Add(line);
-            Console.WriteLine(line);
+            if (Host.EchoLog) Console.WriteLine(line);
         }
 
         public static void Log(object message) { Write("", message); }
