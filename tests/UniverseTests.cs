@@ -579,6 +579,41 @@ public class UniverseTests
     }
 
     [Fact]
+    public void J42_TheOlderShipMinesUnloadsAtHomeAndAnswersDistressCalls()
+    {
+        World.Camera();
+        Empire red = NewEmpire("Red"), blue = NewEmpire("Blue");
+        GameObject planet = World.Body("Earth", "Planet", Vector3.zero, 3, 100);
+        planet.AddComponent<Res>();
+        GameObject ship = World.Body("Miner", "Ship", new Vector3(0, 0, 30), 0.5f, 1);
+        ship.rigidbody.drag = 0.5f;
+        ship.AddComponent<Res>().maxMetal = 20;
+        ship.AddComponent<LineRenderer>();
+        ship.AddComponent<AudioSource>();
+        SpaceVehicle1 miner = ship.AddComponent<SpaceVehicle1>();
+        miner.home = planet;
+        miner.empire = red.transform;
+        miner.thrusters = new GameObject[0];
+        miner.cannon = ship;
+        miner.plasmaBolt = Host.Prefab("Bolt");
+        miner.plasmaBolt.AddComponent<Rigidbody>();
+        miner.plasmaBolt.AddComponent<SphereCollider>();
+        GameObject rock = World.Body("Rock", "Asteroid", new Vector3(0, 0, 40), 1, 5);
+        rock.AddComponent<Res>().metal = 50;
+        Assert.True(Run.Until(() => planet.GetComponent<Res>().metal >= 20, 3000, 0));
+        Assert.InRange(rock.GetComponent<Res>().metal, 29, 31);
+        Assert.Equal(0, ship.GetComponent<Res>().metal);
+
+        SpaceVehicle enemy = Ship("Enemy", planet, blue.transform);
+        enemy.enabled = false;
+        enemy.transform.position = new Vector3(0, 0, 30);
+        Host.Frame();
+        ship.SendMessage("DistressCall", enemy.transform);
+        Assert.True(World.Logged("helping"));
+        Assert.True(Run.Until(() => GameObject.Find("Bolt") != null, 500, 0));
+    }
+
+    [Fact]
     public void J43_WeaponsAndTurretsFireAtHostileShips()
     {
         World.Camera();

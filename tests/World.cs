@@ -49,13 +49,13 @@ static class World
 
 static class Run
 {
-    // Runs frames until the condition holds, giving background HTTP time to finish.
-    public static bool Until(System.Func<bool> condition, int maxFrames = 1000)
+    // Runs frames until the condition holds, sleeping between them to give background HTTP time.
+    public static bool Until(System.Func<bool> condition, int maxFrames = 1000, int sleepMs = 2)
     {
         for (int i = 0; i < maxFrames && !condition(); i++)
         {
             Host.Frame();
-            System.Threading.Thread.Sleep(2);
+            System.Threading.Thread.Sleep(sleepMs);
         }
         return condition();
     }
