@@ -276,6 +276,13 @@ namespace UnityEngine
 
         internal void Unparent() { parentTransform?.children.Remove(this); parentTransform = null; }
 
+        // Sets the parent without keeping the world pose, as a copy keeps its local one.
+        internal void AttachUnder(Transform newParent)
+        {
+            parentTransform = newParent;
+            newParent.children.Add(this);
+        }
+
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
         internal IEnumerable<Transform> SelfAndDescendants()

@@ -117,11 +117,7 @@ namespace UnityEngine
             t.localPosition = source.transform.localPosition;
             t.localRotation = source.transform.localRotation;
             t.localScale = source.transform.localScale;
-            if (parent != null)
-            {
-                typeof(Transform).GetField("parentTransform", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(t, parent);
-                parent.children.Add(t);
-            }
+            if (parent != null) t.AttachUnder(parent);
             foreach (Component c in source.components)
             {
                 if (c is Transform) continue;
