@@ -23,7 +23,7 @@ static class Program
 
     static void Main()
     {
-        Host.Reset(Environment.TickCount);
+        Host.Reset();
         Host.EchoLog = false;
         Host.LoadPrefs(PrefsFile);
         Host.LevelOrder("Splash", "Menu", "Empty Sector", "Loaded Level");

@@ -278,7 +278,8 @@ namespace UnityEngine
     {
         static System.Random R { get { return Scene.S.random; } }
 
-        public static float Range(float min, float max) { return min + (float)R.NextDouble() * (max - min); }
+        // Both ends can be drawn.
+        public static float Range(float min, float max) { return min + (float)(R.Next() / (double)(int.MaxValue - 1)) * (max - min); }
 
         public static int Range(int min, int max) { return max <= min ? min : R.Next(min, max); }
 
