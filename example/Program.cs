@@ -9,7 +9,7 @@ using UnityEngine;
 
 static class Program
 {
-    const string PrefsFile = "godspace.prefs";
+    const string PrefsFile = "sandbox.prefs";
     static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
     static int logShown;
 
@@ -194,7 +194,7 @@ static class Program
         {
             SWarsText roll = p.AddComponent<SWarsText>();
             roll.textObj = Prefab("Credit Line", l => l.AddComponent<TextMesh>()).GetComponent<TextMesh>();
-            roll.strings = new[] { "GodSpace", "Scripts: the game's authors", "Engine: a stand-in" };
+            roll.strings = new[] { "Credits", "Scripts: the game's authors", "Engine: a stand-in" };
             roll.offset = new Vector3(0, -2, 0);
             roll.actionGUI = Gui("Press Any Key");
         });

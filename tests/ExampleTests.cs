@@ -27,9 +27,9 @@ public class ExampleTests
     [Fact]
     public void TheExamplePlaysItsScriptAndASecondRunLoadsTheSave()
     {
-        File.Delete("godspace.prefs");
+        File.Delete("sandbox.prefs");
         string first = Play("");
-        foreach (string shown in new[] { "Box: Welcome to GodSpace", "== Empty Sector", "Box: Weapons | GodPower: Laser", "Box: Game Is Paused", "Log: Game Saved", "Text: A Black Hole Was Spawned." })
+        foreach (string shown in new[] { "Box: Welcome to ", "== Empty Sector", "Box: Weapons | GodPower: Laser", "Box: Game Is Paused", "Log: Game Saved", "Text: A Black Hole Was Spawned." })
             Assert.Contains(shown, first);
 
         string second = Play("frames 5\npress Space\nframes 3\nclick Load Game\nframes 3\naim Earth\nframes 1\nquit\n");

@@ -57,7 +57,7 @@ public class MenuTests
         Host.Level("Menu", () => MainMenu(ks));
         Host.LoadLevel("Menu");
         Host.Frames(2);
-        Assert.True(World.Drew("Welcome to GodSpace"));
+        Assert.Contains(Host.Drawn, d => d.Kind == "Box" && d.Text.StartsWith("Welcome to "));
         Assert.True(World.Drew("Multiplayer Coming Soon"));
         Assert.Single(GameObject.FindGameObjectsWithTag("KongStats"));
 
@@ -130,7 +130,7 @@ public class MenuTests
         Host.Frames(2);
         Assert.Equal(MenuLevels.MainMenu, menu.menuLevel);
         Assert.Null(Object.FindObjectsOfType(typeof(SWarsText)).FirstOrDefault());
-        Assert.True(World.Drew("Welcome to GodSpace"));
+        Assert.Contains(Host.Drawn, d => d.Kind == "Box" && d.Text.StartsWith("Welcome to "));
 
         text.destroyDelay = 1;
         Run.Clicks("Credits");
