@@ -5,7 +5,7 @@ using Xunit;
 public class PowerTests
 {
     GameObject cam;
-    GameObject hitEffect = Host.Prefab("Hit");
+    GameObject hitEffect;
 
     // A god power on its own object under the main camera, which looks down +z.
     T Power<T>() where T : Component
