@@ -37,6 +37,7 @@ public class EmpireGUI : MonoBehaviour {
 				Load(i);
 			}
 		}
+		fIntSet = false;
 	}
 	
 	public void OnGUI() {

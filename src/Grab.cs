@@ -47,7 +47,7 @@ public class Grab : MonoBehaviour {
                 // does not snap to the beam; it also moves the beam's start.
                 offset = hit.transform.position - hit.point;
                 // Holds the grab distance fixed; the object keeps it until release.
-                hitDist = Vector3.Distance(hit.transform.position,transform.position);
+                hitDist = Vector3.Distance(hit.point,transform.position);
             }
 
             //while CTRL is still held the target moves!
@@ -85,7 +85,7 @@ public class Grab : MonoBehaviour {
                     }
 
                     offset = hit.transform.position - hit.point;
-                    hitDist = Vector3.Distance(hit.transform.position,transform.position);
+                    hitDist = Vector3.Distance(hit.point,transform.position);
                 }
                 else lineRenderer.SetPosition(1, transform.position+transform.forward*distance);
                 
@@ -94,15 +94,18 @@ public class Grab : MonoBehaviour {
             //if CTRL is released then let go of the target
             else if (Input.GetButtonUp("GodPower"))
             {
+                // Let go of the held body; one caught by sweeping the beam was made kinematic.
+                if (hitObj && hitObj.rigidbody)
+                {
+                    hitObj.rigidbody.isKinematic = false;
+                    hitObj.rigidbody.WakeUp();
+                }
                 // All grab state returns to the start values: no object, infinite distance and a
                 // zero offset.
                 hitObj = null;
                 hitDist = Mathf.Infinity;
                 hitVel = Vector3.zero;
                 offset = Vector3.zero;
-                // hit is new this frame and no ray was cast on release, so this only applies if
-                // the ray struck something.
-                if (hit.rigidbody) hit.rigidbody.WakeUp();
 
                 if (Application.loadedLevelName == "Multiplayer")
                 {

@@ -126,8 +126,7 @@ public class Hangar : MonoBehaviour
 				num = num2;
 			}
 		}
-		// The range check uses num2 from the last body scanned, not the nearest distance.
-		if ((bool)gameObject && !(num2 > scanDist))
+		if ((bool)gameObject && !(num > scanDist))
 		{
 			enemy = gameObject;
 			// Finding an enemy makes the empire send a distress call toward it.
@@ -159,7 +158,7 @@ public class Hangar : MonoBehaviour
 			}
 		}
 		// The range bound is exclusive here but inclusive in EnemyCheck.
-		if ((bool)gameObject && !(num2 >= scanDist))
+		if ((bool)gameObject && !(num >= scanDist))
 		{
 			mineTarget = gameObject;
 		}

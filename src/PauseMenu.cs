@@ -757,7 +757,7 @@ public class PauseMenu : MonoBehaviour
             else
             {
                 Screen.fullScreen = false;
-                Screen.SetResolution(initWidth, initHeight, true);
+                Screen.SetResolution(initWidth, initHeight, false);
             }
         }
     }

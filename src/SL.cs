@@ -44,6 +44,7 @@ public class SL : MonoBehaviour {
 				PlayerPrefs.DeleteKey( "sObj" + i.ToString() + "RX" );
 				PlayerPrefs.DeleteKey( "sObj" + i.ToString() + "RY" );
 				PlayerPrefs.DeleteKey( "sObj" + i.ToString() + "RZ" );
+				PlayerPrefs.DeleteKey( "sObj" + i.ToString() + "RW" );
 				// The optional keys are guarded. Not every object saved an empire, resources,
 				// health or mass.
 				if( PlayerPrefs.HasKey("sEmpire" + i.ToString()) )
@@ -105,6 +106,7 @@ public class SL : MonoBehaviour {
 			PlayerPrefs.SetFloat("sObj" + i.ToString() + "RX", obj.transform.rotation.x);
 			PlayerPrefs.SetFloat("sObj" + i.ToString() + "RY", obj.transform.rotation.y);
 			PlayerPrefs.SetFloat("sObj" + i.ToString() + "RZ", obj.transform.rotation.z);
+			PlayerPrefs.SetFloat("sObj" + i.ToString() + "RW", obj.transform.rotation.w);
 			PlayerPrefs.SetFloat("sObj" + i.ToString() + "SX", obj.transform.localScale.x);
 			PlayerPrefs.SetFloat("sObj" + i.ToString() + "SY", obj.transform.localScale.y);
 			PlayerPrefs.SetFloat("sObj" + i.ToString() + "SZ", obj.transform.localScale.z);
@@ -257,8 +259,6 @@ public class SL : MonoBehaviour {
 
 			// Set the rotation
 			float tempRX = PlayerPrefs.GetFloat( "sObj"+i.ToString()+"RX", 0.0f);
-			// Only x, y and z are read into the rotation. The w component stays as it was on the
-			// freshly created object.
 			Quaternion rotation = obj.transform.rotation;
 			rotation.x = tempRX;
 			obj.transform.rotation = rotation;
@@ -271,6 +271,11 @@ public class SL : MonoBehaviour {
 			float tempRZ = PlayerPrefs.GetFloat( "sObj"+i.ToString()+"RZ", 0.0f);
 			rotation = obj.transform.rotation;
 			rotation.z = tempRZ;
+			obj.transform.rotation = rotation;
+				
+			float tempRW = PlayerPrefs.GetFloat( "sObj"+i.ToString()+"RW", 1.0f);
+			rotation = obj.transform.rotation;
+			rotation.w = tempRW;
 			obj.transform.rotation = rotation;
 				
 			// Set scale

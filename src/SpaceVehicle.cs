@@ -175,18 +175,14 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 			}
 			// score carries over from the previous rigidbody when the current one is not a hostile
 			// ship, so an ignored rigidbody can claim closest again only if its carried score is
-			// lower than minScore, which a carried value never is; its effect is to keep the last
-			// scored value for the range check below.
+			// lower than minScore, which a carried value never is.
 			if (score < minScore)
 			{
 				closest = ship.gameObject;
 				minScore = score;
 			}
 		}
-		// The range check uses score, the value left by the last rigidbody in the array, not
-		// minScore, so whether an enemy is accepted depends on array order as well as on the
-		// closest distance.
-		if ((bool)(closest) && !(score > this.scanDist))
+		if ((bool)(closest) && !(minScore > this.scanDist))
 		{
 			this.enemy = closest;
 			// Every receiver of DCall under the empire hierarchy is told about this enemy, which
@@ -223,10 +219,9 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 				minScore = score;
 			}
 		}
-		// As in EnemyCheck, the range test reads the last score in the loop rather than minScore,
-		// and here the bound is exclusive: a target exactly at scanDist is rejected, while
+		// Here the bound is exclusive: a target exactly at scanDist is rejected, while
 		// EnemyCheck accepts one at exactly scanDist.
-		if ((bool)(closest) && !(score >= this.scanDist))
+		if ((bool)(closest) && !(minScore >= this.scanDist))
 		{
 			this.mineTarget = closest;
 			this.objective = Objective.mine;

@@ -141,7 +141,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 						PrimaryFire(vector);
 					}
 				}else{
-					if(Mathf.Abs(Vector3.Angle(destination.position, transform.forward)) <= maxAngle){
+					if(Mathf.Abs(Vector3.Angle(destination.position - transform.position, transform.forward)) <= maxAngle){
 						PrimaryFire(transform.forward);
 					}
 				}
@@ -168,7 +168,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 						SecondaryFire(vector);
 					}
 				}else{
-					if(Mathf.Abs(Vector3.Angle(destination.position, transform.forward)) <= maxAngle2){
+					if(Mathf.Abs(Vector3.Angle(destination.position - transform.position, transform.forward)) <= maxAngle2){
 						SecondaryFire(transform.forward);
 					}
 				}
@@ -251,9 +251,9 @@ public class SpaceVehicle1 : MonoBehaviour {
 				lineRenderer.enabled=false;
 				Thrust(thrustForce);
 				Follow(home.transform);
-			}else if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(((Res)transform.GetComponent(typeof(Res))), "cap"), 0)){
+			}else if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(((Res)transform.GetComponent(typeof(Res))), "metal"), 0)){
 				objective1= Objective1.explore;
-			}else if(Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_GreaterThan", UnityScript.Lang.UnityRuntimeServices.GetProperty(((Res)transform.GetComponent(typeof(Res))), "cap"), 0)) && homeDist <= dockDist){ // end of journey
+			}else if(Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_GreaterThan", UnityScript.Lang.UnityRuntimeServices.GetProperty(((Res)transform.GetComponent(typeof(Res))), "metal"), 0)) && homeDist <= dockDist){ // end of journey
 				if(((Res)transform.GetComponent(typeof(Res))).metal >= 0){
 					((Res)home.GetComponent(typeof(Res))).metal= ((Res)home.GetComponent(typeof(Res))).metal + ((Res)transform.GetComponent(typeof(Res))).metal;
 					((Res)transform.GetComponent(typeof(Res))).metal=0;

@@ -63,7 +63,7 @@ public class Weapon : MonoBehaviour {
 			}
 			// tempDistance is not reset per body, so a non-hostile body can reuse a hostile's
 			// distance; strict less-than stops it from replacing that hostile as best.
-			if(tempDistance < bestDistance && tempDistance <= fireRadius && !(Vector3.Angle(r.transform.position, transform.position)> fireAngle) ){ // AND facing roughly at the object
+			if(tempDistance < bestDistance && tempDistance <= fireRadius && !(Vector3.Angle(r.transform.position - transform.position, transform.forward)> fireAngle) ){ // AND facing roughly at the object
 				best= r.gameObject;
 				bestDistance= tempDistance;
 			}

@@ -90,6 +90,7 @@ public class InterfaceTests
         empires();
         GameObject earth = World.Body("Earth", "Planet", new Vector3(10, 0, 0), 1, 50);
         earth.transform.localScale = Vector3.one * 2;
+        earth.transform.rotation = Quaternion.Euler(0, 90, 0);
         earth.AddComponent<Planet>().empire = GameObject.Find("Red").transform;
         earth.AddComponent<Res>().metal = 40;
         earth.AddComponent<Health>().maxHealth = 300;
@@ -117,6 +118,7 @@ public class InterfaceTests
         GameObject loaded = GameObject.Find("Earth");
         Assert.Equal(new Vector3(10, 0, 0), loaded.transform.position);
         Assert.Equal(Vector3.one * 2, loaded.transform.localScale);
+        World.Near(Vector3.right, loaded.transform.forward);
         Assert.Equal(40, loaded.GetComponent<Res>().metal);
         Assert.Equal(50, loaded.rigidbody.mass);
         Assert.Equal(300, loaded.GetComponent<Health>().maxHealth);
@@ -212,6 +214,14 @@ public class InterfaceTests
         other.SetActive(true);
         Assert.True(red.advancedTargeting);
         Assert.Same(sniper, red.ships[0]);
+
+        Host.Press("Empire");
+        Host.Frame();
+        other.SendMessage("EmpireMenu", true);
+        Host.Queue("HorizontalSlider", 0, 1f);
+        Host.Frame();
+        Assert.True(World.Drew("Frigate Class: Frigate"));
+        Assert.Same(frigate, GameObject.Find("Blue").GetComponent<Empire>().ships[0]);
     }
 
     [Fact]

@@ -247,6 +247,10 @@ public class MenuTests
         Run.Clicks("Back to Options", "Back to Pause Menu", "Resume Game");
         Host.Frame();
         Assert.Equal(5, PlayerPrefs.GetInt("quality"));
+        PlayerPrefs.SetInt("fullscreen", 0);
+        cam.GetComponent<PauseMenu>().Load();
+        Assert.False(Screen.fullScreen);
+        Assert.Equal(800, Screen.width);
 
         QualitySettings.SetQualityLevel(0, true);
         GameObject settings = new GameObject("Settings");

@@ -130,15 +130,34 @@ public class PowerTests
         Host.Frame();
         Host.Hold("GodPower");
         Host.Frame();
+        World.Near(new Vector3(0, 0, 20), rock.transform.position);
         cam.transform.rotation = Quaternion.Euler(0, 90, 0);
         Host.Frame();
-        World.Near(new Vector3(20, 0, 1), rock.transform.position);
+        World.Near(new Vector3(19, 0, 1), rock.transform.position);
         Host.Release("GodPower");
         Host.Frame();
         cam.transform.rotation = Quaternion.identity;
         Host.Frame();
-        World.Near(new Vector3(20, 0, 1), rock.transform.position);
+        World.Near(new Vector3(19, 0, 1), rock.transform.position);
         Assert.Equal(1, Used("PhysicsUsed"));
+    }
+
+    [Fact]
+    public void J26_ABodySweptIntoTheHeldBeamIsLetGoOnRelease()
+    {
+        Power<Grab>().laserHit = hitEffect;
+        GameObject rock = Target(z: -20);
+        Host.Hold("GodPower");
+        Host.Frame();
+        cam.transform.rotation = Quaternion.Euler(0, 180, 0);
+        Host.Frame();
+        Assert.True(rock.rigidbody.isKinematic);
+        Host.Release("GodPower");
+        Host.Frame();
+        Assert.False(rock.rigidbody.isKinematic);
+        rock.rigidbody.AddForce(new Vector3(0, 100, 0));
+        Host.Frames(5);
+        Assert.True(rock.transform.position.y > 0);
     }
 
     [Fact]

@@ -518,6 +518,7 @@ public class UniverseTests
         miner.miner = true;
         planet.SendMessage("Dock", miner.gameObject);
         World.Body("Rock", "Asteroid", new Vector3(0, 40, 0), 1, 5).AddComponent<Res>().metal = 100;
+        World.Body("Far Rock", "Asteroid", new Vector3(0, 600, 0), 1, 5);
         Host.Frames(30);
         Assert.True(miner.gameObject.activeSelf);
         Assert.Null(miner.transform.parent);
@@ -526,6 +527,9 @@ public class UniverseTests
         SpaceVehicle raider = Ship("Raider", planet, blue.transform);
         raider.transform.position = new Vector3(0, 0, 300);
         raider.enabled = false;
+        SpaceVehicle farRaider = Ship("Far Raider", planet, blue.transform);
+        farRaider.transform.position = new Vector3(0, 0, -700);
+        farRaider.enabled = false;
         Host.Frames(80);
         Assert.Equal(0, hangar.ships);
         Assert.All(All<SpaceVehicle>().Where(s => s.fighter), s => Assert.InRange(Vector3.Distance(s.transform.position, Vector3.zero), 10, 400));
@@ -544,6 +548,7 @@ public class UniverseTests
         miner.miner = true;
         GameObject rock = World.Body("Rock", "Asteroid", new Vector3(0, 0, 40), 1, 5);
         rock.AddComponent<Res>().metal = 50;
+        World.Body("Far Rock", "Asteroid", new Vector3(0, 0, -300), 1, 5);
         Assert.True(Run.Until(() => planet.GetComponent<Res>().metal > 0, 3000));
         Assert.Equal(20, planet.GetComponent<Res>().metal, 3);
         Assert.Equal(30, rock.GetComponent<Res>().metal, 3);
@@ -569,6 +574,9 @@ public class UniverseTests
         SpaceVehicle enemy = Ship("Enemy", planet, blue.transform);
         enemy.transform.position = new Vector3(0, 0, -80);
         enemy.enabled = false;
+        SpaceVehicle farEnemy = Ship("Far Enemy", planet, blue.transform);
+        farEnemy.transform.position = new Vector3(0, 0, 400);
+        farEnemy.enabled = false;
         Host.Frames(5);
         Assert.Equal(Objective.attack, Peek.Field<Objective>(fighter, "objective"));
         Assert.Same(enemy.gameObject, Peek.Field<GameObject>(wingman, "enemy"));
@@ -583,9 +591,10 @@ public class UniverseTests
     {
         World.Camera();
         Empire red = NewEmpire("Red"), blue = NewEmpire("Blue");
-        GameObject planet = World.Body("Earth", "Planet", Vector3.zero, 3, 100);
+        Vector3 at = new Vector3(300, 0, 0);
+        GameObject planet = World.Body("Earth", "Planet", at, 3, 100);
         planet.AddComponent<Res>();
-        GameObject ship = World.Body("Miner", "Ship", new Vector3(0, 0, 30), 0.5f, 1);
+        GameObject ship = World.Body("Miner", "Ship", at + new Vector3(0, 0, 30), 0.5f, 1);
         ship.rigidbody.drag = 0.5f;
         ship.AddComponent<Res>().maxMetal = 20;
         ship.AddComponent<LineRenderer>();
@@ -598,15 +607,20 @@ public class UniverseTests
         miner.plasmaBolt = Host.Prefab("Bolt");
         miner.plasmaBolt.AddComponent<Rigidbody>();
         miner.plasmaBolt.AddComponent<SphereCollider>();
-        GameObject rock = World.Body("Rock", "Asteroid", new Vector3(0, 0, 40), 1, 5);
+        GameObject rock = World.Body("Rock", "Asteroid", at + new Vector3(0, 0, 40), 1, 5);
         rock.AddComponent<Res>().metal = 50;
         Assert.True(Run.Until(() => planet.GetComponent<Res>().metal >= 20, 3000, 0));
         Assert.InRange(rock.GetComponent<Res>().metal, 29, 31);
         Assert.Equal(0, ship.GetComponent<Res>().metal);
+        ship.GetComponent<Res>().metal = 20;
+        ship.transform.position = at + new Vector3(0, 0, 8);
+        ship.transform.rotation = Quaternion.identity;
+        Host.Frame();
+        Assert.Equal(40, planet.GetComponent<Res>().metal, 3);
 
         SpaceVehicle enemy = Ship("Enemy", planet, blue.transform);
         enemy.enabled = false;
-        enemy.transform.position = new Vector3(0, 0, 30);
+        enemy.transform.position = at + new Vector3(0, 0, 30);
         Host.Frame();
         ship.SendMessage("DistressCall", enemy.transform);
         Assert.True(World.Logged("helping"));
@@ -622,7 +636,7 @@ public class UniverseTests
         GameObject home = new GameObject("Home");
         SpaceVehicle ship = Ship("Gunship", home, null);
         ship.enabled = false;
-        ship.transform.position = new Vector3(0, 0, 10);
+        ship.transform.position = new Vector3(3, 0, 0);
         GameObject mount = new GameObject("Mount");
         mount.transform.parent = ship.transform;
         mount.transform.localPosition = Vector3.zero;
@@ -634,7 +648,7 @@ public class UniverseTests
         weapon.ship = ship.gameObject;
         SpaceVehicle target = Ship("Target", home, blue.transform);
         target.enabled = false;
-        target.transform.position = new Vector3(0, 0, 15);
+        target.transform.position = new Vector3(3, 0, 8);
         Host.Frame();
         Host.Frames(10);
         Assert.Null(GameObject.Find("Bolt"));
@@ -647,7 +661,7 @@ public class UniverseTests
         Object.Destroy(ship.gameObject);
         GameObject turretBody = new GameObject("Turret");
         turretBody.SetActive(false);
-        turretBody.transform.position = new Vector3(0, 10, 15);
+        turretBody.transform.position = new Vector3(3, 10, 8);
         turretBody.AddComponent<SphereCollider>();
         Turret turret = turretBody.AddComponent<Turret>();
         turret.cannons = new[] { turretBody };
