@@ -57,10 +57,18 @@ static class Program
             case "release": Host.Release(arg); break;
             case "press": Host.Press(arg); break;
             case "click": Host.Click(arg); break;
-            case "type": Host.Queue("TextField", 0, arg); break;
+            case "type":
+                string[] t = arg.Split(' ', 2);
+                Host.Queue("TextField", int.Parse(t[0]), t.Length > 1 ? t[1] : "");
+                Host.Queue("TextArea", int.Parse(t[0]), t.Length > 1 ? t[1] : "");
+                break;
             case "slider":
                 string[] s = arg.Split(' ');
                 Host.Queue("HorizontalSlider", int.Parse(s[0]), float.Parse(s[1], CultureInfo.InvariantCulture));
+                break;
+            case "axis":
+                int cut = arg.LastIndexOf(' ');
+                Host.Axis(arg.Substring(0, cut), float.Parse(arg.Substring(cut + 1), CultureInfo.InvariantCulture));
                 break;
             case "aim":
                 GameObject target = GameObject.Find(arg);
@@ -114,6 +122,8 @@ static class Program
             Body(p, "Planet", 100, 3, 50);
             p.AddComponent<Planet>();
             p.AddComponent<Health>();
+            p.AddComponent<Gravity>();
+            p.AddComponent<Consume>();
         });
     }
 
@@ -122,11 +132,11 @@ static class Program
         return Prefab(name, p =>
         {
             Body(p, "Star", 5000, 1, 0);
+            GameObject mesh = new GameObject("Mesh");
+            mesh.transform.parent = p.transform;
             p.transform.localScale = Vector3.one * 5;
             p.AddComponent<Health>().maxHealth = 5000;
             p.AddComponent<Light>();
-            GameObject mesh = new GameObject("Mesh");
-            mesh.transform.parent = p.transform;
             mesh.AddComponent<Renderer>();
             StarLight light = p.AddComponent<StarLight>();
             light.mesh = mesh;
@@ -182,6 +192,50 @@ static class Program
         });
     }
 
+    static GameObject Shipyard()
+    {
+        return Prefab("Shipyard", p =>
+        {
+            p.AddComponent<SphereCollider>().radius = 2;
+            p.AddComponent<Res>().metal = 50;
+            p.AddComponent<Planet>();
+            p.AddComponent<ManufactureShips>();
+            p.AddComponent<Hangar>();
+        });
+    }
+
+    static GameObject Nebula()
+    {
+        return Prefab("Nebula", p =>
+        {
+            p.tag = "Nebula";
+            p.AddComponent<ParticleSystem>().emissionRate = 20;
+            p.AddComponent<Res>().hydrogen = 50;
+            p.AddComponent<Rigidbody>();
+            p.AddComponent<SphereCollider>().radius = 5;
+            Nebula cloud = p.AddComponent<Nebula>();
+            cloud.nebula = p;
+            cloud.starNumber = 3;
+            cloud.gMarks = new[] { 0f, 100f };
+            cloud.colors = new[] { new Color(0.8f, 0.2f, 0.5f), new Color(0.2f, 0.4f, 1) };
+        });
+    }
+
+    static GameObject Turret()
+    {
+        return Prefab("Turret", p =>
+        {
+            p.AddComponent<SphereCollider>();
+            GameObject cannon = new GameObject("Cannon");
+            cannon.transform.parent = p.transform;
+            Turret turret = p.AddComponent<Turret>();
+            turret.cannons = new[] { cannon };
+            turret.plasmaBolt = PlasmaBolt();
+        });
+    }
+
+    static GameObject PlasmaBolt() { return Prefab("Plasma Bolt", p => { p.AddComponent<Rigidbody>(); p.AddComponent<SphereCollider>().radius = 0.2f; }); }
+
     static void BuildMenu()
     {
         GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
@@ -209,6 +263,9 @@ static class Program
             empire.ships = new[] { Frigate() };
             empire.warHungry = name == "Red";
         }
+        GameObject shipyard = Place(Shipyard(), new Vector3(20, -10, 60));
+        shipyard.transform.parent = GameObject.Find("Red").transform;
+        shipyard.GetComponent<Planet>().empire = shipyard.transform.parent;
         GameObject reticle = new GameObject("Reticle") { tag = "Reticle" };
         reticle.AddComponent<GUITexture>().pixelInset = new Rect(0, 0, 16, 16);
         reticle.AddComponent<Target>();
@@ -216,10 +273,6 @@ static class Program
         {
             GameObject earth = Place(Planet("Earth"), new Vector3(0, -10, 60));
             earth.GetComponent<Planet>().empire = GameObject.Find("Red").transform;
-            earth.AddComponent<Gravity>();
-            earth.AddComponent<Consume>();
-            earth.AddComponent<ManufactureShips>();
-            earth.AddComponent<Hangar>();
             Place(Asteroid("Stony Asteroid"), new Vector3(8, 0, 30));
             Place(Star("Sun"), new Vector3(0, 50, 300));
         }
@@ -228,16 +281,30 @@ static class Program
         GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
         cam.SetActive(false);
         cam.AddComponent<Camera>();
+        cam.AddComponent<ImageEffectSet>();
+        cam.AddComponent<Bloom>();
+        cam.AddComponent<CameraMotionBlur>();
+        cam.AddComponent<ColorCorrectionLut>();
+        cam.AddComponent<Vignetting>();
+        cam.AddComponent<AntialiasingAsPostEffect>();
+        cam.AddComponent<CameraFly>();
+        cam.AddComponent<Zoom>();
         cam.AddComponent<MenuManager>();
         PauseMenu pause = cam.AddComponent<PauseMenu>();
         pause.blackHole = Prefab("Black Hole", b => Body(b, "Star", 1000, 1, 0));
-        pause.planet = new[] { "Earth", "Dune", "Pandora", "Fortuna", "Mars" }.Select(Planet).ToArray();
+        pause.planet = new[] { "Earth", "Dune", "Pandora", "Fortuna", "New Earth" }.Select(Planet).ToArray();
         pause.star = new[] { "Sun", "Sirius", "Betelgeuse", "Vega" }.Select(Star).ToArray();
         pause.comet = Asteroid("Comet");
-        pause.asteroidField = Prefab("Asteroid Field", p => p.AddComponent<ObjectGenerator>().objects = new[] { Asteroid("Stony Asteroid") });
-        pause.nebula = Blank("Nebula");
-        pause.turret = Blank("Turret");
-        pause.shipyard = Blank("Shipyard");
+        pause.asteroidField = Prefab("Asteroid Field", p =>
+        {
+            ObjectGenerator field = p.AddComponent<ObjectGenerator>();
+            field.objects = new[] { Asteroid("Stony Asteroid") };
+            field.offset1 = new Vector3(-40, -20, 30);
+            field.offset2 = new Vector3(40, 20, 90);
+        });
+        pause.nebula = Nebula();
+        pause.turret = Turret();
+        pause.shipyard = Shipyard();
         pause.reticles = new[] { new Texture(), new Texture() };
         NotificationManager notes = cam.AddComponent<NotificationManager>();
         notes.messageObj = Prefab("Message", p => { p.AddComponent<GUIText>(); p.AddComponent<NotificationText>(); });
@@ -247,9 +314,9 @@ static class Program
         cam.AddComponent<EmpireGUI>().frigates = new[] { Frigate() };
         cam.AddComponent<StarMaker>().star = Star("Sun");
         GPSwaper swaper = cam.AddComponent<GPSwaper>();
-        swaper.editors = new[] { Power<MassMod>(cam), Power<Resizer>(cam) };
-        swaper.weapons = new[] { Power<Laser>(cam), Power<PlasmaBolt>(cam) };
-        swaper.physics = new[] { Power<Freeze>(cam), Power<Grab>(cam), Power<Push>(cam), Power<Pull>(cam), Power<Remover>(cam), Power<Orbit>(cam) };
+        swaper.editors = new[] { Power<MassMod>(cam), Power<Resizer>(cam), Power<HealthMod>(cam) };
+        swaper.weapons = new[] { Power<Laser>(cam), Power<PlasmaBolt>(cam), Power<MissileLaunch>(cam) };
+        swaper.physics = new[] { Power<Freeze>(cam), Power<Grab>(cam), Power<Push>(cam), Power<Pull>(cam), Power<Remover>(cam), Power<Orbit>(cam), Power<Portal>(cam) };
         swaper.spawns = new[] { Power<ObjectSpawner>(cam) };
         cam.SetActive(true);
     }
@@ -272,8 +339,24 @@ static class Program
         GameObject hit = Blank("Hit");
         foreach (string field in new[] { "laserHit", "modHit" })
             typeof(T).GetField(field)?.SetValue(power, hit);
-        if (power is Orbit orbit) orbit.orbit = Prefab("Orbit Pivot", p => p.AddComponent<RotateAroundAxis>().axis = Vector3.up);
-        if (power is PlasmaBolt gun) gun.plasmaBolt = Prefab("Plasma Bolt", p => { p.AddComponent<Rigidbody>(); p.AddComponent<SphereCollider>().radius = 0.2f; });
+        GameObject pivot = Prefab("Orbit Pivot", p => p.AddComponent<RotateAroundAxis>().axis = Vector3.up);
+        if (power is Orbit orbit) orbit.orbit = pivot;
+        if (power is Portal portal) portal.orbit = pivot;
+        if (power is PlasmaBolt gun) gun.plasmaBolt = PlasmaBolt();
+        if (power is MissileLaunch launcher) launcher.plasmaBolt = Prefab("Homing Missile", p =>
+        {
+            p.AddComponent<Rigidbody>();
+            p.AddComponent<SphereCollider>().radius = 0.3f;
+            HomingMissile missile = p.AddComponent<HomingMissile>();
+            missile.explOnCol = true;
+            missile.explosion = Prefab("Missile Explosion", e =>
+            {
+                ParticleSystem sparks = e.AddComponent<ParticleSystem>();
+                sparks.loop = false;
+                sparks.duration = 0.1f;
+                e.AddComponent<Explosion1>();
+            });
+        });
         if (power is ObjectSpawner spawner) spawner.objects = new[] { Asteroid("Stony Asteroid") };
         return holder;
     }
