@@ -63,6 +63,9 @@ public class InterfaceTests
         GameObject[] rocks = Object.FindObjectsOfType(typeof(Res)).Select(r => ((Res)r).gameObject).ToArray();
         Assert.InRange(rocks.Length, 5, 10);
         Assert.All(rocks, r => Assert.InRange(r.GetComponent<Res>().metal, 5, 15));
+        Host.Press("Spawn");
+        Host.Frames(2);
+        Assert.All(rocks, r => Assert.True(r.rigidbody.velocity.magnitude > 0));
         Assert.Equal(8, PlayerPrefs.GetInt("ObjectSpawns"));
         Assert.Equal(80, Game.Experience);
     }

@@ -34,6 +34,7 @@ public class MenuTests
     public void J1_SplashLoadsTheMenuAfterTwoAndAHalfSecondsOrOnAnyKey()
     {
         Host.Reset();
+        Host.LevelOrder("Splash", "Menu");
         new GameObject("Splash").AddComponent<Splash>();
         Host.Frames(120);
         Assert.Equal("", Application.loadedLevelName);
@@ -41,6 +42,7 @@ public class MenuTests
         Assert.Equal("Menu", Application.loadedLevelName);
 
         Host.Reset();
+        Host.LevelOrder("Splash", "Menu");
         new GameObject("Splash").AddComponent<Splash>();
         Host.Frames(2);
         Host.Press("Space");
@@ -61,7 +63,10 @@ public class MenuTests
         Assert.True(World.Drew("Multiplayer Coming Soon"));
         Assert.Single(GameObject.FindGameObjectsWithTag("KongStats"));
 
-        Run.Clicks("Level Select", "Empty Sector");
+        Run.Clicks("Level Select", "Tutorial System");
+        Assert.Equal("Menu", Application.loadedLevelName);
+        Assert.True(World.Logged("Tutorial System"));
+        Run.Clicks("Empty Sector");
         Assert.Equal("Empty Sector", Application.loadedLevelName);
         Host.LoadLevel("Menu");
         Host.Frames(2);
@@ -142,6 +147,7 @@ public class MenuTests
     public void J5_LoadGameNeedsASave()
     {
         Host.Reset();
+        Host.LevelOrder("Splash", "Menu", "Loaded Level");
         MainMenu(KongStatsPrefab());
         Host.Frame();
         Run.Clicks("Load Game");
@@ -186,6 +192,7 @@ public class MenuTests
         MenuManager manager = cam.GetComponent<MenuManager>();
         cam.AddComponent<TargetInfoDisplay>();
         cam.AddComponent<EmpireGUI>();
+        Host.LevelOrder("Menu");
         Host.Frame();
 
         Host.Press("Spawn");
@@ -341,5 +348,17 @@ public class MenuTests
         Host.Frame();
         Assert.Equal(0.5f, Time.timeScale, 3);
         Assert.False(World.Drew("Time Controls"));
+
+        Host.Frame();
+        Host.Press("TimeLord");
+        Host.Frame();
+        Host.Queue("HorizontalSlider", 0, -10f);
+        Host.Frame();
+        Assert.Equal(-1, cam.GetComponent<MenuManager>().timeScale, 3);
+        float paused = Time.time;
+        Host.Press("TimeLord");
+        Host.Frames(3);
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(paused, Time.time);
     }
 }

@@ -239,6 +239,10 @@ public class PowerTests
         ClickOn(moon);
         Assert.Null(moon.transform.parent);
         Assert.True(pivot == null);
+        ClickOn(moon);
+        ClickOn(moon);
+        Assert.True(World.Logged("child of itself"));
+        Assert.Null(moon.transform.parent);
     }
 
     [Fact]

@@ -383,7 +383,7 @@ public class UniverseTests
         Assert.Equal(50, nearHealth.curHealth, 3);
         Assert.Equal(100, farHealth.curHealth);
         Host.Frame();
-        Assert.True(near.rigidbody.velocity.x > 0);
+        Assert.True(near.rigidbody.velocity.x > 0 && near.rigidbody.velocity.y > 0);
         Assert.True(boom.light.intensity > 0);
         Host.Frames(30);
         Assert.True(boom == null);

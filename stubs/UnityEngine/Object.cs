@@ -259,6 +259,12 @@ namespace UnityEngine
             get { return parentTransform; }
             set
             {
+                for (Transform t = value; t != null; t = t.parentTransform)
+                    if (t == this)
+                    {
+                        Debug.LogError("Cannot make " + name + " a child of itself or of one of its children.");
+                        return;
+                    }
                 Vector3 pos = position, scale = lossyScale;
                 Quaternion rot = rotation;
                 parentTransform?.children.Remove(this);

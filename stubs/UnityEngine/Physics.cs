@@ -43,7 +43,9 @@ namespace UnityEngine
             float distance = away.magnitude;
             if (explosionRadius > 0 && distance >= explosionRadius) return;
             float falloff = explosionRadius > 0 ? 1 - distance / explosionRadius : 1;
-            AddForce(away.normalized * explosionForce * falloff);
+            // The direction is taken as if the explosion were upwardsModifier below its centre.
+            Vector3 lifted = transform.position - (explosionPosition - Vector3.up * upwardsModifier);
+            AddForce(lifted.normalized * explosionForce * falloff);
         }
 
         public bool IsSleeping() { return sleeping; }

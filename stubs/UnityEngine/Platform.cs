@@ -102,7 +102,7 @@ namespace UnityEngine
         public static float time { get { return Scene.S.time; } }
         public static float deltaTime { get { return Scene.S.deltaTime; } }
         public static float smoothDeltaTime { get { return Scene.S.deltaTime; } }
-        public static float timeScale { get { return Scene.S.timeScale; } set { Scene.S.timeScale = value; } }
+        public static float timeScale { get { return Scene.S.timeScale; } set { if (value >= 0) Scene.S.timeScale = value; } }
         public static float fixedDeltaTime { get { return Scene.S.fixedDeltaTime; } set { Scene.S.fixedDeltaTime = value; } }
         public static float realtimeSinceStartup { get { return Scene.S.realtime; } }
         public static float timeSinceLevelLoad { get { return Scene.S.sinceLevelLoad; } }
@@ -116,7 +116,11 @@ namespace UnityEngine
         public static bool isWebPlayer { get { return false; } }
         public static int targetFrameRate { get { return Scene.S.targetFrameRate; } set { Scene.S.targetFrameRate = value; } }
 
-        public static void LoadLevel(string name) { Scene.S.pendingLevel = name; }
+        public static void LoadLevel(string name)
+        {
+            if (Scene.S.levels.ContainsKey(name) || Scene.S.levelOrder.Contains(name)) Scene.S.pendingLevel = name;
+            else Debug.LogError("Level '" + name + "' is not in the build, so it could not be loaded.");
+        }
         public static void Quit() { Scene.S.quit = true; }
 
         // No web page hosts the game here: calls are recorded and nothing answers.

@@ -217,7 +217,7 @@ namespace UnityEngine
             S.wanted.ExceptWith(S.pressOnce);
             S.pressOnce.Clear();
 
-            Physics.Step(S.deltaTime);
+            if (S.deltaTime > 0) Physics.Step(S.deltaTime);
             foreach (GameObject go in Live())
                 foreach (ParticleSystem ps in go.components.OfType<ParticleSystem>()) ps.Simulate(S.deltaTime);
 
