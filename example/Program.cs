@@ -59,8 +59,10 @@ static class Program
             case "click": Host.Click(arg); break;
             case "type":
                 string[] t = arg.Split(' ', 2);
-                Host.Queue("TextField", int.Parse(t[0]), t.Length > 1 ? t[1] : "");
-                Host.Queue("TextArea", int.Parse(t[0]), t.Length > 1 ? t[1] : "");
+                int field = int.Parse(t[0]);
+                string text = t.Length > 1 ? t[1] : "";
+                Host.Queue("TextField", field, text);
+                Host.Queue("TextArea", field, text);
                 break;
             case "slider":
                 string[] s = arg.Split(' ');
