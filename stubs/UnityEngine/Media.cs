@@ -214,8 +214,10 @@ namespace UnityEngine
         public bool playOnAwake = true;
         public bool isPlaying;
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
+        // Recorded for the host: how often Play started the clip from its beginning.
+        public int plays;
 
-        public void Play() { isPlaying = true; }
+        public void Play() { isPlaying = true; plays++; }
         public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { oneShots.Add(clip); }
