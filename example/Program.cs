@@ -191,6 +191,7 @@ static class Program
             sl.planetPrefabs = new[] { Planet("Earth"), Planet("Dune"), Planet("Pandora"), Planet("Fortuna") };
             sl.shipPrefabs = new[] { Frigate(), Frigate(), Frigate(), Frigate() };
             sl.asteroidPrefabs = new[] { Asteroid("Stony Asteroid"), Asteroid("Metallic Asteroid") };
+            sl.nebula = Nebula();
         });
     }
 

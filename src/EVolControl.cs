@@ -37,10 +37,12 @@ public class EVolControl : MonoBehaviour {
 			calcVol = regVol * ((PauseMenu)Camera.main.GetComponent(typeof(PauseMenu))).eVol;
 		
 			// Time Effect
+			// Pitch is rebuilt from the starting pitch every frame, so the random offset added
+			// below never accumulates.
 			if( timeEffect == b) {
-				// Pitch is rebuilt from the starting pitch every frame, so the random offset added
-				// below never accumulates.
 				transform.audio.pitch = initPitch * Time.timeScale;
+			} else {
+				transform.audio.pitch = initPitch;
 			}
 			
 			// Randomness

@@ -62,7 +62,8 @@ public class GPSwaper : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The editor unlock arrays are built but never stored, so editors is left unchanged.
+	/// Each editor power whose unlock level is reached is appended to editors, then the combined
+	/// list is rebuilt.
 	/// </summary>
 	public virtual void CheckUnlocks(int level)
 	{
@@ -85,6 +86,7 @@ public class GPSwaper : MonoBehaviour
 					else
 						unlocked[j] = editors[j];
 				}
+				editors = unlocked;
 			}
 			else
 				if (level == editorsUnlockLevels[i])
@@ -98,6 +100,7 @@ public class GPSwaper : MonoBehaviour
 					else
 						unlocked[j] = editors[j];
 				}
+				editors = unlocked;
 			}
 		}
 		UpdatePowers();

@@ -46,8 +46,9 @@ public partial class MenuManager : MonoBehaviour {
 					Camera.main.BroadcastMessage("EmpireMenu", false, SendMessageOptions.DontRequireReceiver);
 				}
 				// Sent after the state change so the menu shows or hides to match paused: false
-				// after Unpause, still true after a switch.
-				Camera.main.BroadcastMessage("TimeLord", paused, SendMessageOptions.DontRequireReceiver);
+				// after Unpause, still true after a switch. A refused switch leaves the open menu.
+				if (!paused || selectedMenu == MenuManager.SelectedMenu.TimeLord)
+					Camera.main.BroadcastMessage("TimeLord", paused, SendMessageOptions.DontRequireReceiver);
 			}
 			
 		//Pause Menu

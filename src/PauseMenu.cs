@@ -207,12 +207,12 @@ public class PauseMenu : MonoBehaviour
                 GUI.Box(new Rect(Screen.width / 2 - buttonWidth *0.5f, firstButtonHeight + buttonOffset * 3, buttonWidth, buttonHeight + 2), "Pixel Lights: " + pixelLights);
             pixelLights = (int)GUI.HorizontalSlider(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 4, buttonWidth, buttonHeight), pixelLights, 0, 10);
             
-            // The engine stores antialiasing as a sample count (0, 2, 4, 6 or 8). Halving it here
-            // lets the slider run in steps of 0 to 4, and doubling it again after the slider maps
-            // the step back. For example, 4x becomes step 2, and step 3 becomes 6x.
-            aaLevel /= 2;
-            aaLevel = (int)GUI.HorizontalSlider(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 6, buttonWidth, buttonHeight), aaLevel, 0, 4);
-            aaLevel *= 2;
+            // The engine stores antialiasing as a sample count (0, 2, 4 or 8). Halving it here, with
+            // 8 as step 3, lets the slider run in steps of 0 to 3, and the step is mapped back after
+            // the slider. For example, 4x becomes step 2, and step 3 becomes 8x.
+            aaLevel = aaLevel == 8 ? 3 : aaLevel / 2;
+            aaLevel = (int)GUI.HorizontalSlider(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 6, buttonWidth, buttonHeight), aaLevel, 0, 3);
+            aaLevel = aaLevel == 3 ? 8 : aaLevel * 2;
             GUI.Box(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 5, buttonWidth, buttonHeight + 2), "Antialiasing: " + aaLevel + "x");
             
             GUI.Box(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 7, buttonWidth, buttonHeight + 2), "Physics Detail: " + physIt);

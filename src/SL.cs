@@ -87,7 +87,7 @@ public class SL : MonoBehaviour {
 		nebulas = GameObject.FindGameObjectsWithTag("Nebula");
 		
 		// Using the above 'Find' arrays, create an entire list of the gameObjects
-		objs = stars.Concat(planets).Concat(ships).Concat(asteroids).ToArray();
+		objs = stars.Concat(planets).Concat(ships).Concat(asteroids).Concat(nebulas).ToArray();
 		
 		// Save how many objs we need to load
 		PlayerPrefs.SetInt("sObjsLength", objs.Length);

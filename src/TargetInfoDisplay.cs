@@ -18,6 +18,7 @@ public class TargetInfoDisplay : MonoBehaviour {
     private int empireInt = -1;
     private int empireInt2 = -1;
     private bool empireSet;
+    private bool empireSet2;
     private int permLines;
     public float maxScale = 15;
     private int offsets;
@@ -31,6 +32,8 @@ public class TargetInfoDisplay : MonoBehaviour {
 			float distance = Vector3.Distance(hit.point, transform.position);
 			// Rounds to one decimal, so 12.34 shows as 12.3.
 			float curRound = Mathf.Round(distance*10)/10;
+			// A new target needs its own empire lookups.
+			if (target != hit.transform.gameObject) { empireSet = false; empireSet2 = false; }
 			target = hit.transform.gameObject;
 			tInfo = target.name +"\n"+ "Distance: " + curRound;
 			lines += 2;
@@ -187,8 +190,8 @@ public class TargetInfoDisplay : MonoBehaviour {
             {
                 Transform curEmpire = target.GetComponent<Planet>().empire;
                 GameObject[] empires = GameObject.FindGameObjectsWithTag("Empire");
-                // The index is looked up once per opening of the panel; TargetDisplay(false)
-                // clears empireSet.
+                // The index is looked up once per opening of the panel and per target;
+                // TargetDisplay(false) and a new target clear empireSet.
                 if (!empireSet)
                 {
                     for (int i = 0; i < empires.Length; i++)
@@ -215,15 +218,15 @@ public class TargetInfoDisplay : MonoBehaviour {
             {
                 Transform curEmpire = target.GetComponent<Turret>().empire;
                 GameObject[] empires = GameObject.FindGameObjectsWithTag("Empire");
-                // Shares empireSet with the planet block, so an object with both Planet and Turret
-                // searches only once.
-                if (!empireSet)
+                // Looked up like the planet's index, with its own flag, so an object with both
+                // Planet and Turret finds both.
+                if (!empireSet2)
                 {
                     for (int i = 0; i < empires.Length; i++)
                         if (empires[i].transform == curEmpire)
                         {
                             empireInt2 = i;
-                            empireSet = true;
+                            empireSet2 = true;
                         }
                 }
 
@@ -263,6 +266,7 @@ public class TargetInfoDisplay : MonoBehaviour {
         {
             displayLevel = 0;
             empireSet = false;
+            empireSet2 = false;
         }
 	}
 }

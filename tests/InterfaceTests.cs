@@ -86,6 +86,7 @@ public class InterfaceTests
         sl.starPrefabs = new[] { Named("Sun") };
         sl.asteroidPrefabs = new[] { Named("Stony"), Named("Metallic") };
         sl.shipPrefabs = new[] { Named("Frigate") };
+        sl.nebula = Named("Nebula");
         System.Action empires = () =>
         {
             foreach (string name in new[] { "Unaligned", "Red" }) new GameObject(name) { tag = "Empire" }.AddComponent<Empire>();
@@ -99,13 +100,14 @@ public class InterfaceTests
         earth.AddComponent<Health>().maxHealth = 300;
         World.Body("Sun", "Star", new Vector3(0, 0, 100), 5, 1000);
         World.Body("Metallic Rock", "Asteroid", new Vector3(5, 5, 5)).AddComponent<MicroHealth>();
+        World.Body("Cloud", "Nebula", new Vector3(0, 30, 0)).AddComponent<Res>().hydrogen = 20;
         Host.Frame();
 
         Host.Press("Tab");
         Host.Frame();
         Run.Clicks("Save");
-        Assert.Equal(3, PlayerPrefs.GetInt("sObjsLength"));
-        int i = Enumerable.Range(0, 3).Single(n => PlayerPrefs.GetString("sName" + n) == "Earth");
+        Assert.Equal(4, PlayerPrefs.GetInt("sObjsLength"));
+        int i = Enumerable.Range(0, 4).Single(n => PlayerPrefs.GetString("sName" + n) == "Earth");
         Assert.Equal("Red", PlayerPrefs.GetString("sEmpire" + i));
         Assert.Equal(40, PlayerPrefs.GetFloat("sObj" + i + "Metal"));
         Assert.Equal(300, PlayerPrefs.GetFloat("sObj" + i + "MHealth"));
@@ -128,6 +130,7 @@ public class InterfaceTests
         Assert.Same(GameObject.Find("Red").transform, loaded.GetComponent<Planet>().empire);
         Assert.NotNull(GameObject.Find("Sun"));
         Assert.NotNull(GameObject.Find("Metallic"));
+        World.Near(new Vector3(0, 30, 0), GameObject.Find("Nebula").transform.position);
     }
 
     [Fact]
@@ -174,6 +177,12 @@ public class InterfaceTests
         Host.Frame();
         Assert.Equal(75, turret.GetComponent<Turret>().attackDist);
         Assert.Same(GameObject.Find("Red").transform, turret.GetComponent<Turret>().empire);
+        GameObject fort = World.Body("Fort", "Untagged", new Vector3(20, 0, 0));
+        fort.AddComponent<Turret>().cannons = new GameObject[0];
+        fort.AddComponent<Planet>();
+        cam.transform.rotation = Quaternion.Euler(0, 90, 0);
+        Host.Frames(2);
+        Assert.Same(GameObject.Find("Unaligned").transform, fort.GetComponent<Turret>().empire);
 
         cam.transform.rotation = Quaternion.Euler(0, 180, 0);
         Host.Frame();
@@ -347,6 +356,16 @@ public class InterfaceTests
         Host.Frame();
         Assert.True(World.Drew("Spawns\nGodPower: ObjectSpawner"));
         Assert.Equal("ObjectSpawner", active());
+        swaper.editorsUnlocks = powers(new[] { "Freeze" });
+        swaper.editorsUnlockLevels = new[] { 3 };
+        swaper.CheckUnlocks(4);
+        Host.Axis("Mouse ScrollWheel", 0);
+        foreach (string key in new[] { "Editors", "Editors", "Editors" })
+        {
+            Host.Press(key);
+            Host.Frames(2);
+        }
+        Assert.True(World.Drew("Editors\nGodPower: Freeze"));
     }
 
     [Fact]

@@ -220,6 +220,16 @@ public class MenuTests
         Run.Clicks("Exit To Menu");
         Assert.Equal("Menu", Application.loadedLevelName);
         Assert.Equal(1, Time.timeScale);
+
+        Object.DontDestroyOnLoad(PauseCamera());
+        Host.LoadLevel("Multiplayer");
+        Host.Frame();
+        Host.Press("Tab");
+        Host.Frame();
+        Host.Press("TimeLord");
+        Host.Frame();
+        Assert.True(World.Drew("Game Is Paused"));
+        Assert.False(World.Drew("Time Controls"));
     }
 
     [Fact]
@@ -295,6 +305,12 @@ public class MenuTests
         Host.Frames(2);
         Assert.Equal(0.5f, effects.volume, 3);
         Assert.Equal(0f, effects.pitch);
+        AudioSource tuned = new GameObject("Tuned").AddComponent<AudioSource>();
+        tuned.gameObject.AddComponent<EVolControl>().timeEffect = false;
+        Host.Frames(2);
+        float pitch = tuned.pitch;
+        Host.Frames(10);
+        Assert.Equal(pitch, tuned.pitch);
         Assert.Equal(0.25f, song.volume, 3);
         Assert.True(Run.Until(() => song.isPlaying));
         Assert.Single(server.Requests);
