@@ -58,7 +58,7 @@ public class Freeze : MonoBehaviour {
                 // orbiting.
                 if (CheckOrbit(hit.transform.gameObject)) RemoveOrbit(hit.transform.gameObject);
 
-                Instantiate(laserHit, hit.point, Quaternion.Euler(hit.normal));
+                Instantiate(laserHit, hit.point, Quaternion.LookRotation(hit.normal));
             }
             else if (Input.GetButton("GodPower"))
             {
@@ -82,8 +82,8 @@ public class Freeze : MonoBehaviour {
             else
                 lineRenderer.enabled = false;
 
-            // Play is called on each frame the beam is on.
-            if (lineRenderer.enabled == true) audio.Play();
+            // Play starts the clip when the beam comes on and leaves it playing while it stays on.
+            if (lineRenderer.enabled == true && !audio.isPlaying) audio.Play();
             if (lineRenderer.enabled == false) audio.Stop();
 
 

@@ -57,7 +57,7 @@ public class Grab : MonoBehaviour {
                 Vector3 point = new Vector3();
                 if (Physics.Raycast(transform.position, transform.forward, out hit, distance))
                 {
-                    Instantiate(laserHit, hit.point, Quaternion.Euler(hit.normal));
+                    Instantiate(laserHit, hit.point, Quaternion.LookRotation(hit.normal));
                     point = hit.point;
                 }
                 else point = hitObj.transform.position;
@@ -118,7 +118,7 @@ public class Grab : MonoBehaviour {
                 lineRenderer.enabled = false;
             
 
-            if (lineRenderer.enabled == true) audio.Play();
+            if (lineRenderer.enabled == true && !audio.isPlaying) audio.Play();
             if (lineRenderer.enabled == false) audio.Stop();
 
         }

@@ -44,7 +44,7 @@ public class HealthMod : MonoBehaviour{
                     (hit.transform.GetComponent(typeof(Health)) as Health).maxHealth += modRate* Time.deltaTime;
                     lineRenderer.enabled = true;
                     lineRenderer.SetPosition(1, hit.point);
-                    Instantiate(modHit, hit.point, Quaternion.Euler(hit.normal));
+                    Instantiate(modHit, hit.point, Quaternion.LookRotation(hit.normal));
                     // The new current and max values go to the hit object so its own SyncHealth
                     // receiver can update; with no receiver on the object, SendMessage logs an
                     // error.
@@ -54,7 +54,7 @@ public class HealthMod : MonoBehaviour{
                     (hit.transform.GetComponent(typeof(MicroHealth)) as MicroHealth).maxHealth += modRate* Time.deltaTime;
                     lineRenderer.enabled = true;
                     lineRenderer.SetPosition(1, hit.point);
-                    Instantiate(modHit, hit.point, Quaternion.Euler(hit.normal));
+                    Instantiate(modHit, hit.point, Quaternion.LookRotation(hit.normal));
                     hit.transform.SendMessage("SyncHealth", new Vector2((hit.transform.GetComponent(typeof(MicroHealth)) as MicroHealth).curHealth,(hit.transform.GetComponent(typeof(MicroHealth)) as MicroHealth).maxHealth));
                 }
                 // The 4th component tags the beam kind for the parent's GetLaser receiver; this
@@ -72,7 +72,7 @@ public class HealthMod : MonoBehaviour{
                     // can still go below zero; the clamp just below catches that.
                     lineRenderer.enabled = true;
                     lineRenderer.SetPosition(1, hit.point);
-                    Instantiate(modHit, hit.point, Quaternion.Euler(hit.normal));
+                    Instantiate(modHit, hit.point, Quaternion.LookRotation(hit.normal));
                     // we don't want it to go to 0 because it may cause a division by 0 error
                     if((hit.transform.GetComponent(typeof(Health)) as Health).maxHealth < 0)
                         (hit.transform.GetComponent(typeof(Health)) as Health).maxHealth = 0.1f;
@@ -82,7 +82,7 @@ public class HealthMod : MonoBehaviour{
                     (hit.transform.GetComponent(typeof(MicroHealth)) as MicroHealth).maxHealth -= modRate* Time.deltaTime;
                     lineRenderer.enabled = true;
                     lineRenderer.SetPosition(1, hit.point);
-                    Instantiate(modHit, hit.point, Quaternion.Euler(hit.normal));
+                    Instantiate(modHit, hit.point, Quaternion.LookRotation(hit.normal));
                     if((hit.transform.GetComponent(typeof(MicroHealth)) as MicroHealth).maxHealth < 0)
                         (hit.transform.GetComponent(typeof(MicroHealth)) as MicroHealth).maxHealth = 0.1f;
                     hit.transform.SendMessage("SyncHealth", new Vector2((hit.transform.GetComponent(typeof(MicroHealth)) as MicroHealth).curHealth,(hit.transform.GetComponent(typeof(MicroHealth)) as MicroHealth).maxHealth));

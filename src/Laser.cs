@@ -45,7 +45,7 @@ public class Laser : MonoBehaviour{
                 // Broadcast reaches every child of the hit transform, and objects without a Damage
                 // receiver are skipped without error.
                 hit.transform.BroadcastMessage("Damage", damage * Time.deltaTime, SendMessageOptions.DontRequireReceiver);
-                Instantiate(laserHit, hit.point, Quaternion.Euler(hit.normal));
+                Instantiate(laserHit, hit.point, Quaternion.LookRotation(hit.normal));
             }
                 // these two need no code except for the visual effect because nothin is effected.
                 // we just show the client that it missed (it could just miss if it goes too fast or if they
@@ -63,7 +63,7 @@ public class Laser : MonoBehaviour{
             }
             //this is how we do sound effects for the laser.
             //we check if we can hear it first, then toggle the volume of the audiosource (in my case I named it audio)
-            if(lineRenderer.enabled == t)
+            if(lineRenderer.enabled == t && !audio.isPlaying)
                 audio.Play();
             if(!lineRenderer.enabled)
                 audio.Stop();

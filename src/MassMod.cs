@@ -35,7 +35,7 @@ public class MassMod : MonoBehaviour{
                 lineRenderer.enabled = true;
                 lineRenderer.SetPosition(1, hit.point);
                 //instantiate for the hit effect that is supposed to go with the color of whatever we hit
-                Instantiate(modHit, hit.point, Quaternion.Euler(hit.normal));
+                Instantiate(modHit, hit.point, Quaternion.LookRotation(hit.normal));
                 //if there is a rigidbody take our modRate times time
                 if(hit.rigidbody)
                     hit.rigidbody.mass += modRate* Time.deltaTime;
@@ -47,7 +47,7 @@ public class MassMod : MonoBehaviour{
             else if(Input.GetMouseButton(1) && Physics.Raycast(transform.position, transform.forward, out hit, distance)){
                 lineRenderer.enabled = true;
                 lineRenderer.SetPosition(1, hit.point);
-                Instantiate(modHit, hit.point, Quaternion.Euler(hit.normal));
+                Instantiate(modHit, hit.point, Quaternion.LookRotation(hit.normal));
                 if(hit.rigidbody){
                     float mRate = modRate* Time.deltaTime;
                     // The step is skipped, not clamped, when it would leave 0.1 or less, so mass

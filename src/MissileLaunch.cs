@@ -8,8 +8,8 @@ public class MissileLaunch : MonoBehaviour{
     public GameObject plasmaBolt;
     public float fireRate = 0.5f; //Variable of time between non-simultaneous clicks of the mouse(seconds)
     /// <summary>
-    /// The negative base is lifted by the level. Level 1 gives -0.25 + 0.15 = -0.1, which is raised
-    /// to minFireRate 0.1; level 4 gives 0.35 seconds. So the delay gets longer as the level rises.
+    /// Each level takes levelMod off this base, and the delay never drops below minFireRate. Level 1
+    /// gives -0.25 - 0.15 = -0.4, which is raised to minFireRate 0.1.
     /// </summary>
     public float initFireRate = -0.25f; // The value that it is set back to after receiving player upgrades
     public float minFireRate = 0.1f; //Variable for the shortest time between clicks that the user can get through their upgrades
@@ -25,8 +25,8 @@ public class MissileLaunch : MonoBehaviour{
 
     void  Update (){
 
-        //increment the fireRate by the levelMod for each level the user has, then use PlayerPrefs to find the amount of levels they have
-        fireRate = initFireRate + levelMod*PlayerPrefs.GetInt("GL", 1);
+        //decrement the fireRate by the levelMod for each level the user has, then use PlayerPrefs to find the amount of levels they have
+        fireRate = initFireRate - levelMod*PlayerPrefs.GetInt("GL", 1);
         if(fireRate < minFireRate)
             fireRate = minFireRate;
         RaycastHit hit = new RaycastHit();

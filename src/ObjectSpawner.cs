@@ -27,8 +27,8 @@ public class ObjectSpawner : MonoBehaviour{
             Spawn();
     }
     public virtual void  Spawn (){
-        //increment the fireRate by the levelMod for each level the user has, then use PlayerPrefs to find the amount of levels they have
-        fireRate = initFireRate + levelMod*PlayerPrefs.GetInt("GL", 1);
+        //decrement the fireRate by the levelMod for each level the user has, then use PlayerPrefs to find the amount of levels they have
+        fireRate = initFireRate - levelMod*PlayerPrefs.GetInt("GL", 1);
         if(fireRate < minFireRate)
             fireRate = minFireRate;
         RaycastHit hit = new RaycastHit();

@@ -83,7 +83,8 @@ public class Orbit : MonoBehaviour {
         dupeObj.transform.parent = hitObj2.transform;
 
         //Activates kongregate experience
-        GameObject.FindWithTag("KongStats").BroadcastMessage("GPUse", "physics", SendMessageOptions.DontRequireReceiver);
+        if(GameObject.FindWithTag("KongStats"))
+            GameObject.FindWithTag("KongStats").BroadcastMessage("GPUse", "physics", SendMessageOptions.DontRequireReceiver);
         Camera.main.BroadcastMessage("Experience", experience);
     }
 }

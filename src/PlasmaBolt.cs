@@ -15,9 +15,9 @@ public class PlasmaBolt : MonoBehaviour {
     public int experience = 5; // this numeric value is how much gp/resource the weapon uses every time the mouse button is pressed
 
     void  Update (){
-        // Level 1 gives -0.25 + 0.15 = -0.1, which is raised to 0.1 seconds. Each further level
-        // adds 0.15 seconds.
-        fireRate = initFireRate + levelMod*PlayerPrefs.GetInt("GL", 1);
+        // Each level takes 0.15 seconds off; the delay never drops below minFireRate, so level 1
+        // gives -0.25 - 0.15 = -0.4, which is raised to 0.1 seconds.
+        fireRate = initFireRate - levelMod*PlayerPrefs.GetInt("GL", 1);
         if(fireRate < minFireRate)
             fireRate = minFireRate;
 

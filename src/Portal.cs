@@ -39,8 +39,8 @@ public class Portal : MonoBehaviour
 				if (hitObj1 != null && hitObj2 == null)
 				{
 					// Only an unparented object is attached, which keeps one already orbiting from
-					// being reparented a second time.
-					if (hitObj1.transform.parent == null && hitObj1 != hitObj2)
+					// being reparented a second time, or from orbiting itself.
+					if (hitObj1.transform.parent == null && hitObj1 != raycastHit.transform.gameObject)
 					{
 						hitObj2 = raycastHit.transform.gameObject;
 						GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(orbit, hitObj2.transform.position, hitObj2.transform.rotation);
@@ -56,7 +56,7 @@ public class Portal : MonoBehaviour
 						hitObj1 = null;
 						hitObj2 = null;
 					}
-					else if ((bool)raycastHit.transform.parent.parent && (bool)(RotateAroundAxis)raycastHit.transform.parent.GetComponent(typeof(RotateAroundAxis)))
+					else if ((bool)raycastHit.transform.parent && (bool)raycastHit.transform.parent.parent && (bool)(RotateAroundAxis)raycastHit.transform.parent.GetComponent(typeof(RotateAroundAxis)))
 					{
 						// Detaching first keeps hitObj1 alive when its former parent is destroyed.
 						Transform parent = hitObj1.transform.parent;

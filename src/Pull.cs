@@ -47,7 +47,10 @@ public class Pull : MonoBehaviour
 			// button is held.
 			if (Input.GetButtonDown("GodPower") && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance))
 			{
-				GameObject.FindWithTag("KongStats").BroadcastMessage("GPUse", "physics", SendMessageOptions.DontRequireReceiver);
+				if (GameObject.FindWithTag("KongStats") != null)
+				{
+					GameObject.FindWithTag("KongStats").BroadcastMessage("GPUse", "physics", SendMessageOptions.DontRequireReceiver);
+				}
 				Camera.main.BroadcastMessage("Experience", experience);
 			}
 		}

@@ -39,7 +39,7 @@ public class Remover : MonoBehaviour
 			{
 				lineRenderer.enabled = true;
 				lineRenderer.SetPosition(1, raycastHit.point);
-				UnityEngine.Object.Instantiate(laserHit, raycastHit.point, Quaternion.Euler(raycastHit.normal));
+				UnityEngine.Object.Instantiate(laserHit, raycastHit.point, Quaternion.LookRotation(raycastHit.normal));
 				// The object stored in hb is destroyed on its own because it may not be a child of
 				// the target.
 				if ((bool)(Health)raycastHit.transform.GetComponent(typeof(Health)))

@@ -75,7 +75,7 @@ public class Resizer : MonoBehaviour
 					raycastHit.transform.localScale = vector;
 					lineRenderer.enabled = true;
 					lineRenderer.SetPosition(1, raycastHit.point);
-					UnityEngine.Object.Instantiate(modHit, raycastHit.point, Quaternion.Euler(raycastHit.normal));
+					UnityEngine.Object.Instantiate(modHit, raycastHit.point, Quaternion.LookRotation(raycastHit.normal));
 				}
 			}
 			else if (Input.GetMouseButton(1) && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance))
@@ -97,7 +97,7 @@ public class Resizer : MonoBehaviour
 					raycastHit.transform.localScale = vector2;
 					lineRenderer.enabled = true;
 					lineRenderer.SetPosition(1, raycastHit.point);
-					UnityEngine.Object.Instantiate(modHit, raycastHit.point, Quaternion.Euler(raycastHit.normal));
+					UnityEngine.Object.Instantiate(modHit, raycastHit.point, Quaternion.LookRotation(raycastHit.normal));
 				}
 			}
 			else

@@ -44,6 +44,7 @@ public class PowerTests
         LineRenderer beam = laser.GetComponent<LineRenderer>();
         Assert.True(beam.enabled);
         World.Near(new Vector3(0, 0, 19), beam.GetPosition(1));
+        Assert.Equal(1, laser.audio.plays);
         Assert.InRange(health.curHealth, 1000 - 225 - 5, 1000 - 225 + 5);
         Host.Release("GodPower");
         Host.Frame();
@@ -106,7 +107,8 @@ public class PowerTests
     [Fact]
     public void J25_FreezeStopsTheTargetAndTakesItOutOfOrbit()
     {
-        Power<Freeze>().laserHit = hitEffect;
+        Freeze freeze = Power<Freeze>();
+        freeze.laserHit = hitEffect;
         GameObject pivot = new GameObject("Orbit");
         pivot.AddComponent<RotateAroundAxis>();
         GameObject rock = Target();
@@ -115,6 +117,7 @@ public class PowerTests
         rock.rigidbody.angularVelocity = Vector3.one;
         Host.Frame();
         HoldFor("GodPower", 2);
+        Assert.Equal(1, freeze.audio.plays);
         Assert.Equal(Vector3.zero, rock.rigidbody.velocity);
         Assert.Equal(Vector3.zero, rock.rigidbody.angularVelocity);
         Assert.Null(rock.transform.parent);
@@ -175,6 +178,10 @@ public class PowerTests
         HoldFor("GodPower", 50);
         Assert.InRange(light.velocity.z, -16, -14);
         Assert.Equal(1, Used("PhysicsUsed"));
+        Object.Destroy(GameObject.FindWithTag("KongStats"));
+        Host.Frame();
+        HoldFor("GodPower", 1);
+        Assert.Equal(10, Game.Experience);
     }
 
     [Fact]
@@ -224,6 +231,11 @@ public class PowerTests
         Assert.Null(moon.transform.parent);
         Assert.True(pivot == null);
         Assert.Equal(8, Game.Experience);
+        Object.Destroy(GameObject.FindWithTag("KongStats"));
+        ClickOn(moon);
+        ClickOn(centre);
+        Assert.Same(centre.transform, moon.transform.parent.parent);
+        Assert.Equal(16, Game.Experience);
 
         Power<Portal>().orbit = OrbitPivot();
         moon = World.Body("Moon", "Planet", new Vector3(10, 0, 30));
@@ -241,8 +253,13 @@ public class PowerTests
         Assert.True(pivot == null);
         ClickOn(moon);
         ClickOn(moon);
-        Assert.True(World.Logged("child of itself"));
         Assert.Null(moon.transform.parent);
+        Assert.Empty(Object.FindObjectsOfType(typeof(RotateAroundAxis)));
+        ClickOn(centre);
+        ClickOn(moon);
+        ClickOn(centre);
+        Assert.Same(centre.transform, moon.transform.parent.parent);
+        Assert.False(World.Logged("Exception"));
     }
 
     [Fact]
@@ -251,6 +268,7 @@ public class PowerTests
         PlasmaBolt gun = Power<PlasmaBolt>();
         gun.plasmaBolt = Host.Prefab("Bolt");
         gun.plasmaBolt.AddComponent<Rigidbody>();
+        PlayerPrefs.SetInt("GL", 3);
         Host.Frame();
         HoldFor("GodPower", 50);
         GameObject[] bolts = Object.FindObjectsOfType(typeof(Rigidbody)).Select(r => ((Rigidbody)r).gameObject).ToArray();
@@ -269,9 +287,9 @@ public class PowerTests
         Host.Frame();
         HoldFor("GodPower", 50);
         HomingMissile[] fired = Object.FindObjectsOfType(typeof(HomingMissile)).Cast<HomingMissile>().ToArray();
-        Assert.Equal(3, fired.Length);
+        Assert.InRange(fired.Length, 9, 10);
         Assert.All(fired, m => Assert.Same(rock, m.target));
-        Assert.Equal(3, Used("WeaponsUsed"));
+        Assert.Equal(fired.Length, Used("WeaponsUsed"));
     }
 
     [Fact]
@@ -282,6 +300,7 @@ public class PowerTests
         rock.AddComponent<Rigidbody>().mass = 10;
         rock.AddComponent<Res>().metal = 20;
         spawner.objects = new[] { rock };
+        PlayerPrefs.SetInt("GL", 3);
         Host.Frame();
         HoldFor("GodPower", 25);
         Res[] thrown = Object.FindObjectsOfType(typeof(Res)).Cast<Res>().ToArray();
