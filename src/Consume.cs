@@ -68,7 +68,7 @@ public class Consume : MonoBehaviour
 				}
 			
 				// Emission grows in proportion to mass; doubling mass doubles the rate.
-				if ( particles ) { particles.emissionRate = rigidbody.mass/initMass*initERate; }
+				if ( particles ) { particles.emissionRate = rigidbody.mass/initMass*particles.emissionRate; }
 			
 				if ( collide.gameObject.GetComponent("Health") ) 
 				{ 
@@ -85,7 +85,7 @@ public class Consume : MonoBehaviour
 				}
 			
 				else if ( Application.loadedLevelName != "Multiplayer" ) { Destroy(collide.gameObject); }
-				else { Camera.main.SendMessage("DestroyObject", collide.gameObject ); }
+				else { Camera.main.SendMessage("DestroyObj", collide.gameObject ); }
 				
 				if ( ((Health)transform.GetComponent(typeof(Health))) )
 				{

@@ -37,9 +37,10 @@ public class Explosion1 : MonoBehaviour {
 			}
 			
 			// Distance is measured to the target's pivot, so a large body whose pivot lies outside
-			// the radius takes negative damage.
+			// the radius takes no damage rather than negative damage.
 			var distance = Vector3.Distance(hit.transform.position, center);
 			var damage = (((radius - distance) / radius) * maxDamage);
+			if (!(damage >= 0)) damage = 0;
 			
 			// Damage is sent upward through the hierarchy, so a parent object that owns the health
 			// also receives it.

@@ -8,6 +8,7 @@ public class ExplosiveDevice : MonoBehaviour {
 	public GameObject explosion;
 	public bool explOnCol;
 	public float health;
+	private bool exploded;
 	
 	public ExplosiveDevice() {
 		delay = 5.0f;
@@ -48,9 +49,11 @@ public class ExplosiveDevice : MonoBehaviour {
 	
 	/// <summary>
 	/// The object is destroyed here, which keeps a second explosion from being spawned on a later
-	/// frame.
+	/// frame; exploded keeps one from being spawned in the same frame.
 	/// </summary>
 	public void Explode() {
+		if (exploded) return;
+		exploded = true;
 		Instantiate(explosion, transform.position, transform.rotation);
 		Destroy(gameObject);
 	}

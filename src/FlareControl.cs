@@ -28,8 +28,10 @@ public class FlareControl : MonoBehaviour {
 	/// </summary>
 	public void Update () {
 		var g = true;
-		if (transform.parent == null)
+		if (transform.parent == null) {
 			Destroy(gameObject);
+			return;
+		}
 		if ((distanceAffect == g) && (parentLightAffect == g)){
 			var distance = Vector3.Distance(Camera.main.transform.position, transform.position);
 			// Dividing by the square root of distance squared times distanceMod gives distance

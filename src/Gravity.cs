@@ -22,12 +22,14 @@ public class Gravity : MonoBehaviour
 		// Reach is recomputed only when mass changed since the last NewDist.
 		if ( rigidbody.mass != initMass ) { NewDist(); }
 		cs = Physics.OverlapSphere(transform.position, gravityDist);
+		System.Collections.Generic.List<Rigidbody> pulled = new System.Collections.Generic.List<Rigidbody>();
 		
 		foreach ( Collider c in cs ) 
 		{ 
 			Rigidbody rb = c.attachedRigidbody;
-			// Skips colliders without a rigidbody and this body's own colliders.
-			if ( rb && rb != rigidbody ) { this.ApplyGravity(rb); }
+			// Skips colliders without a rigidbody, this body's own colliders and bodies already
+			// pulled through another of their colliders.
+			if ( rb && rb != rigidbody && !pulled.Contains(rb) ) { pulled.Add(rb); this.ApplyGravity(rb); }
 		}
 	}
 

@@ -22,11 +22,13 @@ public class MassSizeFromResources : MonoBehaviour {
 	
 	/// <summary>
 	/// Scale and mass follow the ratio of current metal to starting metal, floored at 1%; scale
-	/// only changes while the starting scale is below maxScale.
+	/// only changes while the starting scale is below maxScale. Without starting metal there is no
+	/// ratio, so scale and mass stay as they started.
 	/// </summary>
 	public void Update () {
 	
-		sizeMod = ((GetComponent(typeof(Res)) as Res).metal) / initRes;
+		if (initRes > 0) sizeMod = ((GetComponent(typeof(Res)) as Res).metal) / initRes;
+		else sizeMod = 1;
 		if (!(sizeMod >= 0.01f)) sizeMod = 0.01f;
 		
 		if (!(initScale.magnitude >= maxScale))
@@ -38,7 +40,6 @@ public class MassSizeFromResources : MonoBehaviour {
 	
 	public void SetInits() {
 	
-		// If the starting metal is 0, the ratio above divides by zero.
 		initRes = ((GetComponent(typeof(Res)) as Res)).metal;
 		initMass = rigidbody.mass;
 		initScale = transform.localScale;

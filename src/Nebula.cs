@@ -79,10 +79,10 @@ public class Nebula : MonoBehaviour
 			float r = nebColor.r * (1 + UnityEngine.Random.Range(-0.01f,0.01f));
 			float g = nebColor.g * (1 + UnityEngine.Random.Range(-0.01f,0.01f));
 			float b = nebColor.b * (1 + UnityEngine.Random.Range(-0.01f,0.01f));
-			nebColor = new Color(r, g, b);
+			nebColor = new Color(r, g, b, nebColor.a);
 		}
 		else
-			nebColor = new Color(nebColor.r + 0.05f, nebColor.g + 0.05f, nebColor.b + 0.05f);
+			nebColor = new Color(nebColor.r + 0.05f, nebColor.g + 0.05f, nebColor.b + 0.05f, nebColor.a);
 		
 		// Particle colour eases toward nebColor at 15% of frame time, so drift is gradual.
 		particles.startColor = Color.Lerp(particles.startColor, nebColor, Time.deltaTime * .15f);
@@ -97,7 +97,8 @@ public class Nebula : MonoBehaviour
 			if (collide.gameObject.GetComponent(typeof(Nebula)) != null)
 			{
 				Color value = collide.transform.particleSystem.startColor;
-				Color b = new Color(nebColor.r * .7f + value.r * .3f, nebColor.g * .7f + value.g * .3f, nebColor.b * .7f + value.b * .3f);
+				Color b = new Color(nebColor.r * .7f + value.r * .3f, nebColor.g * .7f + value.g * .3f, nebColor.b * .7f + value.b * .3f, nebColor.a * .7f + value.a * .3f);
+				nebColor = b;
 				Rescale();
 				ResetInits();
 				// Other scripts on this object may listen for SetInits after the merge.
@@ -209,17 +210,17 @@ public class Nebula : MonoBehaviour
 		}
 		
 		// An all-zero sum means no coloured neighbours were found, and it also stops a divide by a
-		// zero count or weight.
+		// zero weight.
 		if(cumColor != Vector4.zero){
 			// Neighbours are weighted by distance, so farther clouds count more.
-			newNeb = new Color(cumColor.x / localList.length / w, cumColor.y / localList.length / w, cumColor.z / localList.length / w, cumColor.w / localList.length / w);
+			newNeb = new Color(cumColor.x / w, cumColor.y / w, cumColor.z / w, cumColor.w / w);
 		
 			float r2 = (nebColor.r * 0.6f) + (newNeb.r * 0.4f);
 			float g2 = (nebColor.g * 0.6f) + (newNeb.g * 0.4f);
 			float b2 = (nebColor.b * 0.6f) + (newNeb.b * 0.4f);
 			float a2 = (nebColor.a * 0.6f) + (newNeb.a * 0.4f);
 			// The result keeps 60% of the own colour and takes 40% from the neighbours.
-			nebColor = new Color(r2, g2, b2);
+			nebColor = new Color(r2, g2, b2, a2);
 			particles.startColor = nebColor;
 		}
 	}

@@ -59,9 +59,9 @@ public class PlanetChunks : MonoBehaviour
 			float mass = (tMass * (1.0f - randSize + sizeRandMod));
 			
 			
-			// Metal divides by number times (1 - randMetal + jitter); this divisor is 0 when the
-			// jitter equals randMetal - 1.
-			float mertle = metal / (number * (1.0f - randMetal + sizeRandMod));
+			// Like mass, metal takes the even share times (1 - randMetal + jitter), so a larger
+			// chunk holds more metal.
+			float mertle = metal / number * (1.0f - randMetal + sizeRandMod);
 			
 			
 			float forceMod = chunkForce * avgSize;

@@ -26,6 +26,10 @@ public class Res : MonoBehaviour
 		{
 			metal = maxMetal;
 		}
+		if (fuel > maxFuel)
+		{
+			fuel = maxFuel;
+		}
 		// Hydrogen above its maximum is broadcast as NewNebula with the excess amount, e.g. 130 of
 		// 100 sends 30, before it is clamped.
 		if (hydrogen > maxHydrogen)

@@ -408,7 +408,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 		{
 			// A ship with no home takes its empire's ManufactureShips object as home; if none
 			// exists, or the empire is Unaligned, the ship is destroyed through Death.
-			if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(this.empire, "Unaligned") && (bool)(((ManufactureShips)this.empire.GetComponentInChildren(typeof(ManufactureShips)))))
+			if ((bool)this.empire && this.empire.name != "Unaligned" && (bool)(((ManufactureShips)this.empire.GetComponentInChildren(typeof(ManufactureShips)))))
 			{
 				this.home = ((ManufactureShips)this.empire.GetComponentInChildren(typeof(ManufactureShips))).gameObject;
 			}
@@ -477,8 +477,8 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 			this.Explore();
 		}
 		var playingSound = true;
-		// Play is called every frame the beam is on, which restarts the clip each frame.
-		if ((this.lineRenderer != null) && this.lineRenderer.enabled == playingSound)
+		// Play starts the clip when the beam comes on and leaves it playing while it stays on.
+		if ((this.lineRenderer != null) && this.lineRenderer.enabled == playingSound && !this.audio.isPlaying)
 		{
 			this.audio.Play();
 		}
@@ -505,7 +505,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 				var obsPoint = obstacle.ClosestPointOnBounds(this.transform.position);
 				var dotVec = UnityEngine.Vector3.Normalize(obsPoint - this.transform.position) * this.transform.localScale.x * this.avoidCalcRadius;
 				var dist = UnityEngine.Vector3.Distance(obsPoint, this.transform.position);
-				var forceVec = obsPoint - dotVec;
+				var forceVec = obsPoint - this.transform.position - dotVec;
 				if (!(forceVec.magnitude <= 0.01f))
 				{
 					// Gravity bodies push the ship away with a force proportional to the product
@@ -514,13 +514,13 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 					var force = 0.5f * ((this.transform.rigidbody.mass * obstacle.rigidbody.mass) / UnityEngine.Mathf.Pow(dist, 2));
 					if ((force > this.maxAvoid / 2 * this.rigidbody.mass) && !(obstacle.tag == "Asteroid"))
 					{
-						force = this.maxAvoid / 2;
+						force = this.maxAvoid / 2 * this.rigidbody.mass;
 					}
 					else
 					{
 						if (force > this.maxAvoid * this.rigidbody.mass)
 						{
-							force = this.maxAvoid;
+							force = this.maxAvoid * this.rigidbody.mass;
 						}
 					}
 					this.rigidbody.AddForce(forceVec.normalized * -force);
@@ -530,16 +530,14 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 			{
 				var obsPoint = obstacle.ClosestPointOnBounds(this.transform.position);
 				var dotVec = UnityEngine.Vector3.Normalize(obsPoint - this.transform.position) * this.transform.localScale.x * this.avoidCalcRadius;
-				// Unlike the gravity case, this distance is measured from the offset vector dotVec
-				// rather than from the ship's position.
-				var dist = UnityEngine.Vector3.Distance(obsPoint, dotVec);
-				var forceVec = obsPoint - dotVec;
+				var dist = UnityEngine.Vector3.Distance(obsPoint, this.transform.position);
+				var forceVec = obsPoint - this.transform.position - dotVec;
 				if (!(forceVec.magnitude <= 0.01f))
 				{
 					var shipForce = (this.transform.rigidbody.mass + obstacle.rigidbody.mass) / UnityEngine.Mathf.Pow(dist, 2);
 					if (shipForce > this.maxAvoid * this.rigidbody.mass)
 					{
-						shipForce = this.maxAvoid;
+						shipForce = this.maxAvoid * this.rigidbody.mass;
 					}
 					this.rigidbody.AddForce(forceVec.normalized * -shipForce);
 				}

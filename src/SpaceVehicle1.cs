@@ -151,7 +151,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 			if(secondary && destDistance <= attackDist2 && Time.time >= nextFire2){
 				if(secondaryAdvanced == at){
 					// aim at predicted location of target
-					float projectileTravelTime = destDistance / plasmaSpeed;
+					float projectileTravelTime = destDistance / secondarySpeed;
 					
 					
 					Vector3 futurePos = destination.position + (((Rigidbody)destination.GetComponent(typeof(Rigidbody))).velocity * projectileTravelTime); 
@@ -269,7 +269,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 		
 		// Mining audio follows the beam: it plays while the line renderer is on and stops when it
 		// is off.
-		if(lineRenderer != null && lineRenderer.enabled == at){
+		if(lineRenderer != null && lineRenderer.enabled == at && !audio.isPlaying){
 			audio.Play();
 		}
 		if(lineRenderer != null && lineRenderer.enabled == false){
@@ -287,15 +287,15 @@ public class SpaceVehicle1 : MonoBehaviour {
 				// scale, so the push acts from near the hull, not the centre.
 				Vector3 thirdPoint = Vector3.Normalize(closestPoint - transform.position)*transform.localScale.x*avoidCalcRadius;
 				float dist= Vector3.Distance(closestPoint, transform.position);
-				Vector3 distVector = closestPoint - thirdPoint;
+				Vector3 distVector = closestPoint - transform.position - thirdPoint;
 				if(distVector.magnitude > 0.01){
 					// Gravity-like repulsion that falls off with distance squared. Non-asteroid
 					// bodies are capped at half of maxAvoid, asteroids at maxAvoid.
 					float force = (0.8f*transform.rigidbody.mass*c.rigidbody.mass/(Mathf.Pow(dist,2)));
 					if(force > maxAvoid/2*rigidbody.mass && c.tag != "Asteroid"){
-						force = maxAvoid/2;
+						force = maxAvoid/2*rigidbody.mass;
 					}else if(force > maxAvoid*rigidbody.mass){
-						force = maxAvoid;
+						force = maxAvoid*rigidbody.mass;
 					}
 					rigidbody.AddForce(distVector.normalized*-force);
 				}
@@ -305,12 +305,12 @@ public class SpaceVehicle1 : MonoBehaviour {
 			if(c.tag == "Ship" && Time.timeScale > 0 && c.gameObject != gameObject){
 				Vector3 closestPoint = c.ClosestPointOnBounds(transform.position);
 				Vector3 thirdPoint = Vector3.Normalize(closestPoint - transform.position)*transform.localScale.x*avoidCalcRadius;
-				float dist = Vector3.Distance(closestPoint, thirdPoint);
-				Vector3 distVector = closestPoint - thirdPoint;
+				float dist = Vector3.Distance(closestPoint, transform.position);
+				Vector3 distVector = closestPoint - transform.position - thirdPoint;
 				if(distVector.magnitude > 0.01){
 					float force = (500*transform.rigidbody.mass+300)/Mathf.Pow(dist,2);
 					if(force > maxAvoid*rigidbody.mass){
-						force = maxAvoid;
+						force = maxAvoid*rigidbody.mass;
 					}
 					rigidbody.AddForce(distVector.normalized*-force);
 				}
@@ -401,7 +401,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 	
 	public virtual void PrimaryFire(Vector3 vector){
 		// Each bolt is kept from hitting this ship's own colliders, including child colliders.
-		GameObject clone = (GameObject)Instantiate(plasmaBolt, (cannon.transform.position), Quaternion.Euler(transform.forward));
+		GameObject clone = (GameObject)Instantiate(plasmaBolt, (cannon.transform.position), Quaternion.LookRotation(transform.forward));
 		clone.name= plasmaBolt.name;
 		if(collider){
 			Physics.IgnoreCollision(clone.collider, collider);
@@ -424,7 +424,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 	}
 	
 	public virtual void SecondaryFire(Vector3 vector){ // secondaries fire from secondaries array in session with sec
-		GameObject clone = (GameObject)Instantiate(secondary, (secondaries[sec].transform.position), Quaternion.Euler(transform.forward));
+		GameObject clone = (GameObject)Instantiate(secondary, (secondaries[sec].transform.position), Quaternion.LookRotation(transform.forward));
 		clone.name= secondary.name;
 		if(collider){
 			Physics.IgnoreCollision(clone.collider, collider);

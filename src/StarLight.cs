@@ -38,19 +38,18 @@ public class StarLight : MonoBehaviour {
 	/// <summary>
 	/// temperatures must be in ascending order, with colors, intensities, ranges and names of the
 	/// same length. The loop uses the first entry above the current temperature and blends it with
-	/// the one before.
+	/// the one before; a temperature below the first entry takes the first entry.
 	/// </summary>
 	public void PickTemperature() {
 		
 		var foundRange = false;
-		for (var i = 0; i < temperatures.Length; i++){
+		for (var i = 1; i < temperatures.Length; i++){
 			if ((temperatures[i] > temperature) && !foundRange){
-				// If the first entry is already above the temperature, i-1 becomes -1 and the
-				// index is out of range.
 				var tempDif = temperatures[i] - temperatures[i-1]; //cut off higher temp from lower
 				// As an example, with 5000 and 6000 around a temperature of 5760, tempMod is 0.76.
 				var tempMod = ((temperature - temperatures[i-1]) / tempDif); //Make modifier based on how close the temperature is below the one that is higher
 				if (tempMod > 1) tempMod = 1;	                            //If it is, just set to 1
+				if (tempMod < 0) tempMod = 0;
 				// Texture tiling grows with size, one extra tile per 2.5 units; for example, a
 				// combined scale of 5 gives 3.
 				var tempScale = Mathf.RoundToInt((mesh.transform.localScale.x * transform.localScale.x) / 2.5f) + 1;

@@ -75,7 +75,7 @@ public class Turret : MonoBehaviour {
 	}
 	
 	void PrimaryFire(Vector3 vector) {
-		GameObject plasma = (GameObject)Instantiate(plasmaBolt,cannons[cInt].transform.position,Quaternion.Euler(transform.forward));
+		GameObject plasma = (GameObject)Instantiate(plasmaBolt,cannons[cInt].transform.position,Quaternion.LookRotation(transform.forward));
 		plasma.name = plasmaBolt.name;
 		nextFire = Time.time + fireRate;
 		

@@ -44,6 +44,7 @@ public class Weapon : MonoBehaviour {
 		float tempDistance = Mathf.Infinity;
 		enemy= null;
 		foreach(Rigidbody r in objects){
+			tempDistance = Mathf.Infinity;
 			// Unaligned turrets fire on any ship from another home; aligned turrets fire only on
 			// ships whose empire is in warringEmpires.
 			if(r.tag == "Ship" && empire != null ){
@@ -61,8 +62,7 @@ public class Weapon : MonoBehaviour {
 					}
 				}
 			}
-			// tempDistance is not reset per body, so a non-hostile body can reuse a hostile's
-			// distance; strict less-than stops it from replacing that hostile as best.
+			// Only a hostile ship has a finite tempDistance, so no other body can be picked.
 			if(tempDistance < bestDistance && tempDistance <= fireRadius && !(Vector3.Angle(r.transform.position - transform.position, transform.forward)> fireAngle) ){ // AND facing roughly at the object
 				best= r.gameObject;
 				bestDistance= tempDistance;
@@ -92,7 +92,7 @@ public class Weapon : MonoBehaviour {
 			
 		}
 		
-		GameObject clone = (GameObject)Instantiate(projectile, transform.position, Quaternion.Euler(vector));
+		GameObject clone = (GameObject)Instantiate(projectile, transform.position, Quaternion.LookRotation(vector));
 		clone.name= projectile.name;
 		clone.rigidbody.AddForce(vector*fireSpeed, ForceMode.VelocityChange);
 		

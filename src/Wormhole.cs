@@ -17,7 +17,8 @@ public class Wormhole : MonoBehaviour
 		// inside the exit trigger.
 		col.transform.position = pairedPortal.transform.parent.position + vector + pairedPortal.transform.forward;
 		Quaternion rotation = col.transform.rotation;
-		rotation.SetEulerRotation( eulerAngles + pairedPortal.transform.parent.rotation.eulerAngles);
+		rotation.SetEulerRotation( (eulerAngles + pairedPortal.transform.parent.rotation.eulerAngles) * Mathf.Deg2Rad);
+		col.transform.rotation = rotation;
 	}
 
 	public virtual void Main()

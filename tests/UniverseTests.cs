@@ -73,6 +73,22 @@ public class UniverseTests
         Assert.True(planet == null);
         Assert.True(twin != null);
         Assert.Equal(30, big.rigidbody.mass);
+
+        Object.DontDestroyOnLoad(Camera.main.gameObject);
+        Host.LoadLevel("Multiplayer");
+        NetworkLayer network = Camera.main.gameObject.AddComponent<NetworkLayer>();
+        World.Body("Big", "Planet", Vector3.zero, 1, 20).AddComponent<Consume>();
+        GameObject rock = World.Body("Rock", "Asteroid", new Vector3(1.5f, 0, 0), 1, 10);
+        rock.AddComponent<Consume>();
+        Host.Frames(2);
+        Assert.Same(rock, network.removed);
+    }
+
+    // Plays the networking layer's part on the camera in the Multiplayer level.
+    class NetworkLayer : MonoBehaviour
+    {
+        public GameObject removed;
+        void DestroyObj(GameObject go) { removed = go; }
     }
 
     [Fact]
@@ -199,6 +215,10 @@ public class UniverseTests
         Assert.Equal(2, clouds.Length);
         Assert.Equal(30, clouds[1].GetComponent<Res>().hydrogen);
         Assert.InRange(Vector3.Distance(first.transform.position, clouds[1].transform.position), 30 * 1.7f, 37.5f * 1.8f);
+        Color own = nebula.nebColor, near = clouds[1].particleSystem.startColor;
+        nebula.BlendColor();
+        Assert.Equal(0.6f * own.r + 0.4f * near.r, nebula.nebColor.r, 3);
+        Assert.Equal(0.6f * own.b + 0.4f * near.b, nebula.nebColor.b, 3);
         Host.Frames(20);
         Assert.True(first.transform.localScale.x > 1);
 
@@ -269,6 +289,10 @@ public class UniverseTests
         Host.Frame();
         Assert.Equal("White Star", star.name);
         Assert.Equal(3, star.light.intensity);
+        star.rigidbody.mass = 400;
+        Host.Frame();
+        Assert.Equal("Red Dwarf", star.name);
+        Assert.Equal(100, star.light.range);
         flare.transform.parent = null;
         Host.Frame();
         Assert.True(flare == null);
@@ -316,6 +340,8 @@ public class UniverseTests
         MicroHealth[] chunks = All<MicroHealth>();
         Assert.Equal(3, chunks.Length);
         Assert.All(chunks, c => Assert.StartsWith("Mars Chunk ", c.name));
+        float[] metal = chunks.OrderBy(c => c.transform.localScale.x).Select(c => c.GetComponent<Res>().metal).ToArray();
+        Assert.True(metal[0] < metal[1] && metal[1] < metal[2] && metal[2] <= 22);
         Assert.Equal(new[] { "Planet Mars Is No More." }, Game.Notes());
 
         GameObject spike = World.Body("Spike", "Untagged", chunks[0].transform.position, 0.1f, 1);
@@ -554,6 +580,16 @@ public class UniverseTests
         Assert.Equal(30, rock.GetComponent<Res>().metal, 3);
         Assert.Same(planet.transform, miner.transform.parent);
         Assert.Equal(0, miner.GetComponent<Res>().metal);
+
+        Vector3 at = new Vector3(300, 0, 0);
+        SpaceVehicle lone = Ship("Lone", planet, red.transform), buoy = Ship("Buoy", planet, red.transform);
+        lone.transform.position = at;
+        lone.thrustForce = 0;
+        buoy.transform.position = at + new Vector3(0, 0, 2);
+        buoy.enabled = false;
+        World.Body("Moon", "Planet", at + new Vector3(0, 3, 0), 1, 100).AddComponent<Gravity>().enabled = false;
+        Host.Frames(2);
+        Assert.True(lone.rigidbody.velocity.y < -0.2f && lone.rigidbody.velocity.z < -0.01f);
     }
 
     [Fact]
@@ -610,6 +646,7 @@ public class UniverseTests
         GameObject rock = World.Body("Rock", "Asteroid", at + new Vector3(0, 0, 40), 1, 5);
         rock.AddComponent<Res>().metal = 50;
         Assert.True(Run.Until(() => planet.GetComponent<Res>().metal >= 20, 3000, 0));
+        Assert.Equal(1, ship.audio.plays);
         Assert.InRange(rock.GetComponent<Res>().metal, 29, 31);
         Assert.Equal(0, ship.GetComponent<Res>().metal);
         ship.GetComponent<Res>().metal = 20;
@@ -620,11 +657,29 @@ public class UniverseTests
 
         SpaceVehicle enemy = Ship("Enemy", planet, blue.transform);
         enemy.enabled = false;
-        enemy.transform.position = at + new Vector3(0, 0, 30);
+        enemy.transform.position = at + new Vector3(0, 0, 25);
+        enemy.rigidbody.velocity = new Vector3(1, 0, 0);
+        miner.secondary = Host.Prefab("Slug");
+        miner.secondary.AddComponent<Rigidbody>();
+        miner.secondary.AddComponent<SphereCollider>();
+        miner.secondaries = new[] { ship };
+        miner.secondaryAdvanced = true;
+        miner.secondarySpeed = 60;
         Host.Frame();
         ship.SendMessage("DistressCall", enemy.transform);
         Assert.True(World.Logged("helping"));
+        Assert.True(Run.Until(() => GameObject.Find("Slug") != null, 500, 0));
+        Rigidbody slug = GameObject.Find("Slug").rigidbody;
+        Vector3 lead = enemy.transform.position + enemy.rigidbody.velocity * Vector3.Distance(ship.transform.position, enemy.transform.position) / 60;
+        World.Near((lead - slug.transform.position).normalized * 60, slug.velocity);
         Assert.True(Run.Until(() => GameObject.Find("Bolt") != null, 500, 0));
+
+        miner.thrustForce = 0;
+        ship.rigidbody.velocity = Vector3.zero;
+        World.Body("Moon", "Untagged", ship.transform.position + new Vector3(0, 3, 0), 1, 100).AddComponent<Gravity>().enabled = false;
+        World.Body("Buoy", "Ship", ship.transform.position + new Vector3(2, 0, 0), 0.5f, 1);
+        Host.Frames(2);
+        Assert.True(ship.rigidbody.velocity.y < -0.2f && ship.rigidbody.velocity.x < -1);
     }
 
     [Fact]
@@ -656,8 +711,15 @@ public class UniverseTests
         Host.Frames(3);
         GameObject shot = GameObject.Find("Bolt");
         World.Near(new Vector3(0, 0, 10), shot.rigidbody.velocity);
-
         Object.Destroy(shot);
+        target.transform.position = new Vector3(9, 0, 6);
+        GameObject rock = World.Body("Rock", "Asteroid", new Vector3(3, 0, 6));
+        Host.Frames(30);
+        Assert.Null(GameObject.Find("Bolt"));
+        Object.Destroy(rock);
+        weapon.enabled = false;
+        target.transform.position = new Vector3(3, 0, 8);
+
         Object.Destroy(ship.gameObject);
         GameObject turretBody = new GameObject("Turret");
         turretBody.SetActive(false);
@@ -680,9 +742,14 @@ public class UniverseTests
         Res ore = rock.AddComponent<Res>();
         ore.metal = 40;
         MassSizeFromResources size = rock.AddComponent<MassSizeFromResources>();
+        GameObject bare = World.Body("Bare", "Asteroid", new Vector3(0, 0, -50), 1, 10);
+        bare.AddComponent<Res>();
+        bare.AddComponent<MassSizeFromResources>();
         Host.Frame();
         ore.metal = 20;
+        bare.GetComponent<Res>().metal = 20;
         Host.Frame();
+        Assert.Equal(10, bare.rigidbody.mass);
         Assert.Equal(5, rock.rigidbody.mass, 3);
         Assert.Equal(0.5f, rock.transform.localScale.x, 3);
         ore.metal = 500;
@@ -715,6 +782,7 @@ public class UniverseTests
         GameObject gateA = new GameObject("Gate A"), gateB = new GameObject("Gate B");
         gateA.transform.position = new Vector3(0, 500, 0);
         gateB.transform.position = new Vector3(300, 500, 0);
+        gateA.transform.rotation = Quaternion.Euler(0, 90, 0);
         Wormhole[] holes = new[] { gateA, gateB }.Select(g =>
         {
             GameObject hole = new GameObject("Wormhole");
@@ -729,6 +797,7 @@ public class UniverseTests
         GameObject traveller = World.Body("Traveller", "Ship", new Vector3(0, 500, 0.5f), 0.4f, 1);
         Host.Frame();
         World.Near(new Vector3(300, 500, 1.5f), traveller.transform.position);
+        World.Near(new Vector3(-1, 0, 0), traveller.transform.forward);
         Host.Frames(2);
         World.Near(new Vector3(300, 500, 1.5f), traveller.transform.position);
     }
