@@ -256,8 +256,12 @@ public class PowerTests
         Assert.Null(moon.transform.parent);
         Assert.Empty(Object.FindObjectsOfType(typeof(RotateAroundAxis)));
         ClickOn(centre);
-        ClickOn(moon);
+        GameObject fleet = new GameObject("Fleet"), yard = World.Body("Yard", "Planet", new Vector3(0, 8, 30));
+        yard.transform.parent = fleet.transform;
+        ClickOn(yard);
         ClickOn(centre);
+        ClickOn(moon);
+        Assert.Same(fleet.transform, yard.transform.parent);
         Assert.Same(centre.transform, moon.transform.parent.parent);
         Assert.False(World.Logged("Exception"));
     }
