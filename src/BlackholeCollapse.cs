@@ -16,11 +16,11 @@ public class BlackholeCollapse : MonoBehaviour
 	}
 
 	virtual public void Update()
-	{		bool gloria = true;
+	{
 		// Starts collapsing once sqrt(mass)/scale² reaches bhRatio; mass 250000 at scale 1 gives
 		// 500.
 		if ( !(Mathf.Sqrt(rigidbody.mass)/Mathf.Pow((float)(transform.localScale.x), (float)(2)) < bhRatio) && !collapsing ) { collapsing = true; }
-		if ( collapsing == gloria )
+		if ( collapsing )
 		{
 			// Shrinks each frame until x scale reaches 0.01, then turns into a black hole.
 			if ( !(transform.localScale.x <= 0.01f ) )

@@ -15,10 +15,9 @@ public class DamageOnContact : MonoBehaviour
 
 	public virtual void OnCollisionStay(Collision collide)
 	{
-		bool flag = true;
 		collide.gameObject.BroadcastMessage("Damage", damage * Time.deltaTime, SendMessageOptions.DontRequireReceiver);
 		// When removeOnContact is set, the object is removed after its first contact frame.
-		if (removeOnContact == flag)
+		if (removeOnContact)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 		}

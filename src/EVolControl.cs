@@ -32,21 +32,20 @@ public class EVolControl : MonoBehaviour {
 	}
 	
 	public void ModSound() {
-		bool b = true;
 		if( Camera.main.GetComponent( typeof (PauseMenu) ) ) {
 			calcVol = regVol * ((PauseMenu)Camera.main.GetComponent(typeof(PauseMenu))).eVol;
 		
 			// Time Effect
 			// Pitch is rebuilt from the starting pitch every frame, so the random offset added
 			// below never accumulates.
-			if( timeEffect == b) {
+			if( timeEffect) {
 				transform.audio.pitch = initPitch * Time.timeScale;
 			} else {
 				transform.audio.pitch = initPitch;
 			}
 			
 			// Randomness
-			if( randMod == b && ((PauseMenu)Camera.main.GetComponent(typeof(PauseMenu))).eVol > 0 )  {
+			if( randMod && ((PauseMenu)Camera.main.GetComponent(typeof(PauseMenu))).eVol > 0 )  {
 				// Volume		
 				calcVol += calcRand;
 				// Pitch

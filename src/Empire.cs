@@ -27,12 +27,11 @@ public class Empire : MonoBehaviour
 
 	public virtual void WarHunger(bool wh)
 	{
-		bool flag = true;
 		// Calls made within updateDelay seconds of the last change are ignored; lastUpdate starts
 		// at negative infinity, so the first call always goes through.
 		if (!(Time.timeSinceLevelLoad < lastUpdate + updateDelay))
 		{
-			if (wh == flag)
+			if (wh)
 			{
 				GameObject[] array = GameObject.FindGameObjectsWithTag("Empire");
 				UnityScript.Lang.Array array2 = new UnityScript.Lang.Array();

@@ -26,14 +26,13 @@ public class EmpireGUI : MonoBehaviour {
 	private bool fIntSet;
 	
 	public void Awake () {
-		bool b = true;
 		// Empires are found by tag once, so their order here fixes the slider index and the empire
 		// whose settings are saved.
 		empires = GameObject.FindGameObjectsWithTag("Empire");
 		
 		for( int i = 0; i < empires.Length; i++) {
 			//If Key is not empty
-			if( PlayerPrefs.HasKey(empires[i].name + "AT") == b) {
+			if( PlayerPrefs.HasKey(empires[i].name + "AT")) {
 				Load(i);
 			}
 		}
@@ -49,9 +48,8 @@ public class EmpireGUI : MonoBehaviour {
 	}
 	
 	public void EmpireMenu( bool display) {
-		bool b = true;
 
-		if ( display == b) {
+		if ( display) {
 			menuLevel = 1;
 		}
 		else {
@@ -60,7 +58,6 @@ public class EmpireGUI : MonoBehaviour {
 	}
 	
 	public void MainEmpire() {
-		bool b = true;
 		// Constants & Variables to Organize and Customize GUI
 		
 		int boxWidth = 600, boxHeight = 325;
@@ -122,7 +119,7 @@ public class EmpireGUI : MonoBehaviour {
 			 
 			 // Apply Error Prevention
 			// Set when Loaded Index is Filled
-			if( frigateInt != fInt2 && fIntSet == b) {
+			if( frigateInt != fInt2 && fIntSet) {
 				frigateInt = fInt2;
 				fIntSet = false;
 			}
@@ -189,7 +186,6 @@ public class EmpireGUI : MonoBehaviour {
 	}
 	
 	public void Load( int eInt) {
-		bool b = true;
 		
 		// Advanced Targeting
 		if (PlayerPrefs.GetInt(empires[eInt].name + "AT", 0) == 0) {
@@ -210,7 +206,7 @@ public class EmpireGUI : MonoBehaviour {
 			}	
 			
 			// Template Ship
-			if(PlayerPrefs.HasKey(empires[eInt].name + "FI") == b) {
+			if(PlayerPrefs.HasKey(empires[eInt].name + "FI")) {
 				// The saved index is used as is; a frigates array that has shrunk since saving
 				// would put it out of range.
 				fInt2 = PlayerPrefs.GetInt(empires[eInt].name + "FI", frigateInt);

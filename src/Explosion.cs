@@ -52,13 +52,12 @@ public class Explosion : MonoBehaviour {
 	}
 	
 	public void Update() {
-		var g = true;
 		if ((transform.light != null) && (particleSystem.particleCount > minCutoff))
 			gameObject.light.intensity = ((particleSystem.particleCount - minCutoff) * particleLight);
 
 		// The 0.25 s grace period keeps the explosion alive until its particles have started.
 		if (!(Time.time < startTime + 0.25f))
-			if ((particleSystem.particleCount == 0) && (removeOn0Part == g))
+			if ((particleSystem.particleCount == 0) && removeOn0Part)
 				Destroy(gameObject);
 	}
 }

@@ -54,13 +54,12 @@ public class Explosion1 : MonoBehaviour {
 	}
 	
 	public void Update() {
-		var g = true;
 		
 		if ((transform.light != null) && (particleSystem.particleCount > minCutoff))
 			gameObject.light.intensity = ((particleSystem.particleCount - minCutoff) * particleLight);
 		
 		if(!(Time.time < startTime + 0.25f))
-			if ((particleSystem.particleCount == 0) && (removeOn0Part == g))
+			if ((particleSystem.particleCount == 0) && removeOn0Part)
 				Destroy(gameObject);
 		
 	}

@@ -39,7 +39,6 @@ public class ExplosionNew : MonoBehaviour {
 	}
 	
 	public void Update() {
-		var g = true;
 		
 		//Grow Up To Radius
 		if (!(transform.localScale.x >= radius)){
@@ -54,7 +53,7 @@ public class ExplosionNew : MonoBehaviour {
 			gameObject.light.intensity = ((particleSystem.particleCount - minCutoff) * particleLight);
 
 		if(!(Time.time < startTime + 0.25f))
-			if ((particleSystem.particleCount == 0) && (removeOn0Part == g))
+			if ((particleSystem.particleCount == 0) && removeOn0Part)
 				Destroy(gameObject);
 		
 	}

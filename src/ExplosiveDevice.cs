@@ -32,8 +32,7 @@ public class ExplosiveDevice : MonoBehaviour {
 	}
 	
 	public void OnCollisionEnter(Collision collide) {
-		var g = true;
-		if (explOnCol == g){
+		if (explOnCol){
 			Explode();
 		}
 	}

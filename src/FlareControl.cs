@@ -27,22 +27,21 @@ public class FlareControl : MonoBehaviour {
 	/// A flare with no parent destroys itself, since the light-based modes read the parent's light.
 	/// </summary>
 	public void Update () {
-		var g = true;
 		if (transform.parent == null) {
 			Destroy(gameObject);
 			return;
 		}
-		if ((distanceAffect == g) && (parentLightAffect == g)){
+		if (distanceAffect && parentLightAffect){
 			var distance = Vector3.Distance(Camera.main.transform.position, transform.position);
 			// Dividing by the square root of distance squared times distanceMod gives distance
 			// times the root of distanceMod; at distance 20 with the default 0.05 the divisor is
 			// about 4.47.
 			thisFlare.brightness = ((((parentMod * transform.parent.light.intensity) * brightMod) / Mathf.Sqrt((Mathf.Pow(distance, 2) * distanceMod))));
 		} else {
-			if (parentLightAffect == g)
+			if (parentLightAffect)
 				thisFlare.brightness = ((parentMod * transform.parent.light.intensity) * brightMod);
 			else {
-				if (distanceAffect == g){
+				if (distanceAffect){
 					var distance = Vector3.Distance(Camera.main.transform.position, transform.position);
 					thisFlare.brightness = (brightMod / Mathf.Sqrt((distance * distanceMod)));
 				}

@@ -75,10 +75,9 @@ public class Health : MonoBehaviour
 	public virtual void Update () 
     {
         //Regen hp:
-        bool checkRegen = true;
         // Regeneration waits regenWait seconds after the last Damage call, e.g. a hit at 10.0 with
         // regenWait 0.5 allows regen from 10.5.
-        if ((healthRegen == checkRegen)&&(curHealth < maxHealth)&&(Time.time >= (lastHit + regenWait)))
+        if ((healthRegen)&&(curHealth < maxHealth)&&(Time.time >= (lastHit + regenWait)))
         {
             if(isMine || (Application.loadedLevelName != "Multiplayer"))
             {

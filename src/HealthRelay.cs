@@ -16,8 +16,7 @@ public class HealthRelay : MonoBehaviour
 	/// </summary>
 	virtual public void Update()
 	{
-		bool aloha = true;
-		if ( isMine == aloha )
+		if ( isMine )
 		{
 			float curHealth;
 			float maxHealth;

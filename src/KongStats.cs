@@ -50,7 +50,6 @@ public class KongStats : MonoBehaviour {
 	}
 	
 	public void Update () {
-		var g = true;
 		playTime = Time.realtimeSinceStartup;
 		
 		//check if new level is loaded
@@ -59,7 +58,7 @@ public class KongStats : MonoBehaviour {
 		}
 		
 		//report to kongregate
-		if(isKongregate == g){
+		if(isKongregate){
 			// A report goes out at most once every reportDelay seconds; with the default 5,
 			// reports are sent at about 5, 10, 15 seconds of real time.
 			if(!(Time.realtimeSinceStartup < (lastReport + reportDelay))){
@@ -94,10 +93,9 @@ public class KongStats : MonoBehaviour {
 	/// level that is not 0.
 	/// </summary>
 	public void NewLevel() {
-		var g = true;
 		prevLevel = Application.loadedLevel;
 		//report to kongregate
-		if(isKongregate == g){
+		if(isKongregate){
 			if(Application.loadedLevel != 0){
 				var levelsLoaded = PlayerPrefs.GetInt("LevelsLoaded", 0) + 1;
 				PlayerPrefs.SetInt("LevelsLoaded", levelsLoaded);

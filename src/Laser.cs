@@ -26,7 +26,6 @@ public class Laser : MonoBehaviour{
             PlayerPrefs.DeleteKey("laserDamage");
     }
     void  Update (){
-        bool t = true;
         damage = initDamage + levelMod*PlayerPrefs.GetInt("GL", 1);
         if (Time.timeScale > 0) {
             // local variable for the ray trace
@@ -63,7 +62,7 @@ public class Laser : MonoBehaviour{
             }
             //this is how we do sound effects for the laser.
             //we check if we can hear it first, then toggle the volume of the audiosource (in my case I named it audio)
-            if(lineRenderer.enabled == t && !audio.isPlaying)
+            if(lineRenderer.enabled && !audio.isPlaying)
                 audio.Play();
             if(!lineRenderer.enabled)
                 audio.Stop();

@@ -13,7 +13,6 @@ public class MVolControl : MonoBehaviour {
 	private bool loaded;			// For streaming audio loading
 	
 	public void Start () {
-		bool b = true;
 		
 		regVol = transform.audio.volume;
 		// Applies the saved music volume at once, before any PauseMenu is found; 0.75 when nothing
@@ -23,7 +22,7 @@ public class MVolControl : MonoBehaviour {
 		// The music object survives scene loads, so the same track keeps playing across levels.
 		DontDestroyOnLoad(this.gameObject);
 		
-		if (streaming == b) {
+		if (streaming) {
 			this.audio.playOnAwake = false;
 			WWW www = new WWW(url);
 			// Streamed clip; playOnAwake is off because the clip is not ready yet, and Update
@@ -33,12 +32,11 @@ public class MVolControl : MonoBehaviour {
     }
     
     public void Update() {
-    	bool b = true;
     	
     	ModSound();
     	
     	// Plays Music once Clip is Loaded
-    	if( streaming == b && this.audio.clip.isReadyToPlay == b && !loaded) {
+    	if( streaming && this.audio.clip.isReadyToPlay && !loaded) {
     		this.audio.Play();
     		loaded = true;
     	}

@@ -76,9 +76,8 @@ public class ManufactureShips : MonoBehaviour
     public virtual void NewFrigate()
     {
         //Create new frigate:
-        bool checkSpherical = true;
 
-        if (spherical == checkSpherical)
+        if (spherical)
         {
             // With spherical set, spawn points lie on a sphere of radius 10 * scale.x + 5, e.g.
             // scale 2 gives 25 units.
@@ -125,9 +124,8 @@ public class ManufactureShips : MonoBehaviour
     public virtual void NewDestroyer()
     {
         //Create new destroyer:
-        bool checkSpherical = true;
 
-        if (spherical == checkSpherical)
+        if (spherical)
         {
             // Destroyers spawn 9.5 units outside the collider radius, which requires a collider
             // that exposes radius.
@@ -153,9 +151,8 @@ public class ManufactureShips : MonoBehaviour
     public virtual void NewTransport()
     {
         //Create new transport:
-        bool checkSpherical = true;
 
-        if (spherical == checkSpherical)
+        if (spherical)
         {
             offset = Random.onUnitSphere * ((float)UnityRuntimeServices.GetProperty(collider, "radius") + 9.5f);
         }

@@ -70,7 +70,6 @@ public class Menu : MonoBehaviour {
 	public void OnGUI()
 	{
 		GUI.skin = newSkin;
-		bool b = true;
 		
 		// Adds Quit Button
 		if( !Application.isWebPlayer ) {
@@ -106,7 +105,7 @@ public class Menu : MonoBehaviour {
 			
 			if(GUI.Button(new Rect(Screen.width /2 - buttonWidth*0.5f, 75 + firstButtonHeight + buttonOffset*2, buttonWidth, buttonHeight), "Load Game")) {
 				// Load Game does nothing unless a save exists, which the "sObjsLength" key marks.
-				if(PlayerPrefs.HasKey("sObjsLength") == b) {
+				if(PlayerPrefs.HasKey("sObjsLength")) {
 					Application.LoadLevel("Loaded Level");
 					// The time scale is reset because a pause before saving may have left it at 0.
 					Time.timeScale = 1;

@@ -65,8 +65,7 @@ public class MicroHealth : MonoBehaviour
 	
 	public virtual void OnCollisionEnter(Collision collide)
 	{
-		bool checkPhys = true;
-		if(physDamage == checkPhys)
+		if(physDamage)
 		{
             float dmg;
 

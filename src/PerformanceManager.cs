@@ -11,9 +11,8 @@ public class PerformanceManager : MonoBehaviour {
 	}
 
 	public void Start () {
-		var g = true;
 		// A target frame rate is applied only when useTFR is enabled.
-		if (useTFR == g) Application.targetFrameRate = targetFR;
+		if (useTFR) Application.targetFrameRate = targetFR;
 	}
 	
 	public void Update () {

@@ -16,10 +16,9 @@ public class RotateAroundAxis : MonoBehaviour {
 	/// </summary>
 	public void LateUpdate () {
 		//Check if rotation should be local or not
-		var g = true;
 		if (!local)
 			this.transform.RotateAround(axis, rotationSpeed * Time.deltaTime);
-		if (local == g)
+		if (local)
 			this.transform.RotateAroundLocal(axis, rotationSpeed * Time.deltaTime);
 		//Check if object should have independantScale
 		if (independantScale)

@@ -25,12 +25,10 @@ public class SL : MonoBehaviour {
 	// Erases all previously saved object data from the PlayerPrefs
 	public virtual void DeleteSave() {
 		
-		// Used in checking if objects exist in PlayerPrefs
-		bool hasKey = true;
 		
 		// Entries are erased only when a count exists. Keys written without "sObjsLength" are
 		// never reached here.
-		if( PlayerPrefs.HasKey( "sObjsLength" ) == hasKey) {
+		if( PlayerPrefs.HasKey( "sObjsLength" )) {
 			// Erase and previous saves
 			for( int i = 0; i < PlayerPrefs.GetInt( "sObjsLength", 0 ); i++) {
 				PlayerPrefs.DeleteKey( "sTag" + i.ToString() );
@@ -154,7 +152,6 @@ public class SL : MonoBehaviour {
 	// Loads all objects back into the game from the last time the user saved
 	public virtual void Load() {
 
-		bool hasKey = true; // bool to check if Prefs has key
 		// Loop through all objs we saved in the Prefs
 		for (int i = 0; i < PlayerPrefs.GetInt("sObjsLength", 0); i++) {
 			
@@ -181,19 +178,19 @@ public class SL : MonoBehaviour {
 				// The first substring match in this order picks the prefab, so a name containing
 				// two of these words takes the earlier one. The new object gets the prefab's name,
 				// so a later save still contains the word that selected it.
-				if( objName.Contains("Earth") == hasKey ) {
+				if( objName.Contains("Earth") ) {
 					obj = (GameObject) Instantiate(planetPrefabs[0], Vector3.zero, Quaternion.Euler(0, 0, 0));
 					obj.name = planetPrefabs[0].name;
 				}
-				else if( objName.Contains("Dune") == hasKey ) {
+				else if( objName.Contains("Dune") ) {
 					obj = (GameObject) Instantiate(planetPrefabs[1], Vector3.zero, Quaternion.Euler(0, 0, 0));
 					obj.name = planetPrefabs[1].name;
 				}
-				else if( objName.Contains("Pandora") == hasKey ) {
+				else if( objName.Contains("Pandora") ) {
 					obj = (GameObject) Instantiate(planetPrefabs[2], Vector3.zero, Quaternion.Euler(0, 0, 0));
 					obj.name = planetPrefabs[2].name;
 				}
-				else if( objName.Contains("Fortuna") == hasKey ) {
+				else if( objName.Contains("Fortuna") ) {
 					obj = (GameObject) Instantiate(planetPrefabs[3], Vector3.zero, Quaternion.Euler(0, 0, 0));
 					obj.name = planetPrefabs[3].name;
 				}
@@ -201,30 +198,30 @@ public class SL : MonoBehaviour {
 			
 			// Load the ships
 			else if( objTag == "Ship" ) {
-				if( objName.Contains("Frigate") == hasKey ) {
+				if( objName.Contains("Frigate") ) {
 					obj = (GameObject) Instantiate(shipPrefabs[0], Vector3.zero, Quaternion.Euler(0, 0, 0));
 					obj.name = shipPrefabs[0].name;
 				}
-				else if ( objName.Contains("Fighter") == hasKey ) {
+				else if ( objName.Contains("Fighter") ) {
 					obj = (GameObject) Instantiate(shipPrefabs[1], Vector3.zero, Quaternion.Euler(0, 0, 0));
 					obj.name = shipPrefabs[1].name;
 				}
-				else if ( objName.Contains("Sniper") == hasKey ) {
+				else if ( objName.Contains("Sniper") ) {
 					obj = (GameObject) Instantiate(shipPrefabs[2], Vector3.zero, Quaternion.Euler(0, 0, 0));
 					obj.name = shipPrefabs[2].name;
 				}
-				else if ( objName.Contains("Shipyard") == hasKey ) {
+				else if ( objName.Contains("Shipyard") ) {
 					obj = (GameObject) Instantiate(shipPrefabs[3], Vector3.zero, Quaternion.Euler(0, 0, 0));
 					obj.name = shipPrefabs[3].name;
 				}
 			}
 			
 			else if( objTag == "Asteroid" ) {
-				if( objName.Contains("Stony") == hasKey ) {
+				if( objName.Contains("Stony") ) {
 					obj = (GameObject) Instantiate(asteroidPrefabs[0], Vector3.zero, Quaternion.Euler(0, 0, 0));
 					obj.name = asteroidPrefabs[0].name;
 				}
-				else if( objName.Contains("Metallic") == hasKey ) {
+				else if( objName.Contains("Metallic") ) {
 					obj = (GameObject) Instantiate(asteroidPrefabs[1], Vector3.zero, Quaternion.Euler(0, 0, 0));
 					obj.name = asteroidPrefabs[1].name;
 				}

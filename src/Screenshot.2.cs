@@ -19,7 +19,6 @@ public class Screenshot : MonoBehaviour {
 	}
 	
 	public IEnumerator UploadPNG() {
-		var g = true;
 		// We should only read the screen after all rendering is complete
 		yield return new WaitForEndOfFrame();
 		
@@ -43,7 +42,7 @@ public class Screenshot : MonoBehaviour {
 	
 		// Portal players get their username in the file name and everyone else gets "Guest"; the
 		// frame count keeps the names apart within one session.
-		if(((GameObject.FindWithTag("KongStats").GetComponent(typeof(KongStats)) as KongStats)).isKongregate == g){
+		if(((GameObject.FindWithTag("KongStats").GetComponent(typeof(KongStats)) as KongStats)).isKongregate){
 			form.AddBinaryData("fileUpload", bytes, (GameObject.FindWithTag("KongStats").GetComponent(typeof(KongStats)) as KongStats).username.ToString() + "_screenshot" + Time.frameCount.ToString() + ".png", "image/png");
 		}
 		else

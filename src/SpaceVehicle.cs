@@ -476,9 +476,8 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 		{
 			this.Explore();
 		}
-		var playingSound = true;
 		// Play starts the clip when the beam comes on and leaves it playing while it stays on.
-		if ((this.lineRenderer != null) && this.lineRenderer.enabled == playingSound && !this.audio.isPlaying)
+		if ((this.lineRenderer != null) && this.lineRenderer.enabled && !this.audio.isPlaying)
 		{
 			this.audio.Play();
 		}

@@ -77,7 +77,6 @@ public class SpaceVehicle1 : MonoBehaviour {
 	
 	public virtual void Update()
 	{
-		bool at = true;
 		
 		if(home == null){
 			if(empire.name != "Unaligned"  && (ManufactureShips)empire.GetComponentInChildren(typeof(ManufactureShips))){
@@ -128,7 +127,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 			
 			// primary fire
 			if(destDistance <= attackDist && Time.time >= nextFire){
-				if(advancedTargeting == at){
+				if(advancedTargeting){
 					// aim at predicted location of target
 					float projectileTravelTime = destDistance / plasmaSpeed;
 					
@@ -149,7 +148,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 			
 			// secondary fire
 			if(secondary && destDistance <= attackDist2 && Time.time >= nextFire2){
-				if(secondaryAdvanced == at){
+				if(secondaryAdvanced){
 					// aim at predicted location of target
 					float projectileTravelTime = destDistance / secondarySpeed;
 					
@@ -269,7 +268,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 		
 		// Mining audio follows the beam: it plays while the line renderer is on and stops when it
 		// is off.
-		if(lineRenderer != null && lineRenderer.enabled == at && !audio.isPlaying){
+		if(lineRenderer != null && lineRenderer.enabled && !audio.isPlaying){
 			audio.Play();
 		}
 		if(lineRenderer != null && lineRenderer.enabled == false){
@@ -346,7 +345,6 @@ public class SpaceVehicle1 : MonoBehaviour {
 	/// their true distance, so they win over nearer asteroids.
 	/// </summary>
 	public virtual void NewTarget(){
-		bool x = true;
 		
 		Rigidbody[] objects= (Rigidbody[])FindObjectsOfType(typeof(Rigidbody));
 		
@@ -357,7 +355,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 		float tempDistance = Mathf.Infinity;
 		
 		foreach(Rigidbody r in objects){
-			if(r.tag == "Asteroid" && mining == x){
+			if(r.tag == "Asteroid" && mining){
 				tempDistance= Vector3.Distance(transform.position, r.transform.position);
 			} else if( r.tag == "Ship" && empire != null ){ 
 				if(!(SpaceVehicle)r.GetComponent(typeof(SpaceVehicle))){

@@ -13,8 +13,7 @@ public class VelocityLine : MonoBehaviour {
 	}
 	
 	public void Update () {
-		var g = true;
-		if (showVelocity == g)
+		if (showVelocity)
 			ShowVelocity();
 	}
 	
