@@ -79,7 +79,7 @@ public class GPSwaper : MonoBehaviour
 				{
 					if (j == count)
 					{
-						MonoBehaviour.print(RuntimeServices.op_Addition("J2: ", j.ToString()));
+						MonoBehaviour.print("J2: " + j);
 						MonoBehaviour.print(i);
 						unlocked[j] = editorsUnlocks[i];
 					}
@@ -92,7 +92,7 @@ public class GPSwaper : MonoBehaviour
 				if (level == editorsUnlockLevels[i])
 			{
 				GameObject[] unlocked = new GameObject[count + 1];
-				transform.SendMessage("Notify", RuntimeServices.op_Addition("GodPower Learned: ", editorsUnlocks[i].name));
+				transform.SendMessage("Notify", "GodPower Learned: " + editorsUnlocks[i].name);
 				for (int j = 0; j < unlocked.Length; j++)
 				{
 					if (j == (unlocked.Length - 1))
@@ -197,25 +197,25 @@ public class GPSwaper : MonoBehaviour
 		{
 			gpInfo = "Editors";
 			// curGP must be a valid gps index, so an empty category would throw here.
-			gpInfo = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(gpInfo, "\n"), "GodPower: "), gps[curGP].name.ToString());
+			gpInfo = gpInfo + "\n" + "GodPower: " + gps[curGP].name;
 		}
 		else
 			if (curCat == 1)
 		{
 			gpInfo = "Weapons";
-			gpInfo = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(gpInfo, "\n"), "GodPower: "), gps[curGP].name.ToString());
+			gpInfo = gpInfo + "\n" + "GodPower: " + gps[curGP].name;
 		}
 		else
 			if (curCat == 2)
 		{
 			gpInfo = "Physics";
-			gpInfo = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(gpInfo, "\n"), "GodPower: "), gps[curGP].name.ToString());
+			gpInfo = gpInfo + "\n" + "GodPower: " + gps[curGP].name;
 		}
 		else
 			if (curCat == 3)
 		{
 			gpInfo = "Spawns";
-			gpInfo = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(gpInfo, "\n"), "GodPower: "), gps[curGP].name.ToString());
+			gpInfo = gpInfo + "\n" + "GodPower: " + gps[curGP].name;
 		}
 		GUI.Box(new Rect(5f, Screen.height - 45, 260f, 40f), gpInfo);
 	}

@@ -628,7 +628,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 		for (; i_weapon < onlyAssignOnce_weapon; i_weapon++)
 		{
 			weapon = weapons[i_weapon];
-			Boo.Lang.Runtime.RuntimeServices.SetProperty(weapon, "enabled", @bool);
+			((Weapon)weapon).enabled = @bool;
 		}
 	}
 

@@ -250,9 +250,9 @@ public class SpaceVehicle1 : MonoBehaviour {
 				lineRenderer.enabled=false;
 				Thrust(thrustForce);
 				Follow(home.transform);
-			}else if(Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityScript.Lang.UnityRuntimeServices.GetProperty(((Res)transform.GetComponent(typeof(Res))), "metal"), 0)){
+			}else if(((Res)transform.GetComponent(typeof(Res))).metal == 0){
 				objective1= Objective1.explore;
-			}else if(Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator("op_GreaterThan", UnityScript.Lang.UnityRuntimeServices.GetProperty(((Res)transform.GetComponent(typeof(Res))), "metal"), 0)) && homeDist <= dockDist){ // end of journey
+			}else if(((Res)transform.GetComponent(typeof(Res))).metal > 0 && homeDist <= dockDist){ // end of journey
 				if(((Res)transform.GetComponent(typeof(Res))).metal >= 0){
 					((Res)home.GetComponent(typeof(Res))).metal= ((Res)home.GetComponent(typeof(Res))).metal + ((Res)transform.GetComponent(typeof(Res))).metal;
 					((Res)transform.GetComponent(typeof(Res))).metal=0;

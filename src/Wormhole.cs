@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -11,7 +10,7 @@ public class Wormhole : MonoBehaviour
 	{
 		// The entry offset from this portal's parent is kept and reapplied at the paired exit.
 		Vector3 vector = col.transform.position - transform.parent.position;
-		MonoBehaviour.print(RuntimeServices.op_Addition("offset ", vector));
+		MonoBehaviour.print("offset " + vector);
 		Vector3 eulerAngles = col.transform.rotation.eulerAngles - transform.parent.rotation.eulerAngles;
 		// Adding the pair's forward pushes the object one unit out, so it does not land back
 		// inside the exit trigger.

@@ -58,49 +58,6 @@ namespace Boo.Lang.Runtime
             System.Array.Copy(rhs, 0, result, lhs.Length, rhs.Length);
             return result;
         }
-
-        public static string op_Addition(string lhs, string rhs) { return lhs + rhs; }
-
-        public static string op_Addition(string lhs, object rhs) { return lhs + rhs; }
-
-        static bool IsNumber(object o) { return o is IConvertible && !(o is string) && !(o is bool); }
-
-        public static bool EqualityOperator(object lhs, object rhs)
-        {
-            if (lhs == null || rhs == null) return lhs == rhs;
-            if (IsNumber(lhs) && IsNumber(rhs)) return Convert.ToDouble(lhs) == Convert.ToDouble(rhs);
-            return lhs.Equals(rhs);
-        }
-
-        public static void SetProperty(object target, string name, object value)
-        {
-            Type t = target.GetType();
-            if (t.GetProperty(name) is PropertyInfo p) p.SetValue(target, value);
-            else if (t.GetField(name) is FieldInfo f) f.SetValue(target, value);
-            else throw new MissingMemberException(t.Name, name);
-        }
-
-        public static bool ToBool(object value)
-        {
-            if (value == null) return false;
-            if (value is bool b) return b;
-            if (value is UnityEngine.Object o) return o;
-            if (IsNumber(value)) return Convert.ToDouble(value) != 0;
-            return true;
-        }
-
-        public static object InvokeBinaryOperator(string operatorName, object lhs, object rhs)
-        {
-            double a = Convert.ToDouble(lhs), b = Convert.ToDouble(rhs);
-            switch (operatorName)
-            {
-                case "op_GreaterThan": return a > b;
-                case "op_LessThan": return a < b;
-                case "op_GreaterThanOrEqual": return a >= b;
-                case "op_LessThanOrEqual": return a <= b;
-                default: throw new MissingMethodException(operatorName);
-            }
-        }
     }
 }
 
