@@ -39,7 +39,7 @@ public class ApplyGravity : MonoBehaviour
 					{
 						// Points from rb2 toward rb, so rb2 is drawn toward rb.
 						Vector3 direct = Vector3.Normalize(rb.transform.position - rb2.transform.position);
-						float magn2 = 2.5f * (rb.mass * rb2.mass) / Mathf.Pow((float)realDist,(float)2);
+						float magn2 = 2.5f * (rb.mass * rb2.mass) / Mathf.Pow(realDist, 2);
 						
 						if ( rb.tag == "Nebula" && rb2.tag == "Nebula" ) { magn2 = magn2*2.5f; }
 						

@@ -26,7 +26,7 @@ public class AsteroidToPlanet : MonoBehaviour
 	virtual public void Collapse()
 	{
 		randPlanet = UnityEngine.Random.Range(0, planets.Length);
-		Camera.main.BroadcastMessage("Notify", transform.name.ToString() + " Became Planet " + planets[randPlanet].name);
+		Camera.main.BroadcastMessage("Notify", transform.name + " Became Planet " + planets[randPlanet].name);
 		
 		string initName = planets[randPlanet].name;
 		// Scale grows with the square root of mass relative to fifteen times the prefab's mass.

@@ -19,7 +19,7 @@ public class BlackholeCollapse : MonoBehaviour
 	{
 		// Starts collapsing once sqrt(mass)/scale² reaches bhRatio; mass 250000 at scale 1 gives
 		// 500.
-		if ( !(Mathf.Sqrt(rigidbody.mass)/Mathf.Pow((float)(transform.localScale.x), (float)(2)) < bhRatio) && !collapsing ) { collapsing = true; }
+		if ( !(Mathf.Sqrt(rigidbody.mass)/Mathf.Pow(transform.localScale.x, 2) < bhRatio) && !collapsing ) { collapsing = true; }
 		if ( collapsing )
 		{
 			// Shrinks each frame until x scale reaches 0.01, then turns into a black hole.
@@ -50,7 +50,7 @@ public class BlackholeCollapse : MonoBehaviour
 		// Scale grows with sqrt of mass over half the prefab's mass.
 		Vector3 initScale = blackHole.transform.localScale*Mathf.Sqrt(rigidbody.mass/(blackHole.rigidbody.mass * 0.5f));
 		
-		Camera.main.BroadcastMessage("Notify", transform.name.ToString() + " Collapsed Into A Black Hole");
+		Camera.main.BroadcastMessage("Notify", transform.name + " Collapsed Into A Black Hole");
 		
 		if ( Application.loadedLevelName != "Multiplayer" )
 		{
@@ -94,7 +94,7 @@ public class BlackholeCollapse : MonoBehaviour
 			newObject.name = name + "'s White Dwarf";
 			newObject.rigidbody.mass = rigidbody.mass;
 			
-			Camera.main.BroadcastMessage("Notify", transform.name.ToString() + " Created A White Dwarf");
+			Camera.main.BroadcastMessage("Notify", transform.name + " Created A White Dwarf");
 		}
 	}
 

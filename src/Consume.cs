@@ -73,7 +73,7 @@ public class Consume : MonoBehaviour
 				if ( collide.gameObject.GetComponent("Health") ) 
 				{ 
 					// The victim's health bar hb is destroyed before Death so it does not linger.
-					UnityEngine.Object.Destroy((UnityEngine.Object)((Health)collide.gameObject.GetComponent("Health")).hb);
+					UnityEngine.Object.Destroy(((Health)collide.gameObject.GetComponent("Health")).hb);
 					if ( Application.loadedLevelName == "Multiplayer" ) { Camera.main.SendMessage("DestroyObj", collide.gameObject); }
 					collide.gameObject.SendMessage("Death");
 				}

@@ -68,7 +68,7 @@ public class Empire : MonoBehaviour
 		{
 			// Every Ship-tagged object is cast to SpaceVehicle without a null check, so each one
 			// must carry that component.
-			if ((bool)array2[i] && ((SpaceVehicle)array2[i].GetComponent(typeof(SpaceVehicle))).empire == base.transform)
+			if (array2[i] && ((SpaceVehicle)array2[i].GetComponent(typeof(SpaceVehicle))).empire == base.transform)
 			{
 				array2[i].BroadcastMessage("DistressCall", dest);
 			}

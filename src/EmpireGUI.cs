@@ -79,7 +79,7 @@ public class EmpireGUI : MonoBehaviour {
 			empireInt = (int)GUI.HorizontalSlider(new Rect(15, (lastY+1)*py, boxWidth-30, bh), empireInt, 0, empires.Length-1);
 			
 			// Get Target Empire
-			GameObject go = empires[empireInt].gameObject;
+			GameObject go = empires[empireInt];
 			
 			// Display Empire Name
 			GUI.Box(new Rect(15,lastY*py,boxWidth-30,bh),go.name);

@@ -47,7 +47,7 @@ public class Gravity : MonoBehaviour
 		{
 			Vector3 direct = Vector3.Normalize(transform.position-rb.transform.position);
 			// Inverse-square pull scaled by deltaTime; realDist of zero gives an infinite force.
-			float magn2 = 10f * ((transform.rigidbody.mass*rb.mass) / Mathf.Pow((float)realDist,(float)2))*Time.deltaTime;
+			float magn2 = 10f * ((transform.rigidbody.mass*rb.mass) / Mathf.Pow(realDist, 2))*Time.deltaTime;
 			
 			Vector3 gra = magn2 * direct;
 			

@@ -31,7 +31,7 @@ public class Gravity1 : MonoBehaviour
 					{
 						Vector3 direct = Vector3.Normalize(transform.position-rb.transform.position);
 						// No deltaTime factor here, so pull per second depends on frame rate.
-						float magn2 = (transform.rigidbody.mass*rb.mass) / Mathf.Pow((float)realDist,(float)2);
+						float magn2 = (transform.rigidbody.mass*rb.mass) / Mathf.Pow(realDist, 2);
 						
 						// Nebula pairs pull 3.5 times harder so clouds clump together.
 						if ( transform.tag == "Nebula" && rb.tag == "Nebula" )

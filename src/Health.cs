@@ -200,11 +200,11 @@ public class Health : MonoBehaviour
         //Nm of destruction:
         if (transform.CompareTag("Planet"))
         {
-            Camera.main.SendMessage("Notify", "Planet " + transform.name.ToString() + " Is No More.");
+            Camera.main.SendMessage("Notify", "Planet " + transform.name + " Is No More.");
         }
         else if(transform.CompareTag("Star"))
         {
-           Camera.main.SendMessage("Notify", transform.name.ToString() + " Is No More."); 
+           Camera.main.SendMessage("Notify", transform.name + " Is No More."); 
         }
         // Outside the "Multiplayer" level the object is destroyed locally; inside it, the camera
         // is asked to handle removal.

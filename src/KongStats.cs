@@ -43,10 +43,10 @@ public class KongStats : MonoBehaviour {
 	{
 	    isKongregate = true;
 	    // The user info arrives as "id|name|token"; fewer than three parts will throw here.
-	    var infoParts = userInfoString.ToString().Split(("|")[0]);
-	    userId = int.Parse((infoParts[0] as string));
-	    username = (infoParts[1] as string);
-	    gameAuthToken = (infoParts[2] as string);
+	    var infoParts = userInfoString.ToString().Split('|');
+	    userId = int.Parse(infoParts[0]);
+	    username = infoParts[1];
+	    gameAuthToken = infoParts[2];
 	}
 	
 	public void Update () {

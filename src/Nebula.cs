@@ -97,8 +97,7 @@ public class Nebula : MonoBehaviour
 			if (collide.gameObject.GetComponent(typeof(Nebula)) != null)
 			{
 				Color value = collide.transform.particleSystem.startColor;
-				Color b = new Color(nebColor.r * .7f + value.r * .3f, nebColor.g * .7f + value.g * .3f, nebColor.b * .7f + value.b * .3f, nebColor.a * .7f + value.a * .3f);
-				nebColor = b;
+				nebColor = new Color(nebColor.r * .7f + value.r * .3f, nebColor.g * .7f + value.g * .3f, nebColor.b * .7f + value.b * .3f, nebColor.a * .7f + value.a * .3f);
 				Rescale();
 				ResetInits();
 				// Other scripts on this object may listen for SetInits after the merge.

@@ -9,10 +9,9 @@ public class NotificationText : MonoBehaviour {
 	public float fadeStart = 3;
 
 	public virtual void Start () {
-		float alpha = maxAlpha;
-		Color materialColor = ((Color) guiText.material.color);
-		Color tinted = materialColor; tinted.a = alpha; Color newColor = tinted;
-		guiText.material.color = newColor;
+		Color tinted = guiText.material.color;
+		tinted.a = maxAlpha;
+		guiText.material.color = tinted;
 		start = Time.time;
 	}
 
@@ -22,9 +21,9 @@ public class NotificationText : MonoBehaviour {
 			// Lerps from the current alpha, not from maxAlpha, so the fade speeds up and reaches
 			// zero after timeOut seconds (t reaches 1).
 			float fadedAlpha = Mathf.Lerp(guiText.material.color.a, 0, (Time.time - (start+fadeStart)) / timeOut);
-			Color currentColor = ((Color) guiText.material.color);
-			Color faded = currentColor; faded.a = fadedAlpha; Color fadedColor = faded;
-			guiText.material.color = fadedColor;
+			Color faded = guiText.material.color;
+			faded.a = fadedAlpha;
+			guiText.material.color = faded;
 		}
 	}
 }

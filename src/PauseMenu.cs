@@ -421,7 +421,7 @@ public class PauseMenu : MonoBehaviour
             // sets how far ahead of this object the star appears.
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 1, buttonWidth, buttonHeight), "Spawn " + star[0].name) && Time.time >= lastSpawn + 0.05f)
             {
-                GameObject spawnMe = star[0].gameObject;
+                GameObject spawnMe = star[0];
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
@@ -439,11 +439,11 @@ public class PauseMenu : MonoBehaviour
                 lastSpawn = Time.time;
 
                 Camera.main.BroadcastMessage("Experience", spawnExp);
-                Camera.main.SendMessage("Notify", spawnMe.name.ToString() + " Was Spawned.");
+                Camera.main.SendMessage("Notify", spawnMe.name + " Was Spawned.");
             }
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 2, buttonWidth, buttonHeight), "Spawn " + star[1].name) && Time.time >= lastSpawn + 0.05f)
             {
-                GameObject spawnMe = star[1].gameObject;
+                GameObject spawnMe = star[1];
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
@@ -461,11 +461,11 @@ public class PauseMenu : MonoBehaviour
                 lastSpawn = Time.time;
 
                 Camera.main.BroadcastMessage("Experience", spawnExp);
-                Camera.main.SendMessage("Notify", spawnMe.name.ToString() + " Was Spawned.");
+                Camera.main.SendMessage("Notify", spawnMe.name + " Was Spawned.");
             }
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 3, buttonWidth, buttonHeight), "Spawn " + star[2].name) && Time.time >= lastSpawn + 0.05f)
             {
-                GameObject spawnMe = star[2].gameObject;
+                GameObject spawnMe = star[2];
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
@@ -483,11 +483,11 @@ public class PauseMenu : MonoBehaviour
                 lastSpawn = Time.time;
 
                 Camera.main.BroadcastMessage("Experience", spawnExp);
-                Camera.main.SendMessage("Notify", spawnMe.name.ToString() + " Was Spawned.");
+                Camera.main.SendMessage("Notify", spawnMe.name + " Was Spawned.");
             }
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 4, buttonWidth, buttonHeight), "Spawn " + star[3].name) && Time.time >= lastSpawn + 0.05f)
             {
-                GameObject spawnMe = star[3].gameObject;
+                GameObject spawnMe = star[3];
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
@@ -505,7 +505,7 @@ public class PauseMenu : MonoBehaviour
                 lastSpawn = Time.time;
 
                 Camera.main.BroadcastMessage("Experience", spawnExp);
-                Camera.main.SendMessage("Notify", spawnMe.name.ToString() + " Was Spawned.");
+                Camera.main.SendMessage("Notify", spawnMe.name + " Was Spawned.");
             }
 
         }
@@ -521,29 +521,7 @@ public class PauseMenu : MonoBehaviour
             // forward offsets are 20, 20, 30, 20 and 40.
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset, buttonWidth, buttonHeight), "Spawn " + planet[0].name) && Time.time >= lastSpawn + 0.05f)
             {
-                GameObject spawnMe = planet[0].gameObject;
-
-                if (Application.loadedLevelName != "Multiplayer")
-                {
-                    returnSwitch = (GameObject)GameObject.Instantiate(spawnMe.gameObject, transform.position + (transform.forward * 20), transform.rotation);
-                    returnSwitch.name = spawnMe.name;
-                }
-                else
-                {
-                    Camera.main.SendMessage("SetPos", transform.position + (transform.forward * 20));
-                    Camera.main.SendMessage("SetRot", transform.rotation);
-                    Camera.main.SendMessage("SpawnObject", spawnMe);
-                }
-
-                GameObject.FindWithTag("KongStats").BroadcastMessage("SpawnUse", SendMessageOptions.DontRequireReceiver);
-                lastSpawn = Time.time;
-
-                Camera.main.BroadcastMessage("Experience", spawnExp);
-                Camera.main.SendMessage("Notify", "Planet " + spawnMe.name.ToString() + " Was Spawned.");
-            }
-            if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 2, buttonWidth, buttonHeight), "Spawn " + planet[1].name) && Time.time >= lastSpawn + 0.05f)
-            {
-                GameObject spawnMe = planet[1].gameObject;
+                GameObject spawnMe = planet[0];
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
@@ -561,11 +539,33 @@ public class PauseMenu : MonoBehaviour
                 lastSpawn = Time.time;
 
                 Camera.main.BroadcastMessage("Experience", spawnExp);
-                Camera.main.SendMessage("Notify", "Planet " + spawnMe.name.ToString() + " Was Spawned.");
+                Camera.main.SendMessage("Notify", "Planet " + spawnMe.name + " Was Spawned.");
+            }
+            if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 2, buttonWidth, buttonHeight), "Spawn " + planet[1].name) && Time.time >= lastSpawn + 0.05f)
+            {
+                GameObject spawnMe = planet[1];
+
+                if (Application.loadedLevelName != "Multiplayer")
+                {
+                    returnSwitch = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 20), transform.rotation);
+                    returnSwitch.name = spawnMe.name;
+                }
+                else
+                {
+                    Camera.main.SendMessage("SetPos", transform.position + (transform.forward * 20));
+                    Camera.main.SendMessage("SetRot", transform.rotation);
+                    Camera.main.SendMessage("SpawnObject", spawnMe);
+                }
+
+                GameObject.FindWithTag("KongStats").BroadcastMessage("SpawnUse", SendMessageOptions.DontRequireReceiver);
+                lastSpawn = Time.time;
+
+                Camera.main.BroadcastMessage("Experience", spawnExp);
+                Camera.main.SendMessage("Notify", "Planet " + spawnMe.name + " Was Spawned.");
             }
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 3, buttonWidth, buttonHeight), "Spawn " + planet[2].name) && Time.time >= lastSpawn + 0.05f)
             {
-                GameObject spawnMe = planet[2].gameObject;
+                GameObject spawnMe = planet[2];
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
@@ -583,11 +583,11 @@ public class PauseMenu : MonoBehaviour
                 lastSpawn = Time.time;
 
                 Camera.main.BroadcastMessage("Experience", spawnExp);
-                Camera.main.SendMessage("Notify", "Planet " + spawnMe.name.ToString() + " Was Spawned.");
+                Camera.main.SendMessage("Notify", "Planet " + spawnMe.name + " Was Spawned.");
             }
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 4, buttonWidth, buttonHeight), "Spawn " + planet[3].name) && Time.time >= lastSpawn + 0.05f)
             {
-                GameObject spawnMe = planet[3].gameObject;
+                GameObject spawnMe = planet[3];
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
@@ -605,11 +605,11 @@ public class PauseMenu : MonoBehaviour
                 lastSpawn = Time.time;
 
                 Camera.main.BroadcastMessage("Experience", spawnExp);
-                Camera.main.SendMessage("Notify", "Planet " + spawnMe.name.ToString() + " Was Spawned.");
+                Camera.main.SendMessage("Notify", "Planet " + spawnMe.name + " Was Spawned.");
             }
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 5, buttonWidth, buttonHeight), "Spawn " + planet[4].name) && Time.time >= lastSpawn + 0.05f)
             {
-                GameObject spawnMe = planet[4].gameObject;
+                GameObject spawnMe = planet[4];
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
@@ -627,7 +627,7 @@ public class PauseMenu : MonoBehaviour
                 lastSpawn = Time.time;
 
                 Camera.main.BroadcastMessage("Experience", spawnExp);
-                Camera.main.SendMessage("Notify", "Planet " + spawnMe.name.ToString() + " Was Spawned.");
+                Camera.main.SendMessage("Notify", "Planet " + spawnMe.name + " Was Spawned.");
             }
         }
         else if (menuLevel == MenuLevel.TimeLord)

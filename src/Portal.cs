@@ -56,7 +56,7 @@ public class Portal : MonoBehaviour
 						hitObj1 = null;
 						hitObj2 = null;
 					}
-					else if ((bool)raycastHit.transform.parent && (bool)raycastHit.transform.parent.parent && (bool)(RotateAroundAxis)raycastHit.transform.parent.GetComponent(typeof(RotateAroundAxis)) && (bool)(RotateAroundAxis)hitObj1.transform.parent.GetComponent(typeof(RotateAroundAxis)))
+					else if (raycastHit.transform.parent && raycastHit.transform.parent.parent && raycastHit.transform.parent.GetComponent(typeof(RotateAroundAxis)) && hitObj1.transform.parent.GetComponent(typeof(RotateAroundAxis)))
 					{
 						// Detaching first keeps hitObj1 alive when its former parent, an orbit
 						// pivot, is destroyed.

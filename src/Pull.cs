@@ -23,11 +23,11 @@ public class Pull : MonoBehaviour
 	public virtual void Update()
 	{
 		// Rebuilt each frame from the saved level; with defaults at level 1, 12.5 + 2.5 * 1 = 15.
-		force = initForce + levelMod * (float)PlayerPrefs.GetInt("GL", 1);
+		force = initForce + levelMod * PlayerPrefs.GetInt("GL", 1);
 		RaycastHit raycastHit = default(RaycastHit);
 		if (Time.timeScale != 0f)
 		{
-			if (Input.GetButton("GodPower") && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance) && (bool)raycastHit.rigidbody)
+			if (Input.GetButton("GodPower") && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance) && raycastHit.rigidbody)
 			{
 				// Points from the hit point back to the caster, so the force draws the body in.
 				Vector3 vector = Vector3.Normalize(base.transform.position - raycastHit.point);

@@ -22,11 +22,11 @@ public class Push : MonoBehaviour
 	public virtual void Update()
 	{
 		// With defaults at level 2, 12.5 + 2.5 * 2 = 17.5.
-		force = initForce + levelMod * (float)PlayerPrefs.GetInt("GL", 1);
+		force = initForce + levelMod * PlayerPrefs.GetInt("GL", 1);
 		RaycastHit raycastHit = default(RaycastHit);
 		if (Time.timeScale != 0f)
 		{
-			if (Input.GetButton("GodPower") && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance) && (bool)raycastHit.rigidbody)
+			if (Input.GetButton("GodPower") && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance) && raycastHit.rigidbody)
 			{
 				Vector3 vector = force * raycastHit.rigidbody.mass * base.transform.forward;
 				if (Application.loadedLevelName != "Multiplayer")

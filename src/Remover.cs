@@ -42,7 +42,7 @@ public class Remover : MonoBehaviour
 				UnityEngine.Object.Instantiate(laserHit, raycastHit.point, Quaternion.LookRotation(raycastHit.normal));
 				// The object stored in hb is destroyed on its own because it may not be a child of
 				// the target.
-				if ((bool)(Health)raycastHit.transform.GetComponent(typeof(Health)))
+				if (raycastHit.transform.GetComponent(typeof(Health)))
 				{
 					UnityEngine.Object.Destroy(((Health)raycastHit.transform.GetComponent(typeof(Health))).hb);
 				}

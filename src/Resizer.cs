@@ -40,7 +40,7 @@ public class Resizer : MonoBehaviour
 	{
 		// With defaults at level 3, 0.25 + 0.25 * 3 = 1, so the scale grows by about deltaTime
 		// each frame.
-		modRate = initModRate + levelMod * (float)PlayerPrefs.GetInt("GL", 1);
+		modRate = initModRate + levelMod * PlayerPrefs.GetInt("GL", 1);
 		if (!(Time.timeScale <= 0f))
 		{
 			RaycastHit raycastHit = default(RaycastHit);
@@ -55,13 +55,13 @@ public class Resizer : MonoBehaviour
 				// stops near s * 1.732 = 2.75, about s = 1.59.
 				if (!(vector.magnitude >= maxScale))
 				{
-					if ((bool)(Consume)raycastHit.transform.GetComponent(typeof(Consume)))
+					if (raycastHit.transform.GetComponent(typeof(Consume)))
 					{
 						((Consume)raycastHit.transform.GetComponent(typeof(Consume))).newScale = vector;
 					}
 					// Both components must get the new size before localScale is set, so their own
 					// scaling starts from the resized value.
-					if ((bool)(MassSizeFromResources)raycastHit.transform.GetComponent(typeof(MassSizeFromResources)))
+					if (raycastHit.transform.GetComponent(typeof(MassSizeFromResources)))
 					{
 						((MassSizeFromResources)raycastHit.transform.GetComponent(typeof(MassSizeFromResources))).initScale = vector;
 						// Over the component's own limit, the size is set back to a uniform 99% of
@@ -86,11 +86,11 @@ public class Resizer : MonoBehaviour
 				// per-component cap on this side.
 				if (!(vector2.magnitude <= minScale))
 				{
-					if ((bool)(Consume)raycastHit.transform.GetComponent(typeof(Consume)))
+					if (raycastHit.transform.GetComponent(typeof(Consume)))
 					{
 						((Consume)raycastHit.transform.GetComponent(typeof(Consume))).newScale = vector2;
 					}
-					if ((bool)(MassSizeFromResources)raycastHit.transform.GetComponent(typeof(MassSizeFromResources)))
+					if (raycastHit.transform.GetComponent(typeof(MassSizeFromResources)))
 					{
 						((MassSizeFromResources)raycastHit.transform.GetComponent(typeof(MassSizeFromResources))).initScale = vector2;
 					}

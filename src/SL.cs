@@ -95,9 +95,9 @@ public class SL : MonoBehaviour {
 			
 			// Every key for one object shares the index i. Load reads the same suffixes back by
 			// index, so the order of objs defines the save layout.
-			GameObject obj = objs[i].gameObject;
-			PlayerPrefs.SetString("sTag" + i.ToString(), obj.tag.ToString());
-			PlayerPrefs.SetString("sName" + i.ToString(), obj.name.ToString());
+			GameObject obj = objs[i];
+			PlayerPrefs.SetString("sTag" + i.ToString(), obj.tag);
+			PlayerPrefs.SetString("sName" + i.ToString(), obj.name);
 			PlayerPrefs.SetFloat("sObj" + i.ToString() + "X", obj.transform.position.x);
 			PlayerPrefs.SetFloat("sObj" + i.ToString() + "Y", obj.transform.position.y);
 			PlayerPrefs.SetFloat("sObj" + i.ToString() + "Z", obj.transform.position.z);

@@ -35,15 +35,15 @@ public class Screenshot : MonoBehaviour {
 		var bytes = tex.EncodeToPNG();
 		// The texture is only needed to produce the PNG bytes, so it is destroyed here rather than
 		// left to pile up with each screenshot.
-		Destroy((tex as Object));
+		Destroy(tex);
 		
 		// Create a Web Form
 		var form = new WWWForm();
 	
 		// Portal players get their username in the file name and everyone else gets "Guest"; the
 		// frame count keeps the names apart within one session.
-		if(((GameObject.FindWithTag("KongStats").GetComponent(typeof(KongStats)) as KongStats)).isKongregate){
-			form.AddBinaryData("fileUpload", bytes, (GameObject.FindWithTag("KongStats").GetComponent(typeof(KongStats)) as KongStats).username.ToString() + "_screenshot" + Time.frameCount.ToString() + ".png", "image/png");
+		if((GameObject.FindWithTag("KongStats").GetComponent(typeof(KongStats)) as KongStats).isKongregate){
+			form.AddBinaryData("fileUpload", bytes, (GameObject.FindWithTag("KongStats").GetComponent(typeof(KongStats)) as KongStats).username + "_screenshot" + Time.frameCount.ToString() + ".png", "image/png");
 		}
 		else
 			form.AddBinaryData("fileUpload", bytes, "Guest" + "_screenshot" + Time.frameCount.ToString() + ".png", "image/png");

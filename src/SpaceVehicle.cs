@@ -156,7 +156,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 				{
 					score = UnityEngine.Vector3.Distance(this.transform.position, ship.transform.position);
 				}
-				else if (((SpaceVehicle)ship.GetComponent(typeof(SpaceVehicle))).empire != this.empire && ((bool)(this.empire) && !System.Object.ReferenceEquals(((Empire)this.empire.GetComponent(typeof(Empire))).warringEmpires, null)))
+				else if (((SpaceVehicle)ship.GetComponent(typeof(SpaceVehicle))).empire != this.empire && this.empire && ((Empire)this.empire.GetComponent(typeof(Empire))).warringEmpires != null)
 				{
 					UnityEngine.GameObject[] warringEmpires;
 					warringEmpires = ((Empire)this.empire.GetComponent(typeof(Empire))).warringEmpires;
@@ -182,7 +182,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 				minScore = score;
 			}
 		}
-		if ((bool)(closest) && !(minScore > this.scanDist))
+		if (closest && !(minScore > this.scanDist))
 		{
 			this.enemy = closest;
 			// Every receiver of DCall under the empire hierarchy is told about this enemy, which
@@ -221,7 +221,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 		}
 		// Here the bound is exclusive: a target exactly at scanDist is rejected, while
 		// EnemyCheck accepts one at exactly scanDist.
-		if ((bool)(closest) && !(minScore >= this.scanDist))
+		if (closest && !(minScore >= this.scanDist))
 		{
 			this.mineTarget = closest;
 			this.objective = Objective.mine;
@@ -251,7 +251,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 	public virtual void Explore()
 	{
 		float distToHome = 0;
-		if ((bool)(this.home))
+		if (this.home)
 		{
 			distToHome = UnityEngine.Vector3.Distance(this.home.transform.position, this.transform.position);
 		}
@@ -408,7 +408,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 		{
 			// A ship with no home takes its empire's ManufactureShips object as home; if none
 			// exists, or the empire is Unaligned, the ship is destroyed through Death.
-			if ((bool)this.empire && this.empire.name != "Unaligned" && (bool)(((ManufactureShips)this.empire.GetComponentInChildren(typeof(ManufactureShips)))))
+			if (this.empire && this.empire.name != "Unaligned" && this.empire.GetComponentInChildren(typeof(ManufactureShips)))
 			{
 				this.home = ((ManufactureShips)this.empire.GetComponentInChildren(typeof(ManufactureShips))).gameObject;
 			}
@@ -499,7 +499,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 			{
 				continue;
 			}
-			if ((bool)(((Gravity)obstacle.GetComponent(typeof(Gravity)))) && !(UnityEngine.Time.timeScale <= 0))
+			if (obstacle.GetComponent(typeof(Gravity)) && !(UnityEngine.Time.timeScale <= 0))
 			{
 				var obsPoint = obstacle.ClosestPointOnBounds(this.transform.position);
 				var dotVec = UnityEngine.Vector3.Normalize(obsPoint - this.transform.position) * this.transform.localScale.x * this.avoidCalcRadius;
@@ -603,7 +603,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 
 	public virtual void SetEmpire(UnityEngine.Transform t)
 	{
-		this.empire = (UnityEngine.Transform)t;
+		this.empire = t;
 		UnityEngine.Component[] weapons;
 		weapons = this.transform.GetComponentsInChildren(typeof(Weapon));
 		UnityEngine.Component weapon;

@@ -79,7 +79,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 	{
 		
 		if(home == null){
-			if(empire.name != "Unaligned"  && (ManufactureShips)empire.GetComponentInChildren(typeof(ManufactureShips))){
+			if(empire.name != "Unaligned"  && empire.GetComponentInChildren(typeof(ManufactureShips))){
 				home = ((ManufactureShips)empire.GetComponentInChildren(typeof(ManufactureShips))).gameObject;
 			}else{
 				gameObject.BroadcastMessage("Death", SendMessageOptions.DontRequireReceiver);
@@ -160,7 +160,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 					Vector3 vector = Vector3.Normalize(futurePos - secondaries[sec].transform.position);
 					
 					// check if aiming at predicted location is close enough to actual orientation
-					GameObject q= secondaries[sec].gameObject;
+					GameObject q= secondaries[sec];
 					// With the default maxAngle2 of 20, the lead shot fires only within 9 degrees
 					// of the current mount's forward.
 					if(Mathf.Abs(Vector3.Angle(vector, q.transform.forward)) <= maxAngle2*0.45f){
@@ -358,7 +358,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 			if(r.tag == "Asteroid" && mining){
 				tempDistance= Vector3.Distance(transform.position, r.transform.position);
 			} else if( r.tag == "Ship" && empire != null ){ 
-				if(!(SpaceVehicle)r.GetComponent(typeof(SpaceVehicle))){
+				if(!r.GetComponent(typeof(SpaceVehicle))){
 					continue;
 				}
 				

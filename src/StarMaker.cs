@@ -26,12 +26,8 @@ public class StarMaker : MonoBehaviour
 				// Destroy is deferred to the end of the frame, so reading the position afterwards
 				// is still valid.
 				UnityEngine.Object.Destroy(near[i]);
-				float x = near[i].transform.position.x / near.Length;
-				float y = near[i].transform.position.y / near.Length;
-				Vector3 position = near[i].transform.position;
 				// Summing position divided by count gives the centroid of the merged clouds.
-				Vector3 share = new Vector3(x, y, position.z / near.Length);
-				center = center + share;
+				center = center + near[i].transform.position / near.Length;
 			}
 			GameObject newStar = (GameObject)UnityEngine.Object.Instantiate(star, center, transform.rotation);
 			((Res)newStar.GetComponent(typeof(Res))).hydrogen = totalHydrogen;

@@ -48,7 +48,7 @@ public class Weapon : MonoBehaviour {
 			// Unaligned turrets fire on any ship from another home; aligned turrets fire only on
 			// ships whose empire is in warringEmpires.
 			if(r.tag == "Ship" && empire != null ){
-				if(!(SpaceVehicle)r.GetComponent(typeof(SpaceVehicle))){
+				if(!r.GetComponent(typeof(SpaceVehicle))){
 					continue;
 				}
 				if(empire.name == "Unaligned" && ((SpaceVehicle)r.GetComponent(typeof(SpaceVehicle))).home != ((SpaceVehicle)ship.GetComponent(typeof(SpaceVehicle))).home){
