@@ -39,11 +39,11 @@ public class ApplyGravity : MonoBehaviour
 					{
 						// Points from rb2 toward rb, so rb2 is drawn toward rb.
 						Vector3 direct = Vector3.Normalize(rb.transform.position - rb2.transform.position);
-						float magn2 = 2.5f * (rb.mass * rb2.mass) / Mathf.Pow(realDist, 2);
+						float magnitude = 2.5f * (rb.mass * rb2.mass) / Mathf.Pow(realDist, 2);
 						
-						if ( rb.tag == "Nebula" && rb2.tag == "Nebula" ) { magn2 = magn2*2.5f; }
+						if ( rb.tag == "Nebula" && rb2.tag == "Nebula" ) { magnitude = magnitude*2.5f; }
 						
-						Vector3 gra = magn2 * direct;
+						Vector3 gra = magnitude * direct;
 						
 						rb2.AddForce(gra);
 						Debug.LogWarning(gra);

@@ -50,9 +50,9 @@ public class CameraFly : MonoBehaviour
 			// timeScale.
 			if (!(Time.timeScale >= 1f))
 			{
-				float num = Time.realtimeSinceStartup - lastTime;
-				transform.position = transform.position + (transform.forward * Input.GetAxis("Vertical") * moveSpeed * boost * num);
-				transform.position = transform.position + (transform.right * Input.GetAxis("Horizontal") * moveSpeed * boost * num);
+				float realDelta = Time.realtimeSinceStartup - lastTime;
+				transform.position = transform.position + (transform.forward * Input.GetAxis("Vertical") * moveSpeed * boost * realDelta);
+				transform.position = transform.position + (transform.right * Input.GetAxis("Horizontal") * moveSpeed * boost * realDelta);
 			}
 			else
 			{
@@ -62,14 +62,13 @@ public class CameraFly : MonoBehaviour
 			if (Input.GetButton("Jump"))
 				if (!(Time.timeScale >= 0))
 				{
-					float num = Time.realtimeSinceStartup - lastTime;
 					transform.position = transform.position + (Vector3.up * moveSpeed * boost * Input.GetAxis("Jump") * Time.time);
 				}
 				else
 					if (!(Time.timeScale >= 1f) && Time.timeScale != 0)
 				{
-					float num = Time.realtimeSinceStartup - lastTime;
-					transform.position = transform.position + (Vector3.up * moveSpeed * boost * Input.GetAxis("Jump") * num);
+					float realDelta = Time.realtimeSinceStartup - lastTime;
+					transform.position = transform.position + (Vector3.up * moveSpeed * boost * Input.GetAxis("Jump") * realDelta);
 				}
 				else
 					transform.position = transform.position + (Vector3.up * moveSpeed * boost * Input.GetAxis("Jump") * Time.deltaTime);
@@ -83,9 +82,9 @@ public class CameraFly : MonoBehaviour
 			else
 				if (!(Time.timeScale >= 1f))
 			{
-				float num = Time.realtimeSinceStartup - lastTime;
-				transform.position = transform.position + (transform.forward * Input.GetAxis("Vertical") * moveSpeed * num);
-					transform.position = transform.position + (transform.right * Input.GetAxis("Horizontal") * moveSpeed * num);
+				float realDelta = Time.realtimeSinceStartup - lastTime;
+				transform.position = transform.position + (transform.forward * Input.GetAxis("Vertical") * moveSpeed * realDelta);
+					transform.position = transform.position + (transform.right * Input.GetAxis("Horizontal") * moveSpeed * realDelta);
 			}
 			else
 			{
@@ -95,14 +94,13 @@ public class CameraFly : MonoBehaviour
 			if (Input.GetButton("Jump"))
 				if (!(Time.timeScale >= 0))
 				{
-					float num = Time.realtimeSinceStartup - lastTime;
 				transform.position = transform.position + (Vector3.up * moveSpeed * Input.GetAxis("Jump") * Time.time);
 				}
 				else
 					if (!(Time.timeScale >= 1f) && Time.timeScale != 0)
 				{
-					float num = Time.realtimeSinceStartup - lastTime;
-				transform.position = transform.position + (Vector3.up * moveSpeed * Input.GetAxis("Jump") * num);
+					float realDelta = Time.realtimeSinceStartup - lastTime;
+				transform.position = transform.position + (Vector3.up * moveSpeed * Input.GetAxis("Jump") * realDelta);
 				}
 				else
 				transform.position = transform.position + (Vector3.up * moveSpeed * Input.GetAxis("Jump") * Time.deltaTime);

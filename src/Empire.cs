@@ -33,20 +33,18 @@ public class Empire : MonoBehaviour
 		{
 			if (wh)
 			{
-				GameObject[] array = GameObject.FindGameObjectsWithTag("Empire");
-				UnityScript.Lang.Array array2 = new UnityScript.Lang.Array();
-				int i = 0;
-				GameObject[] array3 = array;
-				for (int length = array3.Length; i < length; i++)
+				GameObject[] empires = GameObject.FindGameObjectsWithTag("Empire");
+				UnityScript.Lang.Array enemies = new UnityScript.Lang.Array();
+				for (int i = 0; i < empires.Length; i++)
 				{
 					// The name test is on this empire, so an empire named Unaligned ends up at war
 					// with nobody.
-					if (array3[i] != base.gameObject && base.transform.name != "Unaligned")
+					if (empires[i] != base.gameObject && base.transform.name != "Unaligned")
 					{
-						array2.Add(array3[i]);
+						enemies.Add(empires[i]);
 					}
 				}
-				warringEmpires = (GameObject[])array2.ToBuiltin(typeof(GameObject));
+				warringEmpires = (GameObject[])enemies.ToBuiltin(typeof(GameObject));
 				warHungry = true;
 			}
 			else
@@ -61,16 +59,14 @@ public class Empire : MonoBehaviour
 
 	public virtual void DCall(Transform dest)
 	{
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Ship");
-		int i = 0;
-		GameObject[] array2 = array;
-		for (int length = array2.Length; i < length; i++)
+		GameObject[] ships = GameObject.FindGameObjectsWithTag("Ship");
+		for (int i = 0; i < ships.Length; i++)
 		{
 			// Every Ship-tagged object is cast to SpaceVehicle without a null check, so each one
 			// must carry that component.
-			if (array2[i] && ((SpaceVehicle)array2[i].GetComponent(typeof(SpaceVehicle))).empire == base.transform)
+			if (ships[i] && ((SpaceVehicle)ships[i].GetComponent(typeof(SpaceVehicle))).empire == base.transform)
 			{
-				array2[i].BroadcastMessage("DistressCall", dest);
+				ships[i].BroadcastMessage("DistressCall", dest);
 			}
 		}
 	}

@@ -22,7 +22,7 @@ public class EmpireGUI : MonoBehaviour {
 	public int frigateInt = 0;
 
 	// Frigate: Error Prevention
-	private int fInt2;
+	private int loadedFInt;
 	private bool fIntSet;
 	
 	public void Awake () {
@@ -65,7 +65,7 @@ public class EmpireGUI : MonoBehaviour {
 		float bw = 170;
 		float bh = 25;
 		float px = 200;
-		int px2_a = 1;
+		int column = 1;
 		float py = 30;
 		
 		int lastY = 2;
@@ -115,26 +115,26 @@ public class EmpireGUI : MonoBehaviour {
 			}
 			
 		     // Set GUI Regular Frigate Index via slider;
-		     frigateInt = (int)GUI.HorizontalSlider( new Rect( (px2_a+1)*px, lastY*py+3, bw, bh ), frigateInt, 0, frigates.Length-1);
+		     frigateInt = (int)GUI.HorizontalSlider( new Rect( (column+1)*px, lastY*py+3, bw, bh ), frigateInt, 0, frigates.Length-1);
 			 
 			 // Apply Error Prevention
 			// Set when Loaded Index is Filled
-			if( frigateInt != fInt2 && fIntSet) {
-				frigateInt = fInt2;
+			if( frigateInt != loadedFInt && fIntSet) {
+				frigateInt = loadedFInt;
 				fIntSet = false;
 			}
 			
 			// GUI Label Selected Index
-			GUI.Box(new Rect( px2_a*px, lastY*py, bw, bh), "Frigate Class: " + frigates[frigateInt].name);
+			GUI.Box(new Rect( column*px, lastY*py, bw, bh), "Frigate Class: " + frigates[frigateInt].name);
 			
-			px2_a += 2;
+			column += 2;
 		     // Empire Template Now Uses Assigned Index
 		     ((Empire)go.GetComponent(typeof(Empire))).ships[0] = frigates[frigateInt];
 		     
 		      // Advanced Targeting Toggle
 		     
 		     bool gvTarget = ((Empire)go.GetComponent(typeof(Empire))).advancedTargeting;
-		     px2_a = 1;
+		     column = 1;
 		     lastY++;
 		     
 		     // Toggle Advanced Targeting
@@ -147,7 +147,7 @@ public class EmpireGUI : MonoBehaviour {
 
 			// Empire Save Settings
 			lastY++;
-		     if( GUI.Button(new Rect( px2_a*px, lastY*py, bw, bh), "Save Settings")) {
+		     if( GUI.Button(new Rect( column*px, lastY*py, bw, bh), "Save Settings")) {
 				 // Only the frigate index, targeting and war hunger are saved, all under keys
 				 // built from the empire's name.
 				 Save(empireInt);
@@ -155,8 +155,8 @@ public class EmpireGUI : MonoBehaviour {
 			 
 			 // Load Empire Settings
 			 
-			 px2_a++;
-			 if( GUI.Button(new Rect( px2_a*px, lastY*py, bw, bh), "Load Settings")) {
+			 column++;
+			 if( GUI.Button(new Rect( column*px, lastY*py, bw, bh), "Load Settings")) {
 			 	Load(empireInt);
 			 }
 		GUI.EndGroup();
@@ -209,9 +209,9 @@ public class EmpireGUI : MonoBehaviour {
 			if(PlayerPrefs.HasKey(empires[eInt].name + "FI")) {
 				// The saved index is used as is; a frigates array that has shrunk since saving
 				// would put it out of range.
-				fInt2 = PlayerPrefs.GetInt(empires[eInt].name + "FI", frigateInt);
+				loadedFInt = PlayerPrefs.GetInt(empires[eInt].name + "FI", frigateInt);
 				fIntSet = true;
-				((Empire)empires[eInt].GetComponent(typeof(Empire))).ships[0] = frigates[fInt2];
+				((Empire)empires[eInt].GetComponent(typeof(Empire))).ships[0] = frigates[loadedFInt];
 			}
 	}
 }

@@ -47,9 +47,9 @@ public class Gravity : MonoBehaviour
 		{
 			Vector3 direct = Vector3.Normalize(transform.position-rb.transform.position);
 			// Inverse-square pull scaled by deltaTime; realDist of zero gives an infinite force.
-			float magn2 = 10f * ((transform.rigidbody.mass*rb.mass) / Mathf.Pow(realDist, 2))*Time.deltaTime;
+			float magnitude = 10f * ((transform.rigidbody.mass*rb.mass) / Mathf.Pow(realDist, 2))*Time.deltaTime;
 			
-			Vector3 gra = magn2 * direct;
+			Vector3 gra = magnitude * direct;
 			
 			// In multiplayer the force is passed to the body via SendForce instead of being
 			// applied here.

@@ -31,17 +31,17 @@ public class Gravity1 : MonoBehaviour
 					{
 						Vector3 direct = Vector3.Normalize(transform.position-rb.transform.position);
 						// No deltaTime factor here, so pull per second depends on frame rate.
-						float magn2 = (transform.rigidbody.mass*rb.mass) / Mathf.Pow(realDist, 2);
+						float magnitude = (transform.rigidbody.mass*rb.mass) / Mathf.Pow(realDist, 2);
 						
 						// Nebula pairs pull 3.5 times harder so clouds clump together.
 						if ( transform.tag == "Nebula" && rb.tag == "Nebula" )
 						{
-							magn2 = magn2*3.5f;
+							magnitude = magnitude*3.5f;
 						}
 						
 						// Only the other body is pulled; it gets the reverse pull from its own
 						// Gravity1.
-						rb.AddForce(magn2*direct);
+						rb.AddForce(magnitude*direct);
 					}
 				}
 			}

@@ -86,49 +86,46 @@ public class Hangar : MonoBehaviour
 
 	public virtual void EnemyCheck()
 	{
-		Rigidbody[] array = (Rigidbody[])UnityEngine.Object.FindObjectsOfType(typeof(Rigidbody));
-		GameObject gameObject = null;
-		float num = float.PositiveInfinity;
-		float num2 = float.PositiveInfinity;
-		Rigidbody[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		Rigidbody[] bodies = (Rigidbody[])UnityEngine.Object.FindObjectsOfType(typeof(Rigidbody));
+		GameObject nearest = null;
+		float minDist = float.PositiveInfinity;
+		float dist = float.PositiveInfinity;
+		for (int i = 0; i < bodies.Length; i++)
 		{
-			// num2 is not reset between bodies, so a body that fails the tests can inherit the
+			// dist is not reset between bodies, so a body that fails the tests can inherit the
 			// last distance found.
-			if (array2[i].tag == "Ship" && empire != null)
+			if (bodies[i].tag == "Ship" && empire != null)
 			{
-				if (!(bool)(SpaceVehicle)array2[i].GetComponent(typeof(SpaceVehicle)))
+				if (!bodies[i].GetComponent(typeof(SpaceVehicle)))
 				{
 					continue;
 				}
 				// An Unaligned hangar treats every ship from another home as an enemy.
-				if (empire.name == "Unaligned" && ((SpaceVehicle)array2[i].GetComponent(typeof(SpaceVehicle))).home != base.gameObject)
+				if (empire.name == "Unaligned" && ((SpaceVehicle)bodies[i].GetComponent(typeof(SpaceVehicle))).home != base.gameObject)
 				{
-					num2 = Vector3.Distance(base.transform.position, array2[i].transform.position);
+					dist = Vector3.Distance(base.transform.position, bodies[i].transform.position);
 				}
-				else if (((SpaceVehicle)array2[i].GetComponent(typeof(SpaceVehicle))).empire != empire && (bool)empire && ((Empire)empire.GetComponent(typeof(Empire))).warringEmpires != null)
+				else if (((SpaceVehicle)bodies[i].GetComponent(typeof(SpaceVehicle))).empire != empire && empire && ((Empire)empire.GetComponent(typeof(Empire))).warringEmpires != null)
 				{
 					GameObject[] warringEmpires = ((Empire)empire.GetComponent(typeof(Empire))).warringEmpires;
-					int j = 0;
-					GameObject[] array3 = warringEmpires;
-					for (int length = array3.Length; j < length; j++)
+					for (int j = 0; j < warringEmpires.Length; j++)
 					{
-						if (((SpaceVehicle)array2[i].GetComponent(typeof(SpaceVehicle))).empire == array3[j].transform)
+						if (((SpaceVehicle)bodies[i].GetComponent(typeof(SpaceVehicle))).empire == warringEmpires[j].transform)
 						{
-							num2 = Vector3.Distance(base.transform.position, array2[i].transform.position);
+							dist = Vector3.Distance(base.transform.position, bodies[i].transform.position);
 						}
 					}
 				}
 			}
-			if (!(num2 >= num))
+			if (!(dist >= minDist))
 			{
-				gameObject = array2[i].gameObject;
-				num = num2;
+				nearest = bodies[i].gameObject;
+				minDist = dist;
 			}
 		}
-		if ((bool)gameObject && !(num > scanDist))
+		if (nearest && !(minDist > scanDist))
 		{
-			enemy = gameObject;
+			enemy = nearest;
 			// Finding an enemy makes the empire send a distress call toward it.
 			empire.gameObject.BroadcastMessage("DCall", enemy.transform);
 		}
@@ -140,27 +137,26 @@ public class Hangar : MonoBehaviour
 
 	public virtual void MineCheck()
 	{
-		Rigidbody[] array = (Rigidbody[])UnityEngine.Object.FindObjectsOfType(typeof(Rigidbody));
-		GameObject gameObject = null;
-		float num = float.PositiveInfinity;
-		float num2 = float.PositiveInfinity;
-		Rigidbody[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		Rigidbody[] bodies = (Rigidbody[])UnityEngine.Object.FindObjectsOfType(typeof(Rigidbody));
+		GameObject nearest = null;
+		float minDist = float.PositiveInfinity;
+		float dist = float.PositiveInfinity;
+		for (int i = 0; i < bodies.Length; i++)
 		{
-			if (array2[i].tag == "Asteroid" || array2[i].tag == "Nebula")
+			if (bodies[i].tag == "Asteroid" || bodies[i].tag == "Nebula")
 			{
-				num2 = Vector3.Distance(base.transform.position, array2[i].transform.position);
+				dist = Vector3.Distance(base.transform.position, bodies[i].transform.position);
 			}
-			if (!(num2 >= num))
+			if (!(dist >= minDist))
 			{
-				gameObject = array2[i].gameObject;
-				num = num2;
+				nearest = bodies[i].gameObject;
+				minDist = dist;
 			}
 		}
 		// The range bound is exclusive here but inclusive in EnemyCheck.
-		if ((bool)gameObject && !(num >= scanDist))
+		if (nearest && !(minDist >= scanDist))
 		{
-			mineTarget = gameObject;
+			mineTarget = nearest;
 		}
 		else
 		{
@@ -172,19 +168,19 @@ public class Hangar : MonoBehaviour
 	{
 		// Grows the array by one and puts the new ship at the end; dockedShips must hold at least
 		// ships entries.
-		GameObject[] array = new GameObject[ships + 1];
-		for (int i = 0; i < array.Length; i++)
+		GameObject[] docked = new GameObject[ships + 1];
+		for (int i = 0; i < docked.Length; i++)
 		{
 			if (i == ships)
 			{
-				array[i] = go;
+				docked[i] = go;
 			}
 			else
 			{
-				array[i] = dockedShips[i];
+				docked[i] = dockedShips[i];
 			}
 		}
-		dockedShips = array;
+		dockedShips = docked;
 		ships++;
 		// Parenting the ship makes it move with the hangar while docked.
 		go.transform.parent = base.transform;
@@ -198,35 +194,35 @@ public class Hangar : MonoBehaviour
 	{
 		if (ships > 1)
 		{
-			GameObject[] array = new GameObject[ships - 1];
+			GameObject[] remaining = new GameObject[ships - 1];
 			for (int i = 0; i < ships; i++)
 			{
 				if (i < dsInt)
 				{
-					array[i] = dockedShips[i];
+					remaining[i] = dockedShips[i];
 					continue;
 				}
 				if (i == dsInt)
 				{
-					GameObject gameObject = dockedShips[i];
-					gameObject.active = true;
-					gameObject.transform.parent = null;
+					GameObject ship = dockedShips[i];
+					ship.active = true;
+					ship.transform.parent = null;
 					// Spawns on a sphere around the hangar; at scale 2 the radius is 10 * 2 + 5 =
 					// 25.
-					gameObject.transform.position = base.transform.position + UnityEngine.Random.onUnitSphere * (10f * base.transform.localScale.x + 5f);
+					ship.transform.position = base.transform.position + UnityEngine.Random.onUnitSphere * (10f * base.transform.localScale.x + 5f);
 					continue;
 				}
-				array[i - 1] = dockedShips[i];
+				remaining[i - 1] = dockedShips[i];
 			}
-			dockedShips = array;
+			dockedShips = remaining;
 			ships--;
 		}
 		else
 		{
-			GameObject gameObject2 = dockedShips[0];
-			gameObject2.active = true;
-			gameObject2.transform.parent = null;
-			gameObject2.transform.position = base.transform.position + UnityEngine.Random.onUnitSphere * (10f * base.transform.localScale.x + 5f);
+			GameObject ship = dockedShips[0];
+			ship.active = true;
+			ship.transform.parent = null;
+			ship.transform.position = base.transform.position + UnityEngine.Random.onUnitSphere * (10f * base.transform.localScale.x + 5f);
 			// With one ship left the array becomes null, and Dock copies no old entries when ships
 			// is 0.
 			dockedShips = null;

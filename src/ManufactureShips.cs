@@ -158,12 +158,12 @@ public class ManufactureShips : MonoBehaviour
         }
 
         // Transports are made from ships[1] and are charged destroyerCost.
-        GameObject translude = (GameObject)Instantiate(ships[1], transform.position + offset, Quaternion.Euler(offset));
+        GameObject transport = (GameObject)Instantiate(ships[1], transform.position + offset, Quaternion.Euler(offset));
 
-        ((SpaceVehicle)translude.GetComponent("SpaceVehicle")).home = gameObject;
-        ((SpaceVehicle)translude.GetComponent("SpaceVehicle")).advancedTargeting = advancedTargeting;
+        ((SpaceVehicle)transport.GetComponent("SpaceVehicle")).home = gameObject;
+        ((SpaceVehicle)transport.GetComponent("SpaceVehicle")).advancedTargeting = advancedTargeting;
 
-        translude.name = name + " " + ships[1].name + " " + trans.ToString();
+        transport.name = name + " " + ships[1].name + " " + trans.ToString();
 
         trans++;
         last = Time.time;

@@ -172,10 +172,10 @@ public class Nebula : MonoBehaviour
 		GameObject[] nebulaObjects = GameObject.FindGameObjectsWithTag("Nebula");
 		GameObject[] nearby = null;
 		var localList = new UnityScript.Lang.Array();
-		foreach (GameObject ua in nebulaObjects)
+		foreach (GameObject cloud in nebulaObjects)
 		{
-			if (!(Vector3.Distance(ua.transform.position, transform.position) > starRadius) && !(((Res)ua.GetComponent(typeof(Res))).hydrogen <= 0))
-				localList.Push(ua);
+			if (!(Vector3.Distance(cloud.transform.position, transform.position) > starRadius) && !(((Res)cloud.GetComponent(typeof(Res))).hydrogen <= 0))
+				localList.Push(cloud);
 		}
 		nearby = (GameObject[])localList.ToBuiltin(typeof(GameObject));
 		if (localList.length >= starNumber)
@@ -194,16 +194,16 @@ public class Nebula : MonoBehaviour
 		float w = 0;
 		float d = 0;
 			
-		foreach (GameObject ua in nebCollection)
+		foreach (GameObject cloud in nebCollection)
 		{
-			if(!(Vector3.Distance(ua.transform.position, transform.position) > searchRange) && !(((Res)ua.GetComponent(typeof(Res))).hydrogen <= 0)) 
+			if(!(Vector3.Distance(cloud.transform.position, transform.position) > searchRange) && !(((Res)cloud.GetComponent(typeof(Res))).hydrogen <= 0)) 
 			{
-				localList.Push(ua);
-				Color tmpB = ua.particleSystem.startColor;
-				d = Vector3.Distance(ua.transform.position, transform.position);
+				localList.Push(cloud);
+				Color cloudColor = cloud.particleSystem.startColor;
+				d = Vector3.Distance(cloud.transform.position, transform.position);
 				w += d;
 				cumColor = new Vector4(
-					cumColor.x + (tmpB.r * d), cumColor.y + (tmpB.g * d), cumColor.z + (tmpB.b * d), cumColor.w + (tmpB.a * d));
+					cumColor.x + (cloudColor.r * d), cumColor.y + (cloudColor.g * d), cumColor.z + (cloudColor.b * d), cumColor.w + (cloudColor.a * d));
 				
 			}
 		}
@@ -230,26 +230,26 @@ public class Nebula : MonoBehaviour
 	/// </summary>
 	public virtual void SetColor()
 	{
-		var test = false;
+		var colorSet = false;
 
 		gradient = UnityEngine.Random.Range(0f, 100f);
 
 		for (var i = 0; i < colors.Length; i++) {
-			// Only the first mark above the point is used; test blocks later matches.
-			if (!(gMarks[i] <= gradient || test == true)) {
+			// Only the first mark above the point is used; colorSet blocks later matches.
+			if (!(gMarks[i] <= gradient || colorSet)) {
 				// This reads gMarks[i-1], so gMarks[0] must be 0 or less; otherwise index 0 could
 				// match and read index -1.
-				var num = gMarks[i] - gMarks[i-1];
-				var num2 = (gradient - gMarks[i-1]) / num;
-				if (!(num2 <= 1))
-					num2 = 1;
-				nebulaColor.r = (colors[i].r * num2) + (colors[i-1].r * (1 - num2));
-				nebulaColor.g = (colors[i].g * num2) + (colors[i-1].g * (1 - num2));
-				nebulaColor.b = (colors[i].b * num2) + (colors[i-1].b * (1 - num2));
-				nebulaColor.a = (colors[i].a * num2) + (colors[i-1].a * (1 - num2));
+				var span = gMarks[i] - gMarks[i-1];
+				var blend = (gradient - gMarks[i-1]) / span;
+				if (!(blend <= 1))
+					blend = 1;
+				nebulaColor.r = (colors[i].r * blend) + (colors[i-1].r * (1 - blend));
+				nebulaColor.g = (colors[i].g * blend) + (colors[i-1].g * (1 - blend));
+				nebulaColor.b = (colors[i].b * blend) + (colors[i-1].b * (1 - blend));
+				nebulaColor.a = (colors[i].a * blend) + (colors[i-1].a * (1 - blend));
 				nebColor = nebulaColor;
 				particles.startColor = nebColor;
-				test = true;
+				colorSet = true;
 			}
 		}
 	}

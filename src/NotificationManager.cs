@@ -29,16 +29,16 @@ public class NotificationManager : MonoBehaviour {
 		// Messages are pinned to fixed heights around mid-screen every frame, so they stay placed
 		// when the window is resized: news 15 pixels above the centre, then message1 to message5
 		// at +5, -10, -25, -40 and -55.
-		int zero = Screen.height/2 + 15;
-		Vector2 temp = news.guiText.pixelOffset;
-		temp.y = zero;
-		news.guiText.pixelOffset = temp;
+		int newsY = Screen.height/2 + 15;
+		Vector2 newsOffset = news.guiText.pixelOffset;
+		newsOffset.y = newsY;
+		news.guiText.pixelOffset = newsOffset;
 
 		if (message1 != null) {
-			int zero1 = Screen.height/2 + 5;
-			Vector2 temp2 = message1.guiText.pixelOffset;
-			temp2.y = zero1;
-			message1.guiText.pixelOffset = temp2;
+			int y = Screen.height/2 + 5;
+			Vector2 offset = message1.guiText.pixelOffset;
+			offset.y = y;
+			message1.guiText.pixelOffset = offset;
 
 			// Fully faded messages are destroyed; NotificationText drives the alpha down to zero.
 			if (message1.guiText.material.color.a == 0){
@@ -47,10 +47,10 @@ public class NotificationManager : MonoBehaviour {
 		}
 
 		if (message2 != null) {
-			int zero2 = Screen.height/2 - 10;
-			Vector2 temp3 = message2.guiText.pixelOffset;
-			temp3.y = zero2;
-			message2.guiText.pixelOffset = temp3;
+			int y = Screen.height/2 - 10;
+			Vector2 offset = message2.guiText.pixelOffset;
+			offset.y = y;
+			message2.guiText.pixelOffset = offset;
 
 			if (message2.guiText.material.color.a == 0){
 				Destroy(message2);
@@ -58,10 +58,10 @@ public class NotificationManager : MonoBehaviour {
 		}
 
 		if (message3 != null) {
-			int zero3 = Screen.height/2 - 25;
-			Vector2 temp4 = message3.guiText.pixelOffset;
-			temp4.y = zero3;
-			message3.guiText.pixelOffset = temp4;
+			int y = Screen.height/2 - 25;
+			Vector2 offset = message3.guiText.pixelOffset;
+			offset.y = y;
+			message3.guiText.pixelOffset = offset;
 
 			if (message3.guiText.material.color.a == 0){
 				Destroy(message3);
@@ -69,10 +69,10 @@ public class NotificationManager : MonoBehaviour {
 		}
 
 		if (message4 != null) {
-			int zero4 = Screen.height/2 - 40;
-			Vector2 temp5 = message4.guiText.pixelOffset;
-			temp5.y = zero4;
-			message4.guiText.pixelOffset = temp5;
+			int y = Screen.height/2 - 40;
+			Vector2 offset = message4.guiText.pixelOffset;
+			offset.y = y;
+			message4.guiText.pixelOffset = offset;
 
 			if (message4.guiText.material.color.a == 0){
 				Destroy(message4);
@@ -80,10 +80,10 @@ public class NotificationManager : MonoBehaviour {
 		}
 
 		if (message5 != null) {
-			int zero5 = Screen.height/2 - 55;
-			Vector2 temp6 = message5.guiText.pixelOffset;
-			temp6.y = zero5;
-			message5.guiText.pixelOffset = temp6;
+			int y = Screen.height/2 - 55;
+			Vector2 offset = message5.guiText.pixelOffset;
+			offset.y = y;
+			message5.guiText.pixelOffset = offset;
 
 			if (message5.guiText.material.color.a == 0){
 				Destroy(message5);

@@ -30,27 +30,27 @@ public class ObjectGenerator : MonoBehaviour
 			Quaternion initRot = Quaternion.Euler(UnityEngine.Random.Range(0, 360), UnityEngine.Random.Range(0, 360), UnityEngine.Random.Range(0, 360));
 			// Throws if objects is empty, since Range(0, 0) returns 0 and objects[0] is then out
 			// of range.
-			int num = UnityEngine.Random.Range(0, objects.Length);
+			int randObj = UnityEngine.Random.Range(0, objects.Length);
 			// rand lies between 1-variance and 1+variance; with 0.5 a body ranges from half to one
 			// and a half times its prefab's size.
 			float rand = UnityEngine.Random.Range(-variance, variance) + 1;
-			Vector3 initScale = rand*objects[num].transform.localScale;
-			string initName = objects[num].name;
+			Vector3 initScale = rand*objects[randObj].transform.localScale;
+			string initName = objects[randObj].name;
 			float initMass = 0;
-			if ( objects[num].rigidbody ) { initMass = objects[num].transform.rigidbody.mass * rand; }
+			if ( objects[randObj].rigidbody ) { initMass = objects[randObj].transform.rigidbody.mass * rand; }
 			float initMetal = 0;
 			float initHydrogen = 0;
-			if ( objects[num].GetComponent(typeof(Res)) )
+			if ( objects[randObj].GetComponent(typeof(Res)) )
 			{
-				initMetal = ((Res)objects[num].GetComponent(typeof(Res))).metal*rand;
-				initHydrogen = ((Res)objects[num].GetComponent(typeof(Res))).hydrogen*rand;
+				initMetal = ((Res)objects[randObj].GetComponent(typeof(Res))).metal*rand;
+				initHydrogen = ((Res)objects[randObj].GetComponent(typeof(Res))).hydrogen*rand;
 			}
 
 			// Outside the "Multiplayer" level the body is created here; inside it, the values are
 			// sent to the main camera instead.
 			if ( Application.loadedLevelName != "Multiplayer" )
 			{
-				GameObject newObject = (GameObject)Instantiate(objects[num], initPos, initRot);
+				GameObject newObject = (GameObject)Instantiate(objects[randObj], initPos, initRot);
 				
 				newObject.transform.localScale = initScale;
 				newObject.name = initName;
@@ -95,11 +95,11 @@ public class ObjectGenerator : MonoBehaviour
 				// metal relays neither.
 				if ( initMetal != 0 ) 
 				{ 
-					Camera.main.SendMessage("SetMetal", new Vector2(initMetal, ((Res)objects[num].GetComponent(typeof(Res))).maxMetal));
-					Camera.main.SendMessage("SetHydrogen", new Vector2(initHydrogen, ((Res)objects[num].GetComponent(typeof(Res))).maxHydrogen));
+					Camera.main.SendMessage("SetMetal", new Vector2(initMetal, ((Res)objects[randObj].GetComponent(typeof(Res))).maxMetal));
+					Camera.main.SendMessage("SetHydrogen", new Vector2(initHydrogen, ((Res)objects[randObj].GetComponent(typeof(Res))).maxHydrogen));
 				}
 			
-				Camera.main.SendMessage("SpawnObject", objects[num]);
+				Camera.main.SendMessage("SpawnObject", objects[randObj]);
 			}
 		}
 	}

@@ -286,8 +286,8 @@ public class PauseMenu : MonoBehaviour
             // -1. The object tagged Reticle must exist and carry a GUITexture.
             reticleNum = (int)GUI.HorizontalSlider(new Rect(Screen.width / 2 - buttonWidth * 0.4f, firstButtonHeight + buttonOffset * 6.25f, buttonWidth, buttonHeight), reticleNum, 0, reticles.Length - 1);
 
-            GameObject returnSwitch = GameObject.FindGameObjectWithTag("Reticle");
-            returnSwitch.guiTexture.texture = reticles[reticleNum];
+            GameObject reticle = GameObject.FindGameObjectWithTag("Reticle");
+            reticle.guiTexture.texture = reticles[reticleNum];
         }
         else if (menuLevel == MenuLevel.Spawn && spawnType == SpawnType.Main)
         {
@@ -299,12 +299,12 @@ public class PauseMenu : MonoBehaviour
             // lastSpawn starts at negative infinity, so the first spawn is always allowed.
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset, buttonWidth, buttonHeight), "Spawn Black Hole") && Time.time >= lastSpawn + 0.05f)
             {
-                GameObject returnSwitch;
+                GameObject spawned;
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
-                    returnSwitch = (GameObject)GameObject.Instantiate(blackHole, transform.position, transform.rotation);
-                    returnSwitch.name = blackHole.name;
+                    spawned = (GameObject)GameObject.Instantiate(blackHole, transform.position, transform.rotation);
+                    spawned.name = blackHole.name;
                 }
                 else
                 {
@@ -333,8 +333,8 @@ public class PauseMenu : MonoBehaviour
             // always instantiate locally, even in multiplayer.
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 4, buttonWidth, buttonHeight), "Spawn Asteroid Field"))
             {
-                GameObject returnSwitch = (GameObject)GameObject.Instantiate(asteroidField, transform.position, transform.rotation);
-                returnSwitch.name = asteroidField.name;
+                GameObject spawned = (GameObject)GameObject.Instantiate(asteroidField, transform.position, transform.rotation);
+                spawned.name = asteroidField.name;
 
                 GameObject.FindWithTag("KongStats").BroadcastMessage("SpawnUse", SendMessageOptions.DontRequireReceiver);
                 Camera.main.BroadcastMessage("Experience", spawnExp);
@@ -342,12 +342,12 @@ public class PauseMenu : MonoBehaviour
             }
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 5, buttonWidth, buttonHeight), "Spawn Comet") && Time.time >= lastSpawn + 0.05f)
             {
-                GameObject returnSwitch;
+                GameObject spawned;
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
-                    returnSwitch = (GameObject)GameObject.Instantiate(comet, transform.position + transform.forward * 2, transform.rotation);
-                    returnSwitch.name = comet.name;
+                    spawned = (GameObject)GameObject.Instantiate(comet, transform.position + transform.forward * 2, transform.rotation);
+                    spawned.name = comet.name;
                 }
                 else
                 {
@@ -362,12 +362,12 @@ public class PauseMenu : MonoBehaviour
             }
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 6, buttonWidth, buttonHeight), "Turret (Buggy)") && Time.time >= lastSpawn + 0.05f)
             {
-                GameObject returnSwitch;
+                GameObject spawned;
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
-                    returnSwitch = (GameObject)GameObject.Instantiate(turret, transform.position + transform.forward * 10, transform.rotation);
-                    returnSwitch.name = turret.name;
+                    spawned = (GameObject)GameObject.Instantiate(turret, transform.position + transform.forward * 10, transform.rotation);
+                    spawned.name = turret.name;
                 }
                 else
                 {
@@ -382,12 +382,12 @@ public class PauseMenu : MonoBehaviour
             }
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 7, buttonWidth, buttonHeight), "Spawn Shipyard") && Time.time >= lastSpawn + 0.05f)
             {
-                GameObject returnSwitch;
+                GameObject spawned;
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
-                    returnSwitch = (GameObject)GameObject.Instantiate(shipyard, transform.position + transform.forward * 10, transform.rotation);
-                    returnSwitch.name = shipyard.name;
+                    spawned = (GameObject)GameObject.Instantiate(shipyard, transform.position + transform.forward * 10, transform.rotation);
+                    spawned.name = shipyard.name;
                 }
                 else
                 {
@@ -402,8 +402,8 @@ public class PauseMenu : MonoBehaviour
             }
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset * 8, buttonWidth, buttonHeight), "Spawn Nebula"))
             {
-                GameObject returnSwitch = (GameObject)GameObject.Instantiate(nebula, transform.position, transform.rotation);
-                returnSwitch.name = nebula.name;
+                GameObject spawned = (GameObject)GameObject.Instantiate(nebula, transform.position, transform.rotation);
+                spawned.name = nebula.name;
                 Camera.main.BroadcastMessage("Experience", spawnExp);
                 GameObject.FindWithTag("KongStats").BroadcastMessage("SpawnUse", SendMessageOptions.DontRequireReceiver);
             }
@@ -415,7 +415,7 @@ public class PauseMenu : MonoBehaviour
 
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight, buttonWidth, buttonHeight), "Back to Spawn Menu")) spawnType = SpawnType.Main;
 
-            GameObject returnSwitch = null;
+            GameObject spawned = null;
             // Each button uses a fixed index, so star must hold at least four entries or building
             // the labels throws. Each index has its own forward offset (90, 450, 425, 50), which
             // sets how far ahead of this object the star appears.
@@ -425,8 +425,8 @@ public class PauseMenu : MonoBehaviour
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
-                    returnSwitch = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 90), transform.rotation);
-                    returnSwitch.name = spawnMe.name;
+                    spawned = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 90), transform.rotation);
+                    spawned.name = spawnMe.name;
                 }
                 else
                 {
@@ -447,8 +447,8 @@ public class PauseMenu : MonoBehaviour
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
-                    returnSwitch = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 450), transform.rotation);
-                    returnSwitch.name = spawnMe.name;
+                    spawned = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 450), transform.rotation);
+                    spawned.name = spawnMe.name;
                 }
                 else
                 {
@@ -469,8 +469,8 @@ public class PauseMenu : MonoBehaviour
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
-                    returnSwitch = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 425), transform.rotation);
-                    returnSwitch.name = spawnMe.name;
+                    spawned = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 425), transform.rotation);
+                    spawned.name = spawnMe.name;
                 }
                 else
                 {
@@ -491,8 +491,8 @@ public class PauseMenu : MonoBehaviour
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
-                    returnSwitch = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 50), transform.rotation);
-                    returnSwitch.name = spawnMe.name;
+                    spawned = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 50), transform.rotation);
+                    spawned.name = spawnMe.name;
                 }
                 else
                 {
@@ -516,7 +516,7 @@ public class PauseMenu : MonoBehaviour
 
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight, buttonWidth, buttonHeight), "Back to Spawn Menu")) spawnType = SpawnType.Main;
 
-            GameObject returnSwitch = null;
+            GameObject spawned = null;
             // The labels index planet 0 to 4, so the array needs at least five entries. The
             // forward offsets are 20, 20, 30, 20 and 40.
             if (GUI.Button(new Rect(Screen.width / 2 - buttonWidth * 0.5f, firstButtonHeight + buttonOffset, buttonWidth, buttonHeight), "Spawn " + planet[0].name) && Time.time >= lastSpawn + 0.05f)
@@ -525,8 +525,8 @@ public class PauseMenu : MonoBehaviour
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
-                    returnSwitch = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 20), transform.rotation);
-                    returnSwitch.name = spawnMe.name;
+                    spawned = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 20), transform.rotation);
+                    spawned.name = spawnMe.name;
                 }
                 else
                 {
@@ -547,8 +547,8 @@ public class PauseMenu : MonoBehaviour
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
-                    returnSwitch = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 20), transform.rotation);
-                    returnSwitch.name = spawnMe.name;
+                    spawned = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 20), transform.rotation);
+                    spawned.name = spawnMe.name;
                 }
                 else
                 {
@@ -569,8 +569,8 @@ public class PauseMenu : MonoBehaviour
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
-                    returnSwitch = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 30), transform.rotation);
-                    returnSwitch.name = spawnMe.name;
+                    spawned = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 30), transform.rotation);
+                    spawned.name = spawnMe.name;
                 }
                 else
                 {
@@ -591,8 +591,8 @@ public class PauseMenu : MonoBehaviour
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
-                    returnSwitch = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 20), transform.rotation);
-                    returnSwitch.name = spawnMe.name;
+                    spawned = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 20), transform.rotation);
+                    spawned.name = spawnMe.name;
                 }
                 else
                 {
@@ -613,8 +613,8 @@ public class PauseMenu : MonoBehaviour
 
                 if (Application.loadedLevelName != "Multiplayer")
                 {
-                    returnSwitch = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 40), transform.rotation);
-                    returnSwitch.name = spawnMe.name;
+                    spawned = (GameObject)GameObject.Instantiate(spawnMe, transform.position + (transform.forward * 40), transform.rotation);
+                    spawned.name = spawnMe.name;
                 }
                 else
                 {

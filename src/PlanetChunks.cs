@@ -42,7 +42,7 @@ public class PlanetChunks : MonoBehaviour
 		for (k = 0; k < number; k++)
 		{
 			//Pretty self explanatory. Take from list of chunks and generate as many as we need:
-			int contractorID = Random.Range(0, chunks.Length);
+			int chunkIndex = Random.Range(0, chunks.Length);
 			Vector3 offset = new Vector3(Random.Range(-emitRadius, emitRadius), Random.Range(-emitRadius, emitRadius), Random.Range(-emitRadius, emitRadius));
 			string chunkName = planet + " Chunk " + (k + 1).ToString();
 			
@@ -50,8 +50,8 @@ public class PlanetChunks : MonoBehaviour
 			
 			// The size jitter is shared across scale, mass, metal and health, so a larger chunk is
 			// also heavier and tougher.
-			Vector3 mertz = chunks[contractorID].transform.localScale * avgSize;
-			mertz = mertz * (1 + sizeRandMod);
+			Vector3 chunkScale = chunks[chunkIndex].transform.localScale * avgSize;
+			chunkScale = chunkScale * (1 + sizeRandMod);
 			
 			float tMass = totalMass / number;
 			// With randSize 0.35, mass ranges from 0.3 to 1.0 of the even share, so the chunk
@@ -61,7 +61,7 @@ public class PlanetChunks : MonoBehaviour
 			
 			// Like mass, metal takes the even share times (1 - randMetal + jitter), so a larger
 			// chunk holds more metal.
-			float mertle = metal / number * (1.0f - randMetal + sizeRandMod);
+			float chunkMetal = metal / number * (1.0f - randMetal + sizeRandMod);
 			
 			
 			float forceMod = chunkForce * avgSize;
@@ -77,19 +77,19 @@ public class PlanetChunks : MonoBehaviour
 			
 			Color mColor = new Color(red, grn, blu, alp);
 			
-			GameObject gooku;			
+			GameObject chunk;			
 			
 			if(Application.loadedLevelName != "Multiplayer")
 			{
-				gooku = (GameObject)Instantiate(chunks[contractorID], transform.position + offset, transform.rotation);
-				gooku.rigidbody.mass = mass;
-				((Res)gooku.GetComponent("Res")).metal = mertle;
-				((MicroHealth)gooku.GetComponent("MicroHealth")).maxHealth = hp;
-				((MicroHealth)gooku.GetComponent("MicroHealth")).curHealth = hp;
-				gooku.name = chunkName;
-				gooku.transform.localScale = mertz;
-				gooku.rigidbody.AddExplosionForce(forceMod, transform.position, emitRadius * 3.0f);
-				gooku.renderer.material.SetColor("_Color", mColor);
+				chunk = (GameObject)Instantiate(chunks[chunkIndex], transform.position + offset, transform.rotation);
+				chunk.rigidbody.mass = mass;
+				((Res)chunk.GetComponent("Res")).metal = chunkMetal;
+				((MicroHealth)chunk.GetComponent("MicroHealth")).maxHealth = hp;
+				((MicroHealth)chunk.GetComponent("MicroHealth")).curHealth = hp;
+				chunk.name = chunkName;
+				chunk.transform.localScale = chunkScale;
+				chunk.rigidbody.AddExplosionForce(forceMod, transform.position, emitRadius * 3.0f);
+				chunk.renderer.material.SetColor("_Color", mColor);
 			}
 			else
 			{
@@ -97,12 +97,12 @@ public class PlanetChunks : MonoBehaviour
 				Camera.main.SendMessage("SetRot", transform.rotation);
 				Camera.main.SendMessage("SetMass", mass);
 				// The chunk's maxMetal comes from the prefab's Res.
-				Camera.main.SendMessage("SetMetal", new Vector2(mertle, ((Res)chunks[contractorID].GetComponent("Res")).maxMetal));
+				Camera.main.SendMessage("SetMetal", new Vector2(chunkMetal, ((Res)chunks[chunkIndex].GetComponent("Res")).maxMetal));
 				Camera.main.SendMessage("SetHealth", new Vector2(hp, hp));
 				Camera.main.SendMessage("SetName", chunkName);
 				Camera.main.SendMessage("SetMass", mass);
 				
-				Camera.main.SendMessage("SpawnObject", chunks[contractorID]);
+				Camera.main.SendMessage("SpawnObject", chunks[chunkIndex]);
 			}
 		}
 	}

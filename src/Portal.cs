@@ -43,11 +43,11 @@ public class Portal : MonoBehaviour
 					if (hitObj1.transform.parent == null && hitObj1 != raycastHit.transform.gameObject)
 					{
 						hitObj2 = raycastHit.transform.gameObject;
-						GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(orbit, hitObj2.transform.position, hitObj2.transform.rotation);
-						gameObject.transform.parent = hitObj2.transform;
+						GameObject pivot = (GameObject)UnityEngine.Object.Instantiate(orbit, hitObj2.transform.position, hitObj2.transform.rotation);
+						pivot.transform.parent = hitObj2.transform;
 						// Order matters: the orbit instance must sit under hitObj2 before hitObj1
 						// is moved under it, so hitObj1 follows both the orbit and the centre.
-						hitObj1.transform.parent = gameObject.transform;
+						hitObj1.transform.parent = pivot.transform;
 						hitObj1 = null;
 						hitObj2 = null;
 					}
@@ -73,9 +73,9 @@ public class Portal : MonoBehaviour
 				}
 				else if (hitObj1.transform.parent == hitObj2.transform)
 				{
-					Transform parent2 = hitObj1.transform.parent;
+					Transform parent = hitObj1.transform.parent;
 					hitObj1.transform.parent = null;
-					UnityEngine.Object.Destroy(parent2.gameObject);
+					UnityEngine.Object.Destroy(parent.gameObject);
 					hitObj1 = null;
 					hitObj2 = null;
 				}

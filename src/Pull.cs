@@ -30,17 +30,17 @@ public class Pull : MonoBehaviour
 			if (Input.GetButton("GodPower") && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance) && raycastHit.rigidbody)
 			{
 				// Points from the hit point back to the caster, so the force draws the body in.
-				Vector3 vector = Vector3.Normalize(base.transform.position - raycastHit.point);
-				float d = force * raycastHit.rigidbody.mass;
+				Vector3 direction = Vector3.Normalize(base.transform.position - raycastHit.point);
+				float strength = force * raycastHit.rigidbody.mass;
 				if (Application.loadedLevelName != "Multiplayer")
 				{
-					raycastHit.rigidbody.AddForceAtPosition(d * vector, raycastHit.point);
+					raycastHit.rigidbody.AddForceAtPosition(strength * direction, raycastHit.point);
 				}
 				else
 				{
 					// In multiplayer the force goes to the object's SendForce handler, and it is
 					// aimed opposite the view direction rather than at the caster.
-					raycastHit.transform.SendMessage("SendForce", d * -base.transform.forward);
+					raycastHit.transform.SendMessage("SendForce", strength * -base.transform.forward);
 				}
 			}
 			// Stats and experience fire once per press, but the force is applied every frame the

@@ -28,14 +28,14 @@ public class Push : MonoBehaviour
 		{
 			if (Input.GetButton("GodPower") && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance) && raycastHit.rigidbody)
 			{
-				Vector3 vector = force * raycastHit.rigidbody.mass * base.transform.forward;
+				Vector3 push = force * raycastHit.rigidbody.mass * base.transform.forward;
 				if (Application.loadedLevelName != "Multiplayer")
 				{
-					raycastHit.rigidbody.AddForceAtPosition(vector, raycastHit.point);
+					raycastHit.rigidbody.AddForceAtPosition(push, raycastHit.point);
 				}
 				else
 				{
-					raycastHit.transform.SendMessage("SendForce", vector);
+					raycastHit.transform.SendMessage("SendForce", push);
 				}
 			}
 			// Rewards are counted once per press, not once per frame.

@@ -50,29 +50,29 @@ public class Resizer : MonoBehaviour
 				Vector3 localScale = raycastHit.transform.localScale;
 				// Growth is proportional, so the scale compounds over time instead of growing in a
 				// straight line.
-				Vector3 vector = localScale * (1f + modRate * Time.deltaTime);
+				Vector3 newScale = localScale * (1f + modRate * Time.deltaTime);
 				// The limit is checked on the magnitude of the scale vector, so a uniform scale s
 				// stops near s * 1.732 = 2.75, about s = 1.59.
-				if (!(vector.magnitude >= maxScale))
+				if (!(newScale.magnitude >= maxScale))
 				{
 					if (raycastHit.transform.GetComponent(typeof(Consume)))
 					{
-						((Consume)raycastHit.transform.GetComponent(typeof(Consume))).newScale = vector;
+						((Consume)raycastHit.transform.GetComponent(typeof(Consume))).newScale = newScale;
 					}
 					// Both components must get the new size before localScale is set, so their own
 					// scaling starts from the resized value.
 					if (raycastHit.transform.GetComponent(typeof(MassSizeFromResources)))
 					{
-						((MassSizeFromResources)raycastHit.transform.GetComponent(typeof(MassSizeFromResources))).initScale = vector;
+						((MassSizeFromResources)raycastHit.transform.GetComponent(typeof(MassSizeFromResources))).initScale = newScale;
 						// Over the component's own limit, the size is set back to a uniform 99% of
 						// x; initScale keeps the unclamped value.
-						if (!(vector.magnitude <= ((MassSizeFromResources)raycastHit.transform.GetComponent(typeof(MassSizeFromResources))).maxScale))
+						if (!(newScale.magnitude <= ((MassSizeFromResources)raycastHit.transform.GetComponent(typeof(MassSizeFromResources))).maxScale))
 						{
-							float num = 0.99f * vector.x;
-							vector = new Vector3(num, num, num);
+							float uniform = 0.99f * newScale.x;
+							newScale = new Vector3(uniform, uniform, uniform);
 						}
 					}
-					raycastHit.transform.localScale = vector;
+					raycastHit.transform.localScale = newScale;
 					lineRenderer.enabled = true;
 					lineRenderer.SetPosition(1, raycastHit.point);
 					UnityEngine.Object.Instantiate(modHit, raycastHit.point, Quaternion.LookRotation(raycastHit.normal));
@@ -80,21 +80,21 @@ public class Resizer : MonoBehaviour
 			}
 			else if (Input.GetMouseButton(1) && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance))
 			{
-				Vector3 localScale2 = raycastHit.transform.localScale;
-				Vector3 vector2 = localScale2 * (1f - modRate * Time.deltaTime);
+				Vector3 localScale = raycastHit.transform.localScale;
+				Vector3 newScale = localScale * (1f - modRate * Time.deltaTime);
 				// Shrinking stops once the magnitude would reach minScale; there is no
 				// per-component cap on this side.
-				if (!(vector2.magnitude <= minScale))
+				if (!(newScale.magnitude <= minScale))
 				{
 					if (raycastHit.transform.GetComponent(typeof(Consume)))
 					{
-						((Consume)raycastHit.transform.GetComponent(typeof(Consume))).newScale = vector2;
+						((Consume)raycastHit.transform.GetComponent(typeof(Consume))).newScale = newScale;
 					}
 					if (raycastHit.transform.GetComponent(typeof(MassSizeFromResources)))
 					{
-						((MassSizeFromResources)raycastHit.transform.GetComponent(typeof(MassSizeFromResources))).initScale = vector2;
+						((MassSizeFromResources)raycastHit.transform.GetComponent(typeof(MassSizeFromResources))).initScale = newScale;
 					}
-					raycastHit.transform.localScale = vector2;
+					raycastHit.transform.localScale = newScale;
 					lineRenderer.enabled = true;
 					lineRenderer.SetPosition(1, raycastHit.point);
 					UnityEngine.Object.Instantiate(modHit, raycastHit.point, Quaternion.LookRotation(raycastHit.normal));

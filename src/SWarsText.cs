@@ -26,9 +26,9 @@ public class SWarsText : MonoBehaviour {
         {
             // Each line sits one more offset from initPos, so with offset (0,-2,0) line 3 starts 6
             // units below the first.
-            TextMesh _newStr = Instantiate(textObj,initPos + (offset * i), Quaternion.Euler(0,0,0)) as TextMesh;
-            _newStr.text = strings[i];
-            _newStr.transform.parent = transform;
+            TextMesh line = Instantiate(textObj,initPos + (offset * i), Quaternion.Euler(0,0,0)) as TextMesh;
+            line.text = strings[i];
+            line.transform.parent = transform;
         }
         actionText = Instantiate(actionGUI,new Vector3(0,0,0),Quaternion.Euler(0,0,0)) as GameObject;
         startTime = Time.time;

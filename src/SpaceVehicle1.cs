@@ -133,11 +133,11 @@ public class SpaceVehicle1 : MonoBehaviour {
 					
 					Vector3 futurePos = destination.position + (((Rigidbody)destination.GetComponent(typeof(Rigidbody))).velocity * projectileTravelTime); 
 					
-					Vector3 vector = Vector3.Normalize(futurePos - cannon.transform.position);
+					Vector3 direction = Vector3.Normalize(futurePos - cannon.transform.position);
 					
 					// check if aiming at predicted location is close enough to actual orientation
-					if(Mathf.Abs(Vector3.Angle(vector, cannon.transform.forward)) <= maxAngle*atAngleMod){
-						PrimaryFire(vector);
+					if(Mathf.Abs(Vector3.Angle(direction, cannon.transform.forward)) <= maxAngle*atAngleMod){
+						PrimaryFire(direction);
 					}
 				}else{
 					if(Mathf.Abs(Vector3.Angle(destination.position - transform.position, transform.forward)) <= maxAngle){
@@ -157,14 +157,14 @@ public class SpaceVehicle1 : MonoBehaviour {
 					
 					// sec chooses which mount fires next; SecondaryFire advances it, so shots
 					// rotate through the secondaries array.
-					Vector3 vector = Vector3.Normalize(futurePos - secondaries[sec].transform.position);
+					Vector3 direction = Vector3.Normalize(futurePos - secondaries[sec].transform.position);
 					
 					// check if aiming at predicted location is close enough to actual orientation
-					GameObject q= secondaries[sec];
+					GameObject mount= secondaries[sec];
 					// With the default maxAngle2 of 20, the lead shot fires only within 9 degrees
 					// of the current mount's forward.
-					if(Mathf.Abs(Vector3.Angle(vector, q.transform.forward)) <= maxAngle2*0.45f){
-						SecondaryFire(vector);
+					if(Mathf.Abs(Vector3.Angle(direction, mount.transform.forward)) <= maxAngle2*0.45f){
+						SecondaryFire(direction);
 					}
 				}else{
 					if(Mathf.Abs(Vector3.Angle(destination.position - transform.position, transform.forward)) <= maxAngle2){
@@ -397,7 +397,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 		}
 	}
 	
-	public virtual void PrimaryFire(Vector3 vector){
+	public virtual void PrimaryFire(Vector3 direction){
 		// Each bolt is kept from hitting this ship's own colliders, including child colliders.
 		GameObject clone = (GameObject)Instantiate(plasmaBolt, (cannon.transform.position), Quaternion.LookRotation(transform.forward));
 		clone.name= plasmaBolt.name;
@@ -413,7 +413,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 				Physics.IgnoreCollision(clone.collider, child);
 			}
 		}
-		clone.rigidbody.AddForce(vector*plasmaSpeed, ForceMode.VelocityChange);
+		clone.rigidbody.AddForce(direction*plasmaSpeed, ForceMode.VelocityChange);
 		
 		if(primarySound){
 				cannon.audio.PlayOneShot(primarySound);
@@ -421,7 +421,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 		nextFire=Time.time+fireRate;
 	}
 	
-	public virtual void SecondaryFire(Vector3 vector){ // secondaries fire from secondaries array in session with sec
+	public virtual void SecondaryFire(Vector3 direction){ // secondaries fire from secondaries array in session with sec
 		GameObject clone = (GameObject)Instantiate(secondary, (secondaries[sec].transform.position), Quaternion.LookRotation(transform.forward));
 		clone.name= secondary.name;
 		if(collider){
@@ -435,7 +435,7 @@ public class SpaceVehicle1 : MonoBehaviour {
 				Physics.IgnoreCollision(clone.collider, child);
 			}
 		}
-		clone.rigidbody.AddForce(vector*secondarySpeed, ForceMode.VelocityChange);
+		clone.rigidbody.AddForce(direction*secondarySpeed, ForceMode.VelocityChange);
 		nextFire2=Time.time+fireRate2;
 		
 		// Wraps sec back to 0 after the last mount so the rotation continues.

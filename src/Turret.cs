@@ -74,7 +74,7 @@ public class Turret : MonoBehaviour {
 		}
 	}
 	
-	void PrimaryFire(Vector3 vector) {
+	void PrimaryFire(Vector3 direction) {
 		GameObject plasma = (GameObject)Instantiate(plasmaBolt,cannons[cInt].transform.position,Quaternion.LookRotation(transform.forward));
 		plasma.name = plasmaBolt.name;
 		nextFire = Time.time + fireRate;
@@ -87,7 +87,7 @@ public class Turret : MonoBehaviour {
 				Physics.IgnoreCollision(plasma.collider,col);
 			}
 		}
-		plasma.rigidbody.AddForce(vector * plasmaSpeed,ForceMode.VelocityChange);
+		plasma.rigidbody.AddForce(direction * plasmaSpeed,ForceMode.VelocityChange);
 		nextFire = Time.time + fireRate;
 		
 		// Cannons fire in turn and wrap back to the first after the last.

@@ -77,7 +77,7 @@ public class Weapon : MonoBehaviour {
 	}
 	
 	public virtual void Fire(){
-		Vector3 vector= transform.forward;
+		Vector3 direction= transform.forward;
 		
 		// Lead uses fireSpeed. Example: 8 units at speed 10 takes 0.8 s, so a target moving 5
 		// units/s is led by 4 units.
@@ -88,13 +88,13 @@ public class Weapon : MonoBehaviour {
 			Vector3 futurePos = enemy.transform.position + (((Rigidbody)enemy.GetComponent(typeof(Rigidbody))).velocity * projectileTravelTime); 
 			
 			
-			vector = Vector3.Normalize(futurePos - transform.position);
+			direction = Vector3.Normalize(futurePos - transform.position);
 			
 		}
 		
-		GameObject clone = (GameObject)Instantiate(projectile, transform.position, Quaternion.LookRotation(vector));
+		GameObject clone = (GameObject)Instantiate(projectile, transform.position, Quaternion.LookRotation(direction));
 		clone.name= projectile.name;
-		clone.rigidbody.AddForce(vector*fireSpeed, ForceMode.VelocityChange);
+		clone.rigidbody.AddForce(direction*fireSpeed, ForceMode.VelocityChange);
 		
 		if(sound){
 			audio.PlayOneShot(sound);
