@@ -1,9 +1,10 @@
 using System;
+using UnityEngine;
 
 [Serializable]
-public class SpaceVehicle : UnityEngine.MonoBehaviour
+public class SpaceVehicle : MonoBehaviour
 {
-	public UnityEngine.GameObject home;
+	public GameObject home;
 
 	public float scanWait = 0.5f;
 
@@ -13,7 +14,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 
 	public bool fighter;
 
-	public UnityEngine.GameObject[] thrusters;
+	public GameObject[] thrusters;
 
 	public float thrustForce = 20;
 
@@ -41,15 +42,15 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 
 	private Objective objective;
 
-	private UnityEngine.Vector3 thrustDir;
+	private Vector3 thrustDir;
 
-	private UnityEngine.Vector3 destination;
+	private Vector3 destination;
 
-	private UnityEngine.GameObject enemy;
+	private GameObject enemy;
 
-	public UnityEngine.GameObject mineTarget;
+	public GameObject mineTarget;
 
-	public UnityEngine.GameObject laser;
+	public GameObject laser;
 
 	private float initDrag;
 
@@ -57,27 +58,21 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 
 	public bool advancedTargeting;
 
-	public UnityEngine.LineRenderer lineRenderer;
+	public LineRenderer lineRenderer;
 
-	public UnityEngine.Transform empire;
+	public Transform empire;
 
 	private float objAvoid = 100;
 
 	public virtual void Start()
 	{
-		UnityEngine.GameObject[] thrusters;
-		thrusters = this.thrusters;
-		int i_thruster = 0;
-		int onlyAssignOnce_thruster = thrusters.Length;
-		for (; i_thruster < onlyAssignOnce_thruster; i_thruster++)
+		foreach (GameObject thruster in this.thrusters)
 		{
-			UnityEngine.GameObject thruster;
-			thruster = thrusters[i_thruster];
 			thruster.transform.particleSystem.enableEmission = false;
 		}
 		if (this.gameObject.GetComponent("LineRenderer"))
 		{
-			this.lineRenderer = (UnityEngine.LineRenderer)this.gameObject.GetComponent("LineRenderer");
+			this.lineRenderer = (LineRenderer)this.gameObject.GetComponent("LineRenderer");
 			this.lineRenderer.enabled = false;
 		}
 		// Ships begin by exploring, and the first Update scans immediately because lastScan starts
@@ -85,14 +80,8 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 		this.objective = Objective.explore;
 		this.initDrag = this.rigidbody.drag;
 		this.initAngDrag = this.rigidbody.angularDrag;
-		UnityEngine.Component[] weapons;
-		weapons = this.transform.GetComponentsInChildren(typeof(Weapon));
-		int i_weapon = 0;
-		int onlyAssignOnce_weapon = weapons.Length;
-		for (; i_weapon < onlyAssignOnce_weapon; i_weapon++)
+		foreach (Component weapon in this.transform.GetComponentsInChildren(typeof(Weapon)))
 		{
-			UnityEngine.Component weapon;
-			weapon = weapons[i_weapon];
 			// Weapons receive the advanced targeting flag once at startup; a later change to
 			// advancedTargeting is never passed on.
 			weapon.SendMessage("SetAT", this.advancedTargeting);
@@ -130,22 +119,17 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 		// The next scan time is jittered by up to 10% of scanWait either way, so ships spawned
 		// together do not all scan on the same frame; with scanWait 0.5 the offset lies in [-0.05,
 		// 0.05] seconds.
-		this.lastScan = UnityEngine.Time.time + UnityEngine.Random.Range(-0.1f * this.scanWait, 0.1f * this.scanWait);
+		this.lastScan = Time.time + UnityEngine.Random.Range(-0.1f * this.scanWait, 0.1f * this.scanWait);
 	}
 
 	public virtual void EnemyCheck()
 	{
-		UnityEngine.Rigidbody[] ships;
-		ships = (UnityEngine.Rigidbody[])UnityEngine.Object.FindObjectsOfType(typeof(UnityEngine.Rigidbody));
-		UnityEngine.Rigidbody ship;
-		UnityEngine.GameObject closest = null;
-		var minScore = UnityEngine.Mathf.Infinity;
-		var score = UnityEngine.Mathf.Infinity;
-		int i_ship = 0;
-		int onlyAssignOnce_ship = ships.Length;
-		for (; i_ship < onlyAssignOnce_ship; i_ship++)
+		Rigidbody[] ships = (Rigidbody[])UnityEngine.Object.FindObjectsOfType(typeof(Rigidbody));
+		GameObject closest = null;
+		var minScore = Mathf.Infinity;
+		var score = Mathf.Infinity;
+		foreach (Rigidbody ship in ships)
 		{
-			ship = ships[i_ship];
 			if ((ship.tag == "Ship") && (this.empire != null))
 			{
 				if (!(ship.GetComponent(typeof(SpaceVehicle))))
@@ -154,21 +138,16 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 				}
 				else if (this.empire.name == "Unaligned" && ((SpaceVehicle)ship.GetComponent(typeof(SpaceVehicle))).home != this.home)
 				{
-					score = UnityEngine.Vector3.Distance(this.transform.position, ship.transform.position);
+					score = Vector3.Distance(this.transform.position, ship.transform.position);
 				}
 				else if (((SpaceVehicle)ship.GetComponent(typeof(SpaceVehicle))).empire != this.empire && this.empire && ((Empire)this.empire.GetComponent(typeof(Empire))).warringEmpires != null)
 				{
-					UnityEngine.GameObject[] warringEmpires;
-					warringEmpires = ((Empire)this.empire.GetComponent(typeof(Empire))).warringEmpires;
-					UnityEngine.GameObject warringEmpire;
-					int i_warringEmpire = 0;
-					int onlyAssignOnce_warringEmpire = warringEmpires.Length;
-					for (; i_warringEmpire < onlyAssignOnce_warringEmpire; i_warringEmpire++)
+					GameObject[] warringEmpires = ((Empire)this.empire.GetComponent(typeof(Empire))).warringEmpires;
+					foreach (GameObject warringEmpire in warringEmpires)
 					{
-						warringEmpire = warringEmpires[i_warringEmpire];
 						if (((SpaceVehicle)ship.GetComponent(typeof(SpaceVehicle))).empire == warringEmpire.transform)
 						{
-							score = UnityEngine.Vector3.Distance(this.transform.position, ship.transform.position);
+							score = Vector3.Distance(this.transform.position, ship.transform.position);
 						}
 					}
 				}
@@ -198,20 +177,15 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 
 	public virtual void MineCheck()
 	{
-		UnityEngine.Rigidbody[] asteroids;
-		asteroids = (UnityEngine.Rigidbody[])UnityEngine.Object.FindObjectsOfType(typeof(UnityEngine.Rigidbody));
-		UnityEngine.Rigidbody asteroid;
-		UnityEngine.GameObject closest = null;
-		var minScore = UnityEngine.Mathf.Infinity;
-		var score = UnityEngine.Mathf.Infinity;
-		int i_asteroid = 0;
-		int onlyAssignOnce_asteroid = asteroids.Length;
-		for (; i_asteroid < onlyAssignOnce_asteroid; i_asteroid++)
+		Rigidbody[] asteroids = (Rigidbody[])UnityEngine.Object.FindObjectsOfType(typeof(Rigidbody));
+		GameObject closest = null;
+		var minScore = Mathf.Infinity;
+		var score = Mathf.Infinity;
+		foreach (Rigidbody asteroid in asteroids)
 		{
-			asteroid = asteroids[i_asteroid];
 			if (((asteroid.tag == "Asteroid") || (asteroid.tag == "Nebula")))
 			{
-				score = UnityEngine.Vector3.Distance(this.transform.position, asteroid.transform.position);
+				score = Vector3.Distance(this.transform.position, asteroid.transform.position);
 			}
 			if (score < minScore)
 			{
@@ -234,16 +208,16 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 
 	public virtual void Attack()
 	{
-		UnityEngine.Vector3 enemyDir;
+		Vector3 enemyDir;
 		// The enemy's normalized velocity is added to its position so the ship aims one unit ahead
 		// of where the enemy is moving.
 		enemyDir = this.enemy.rigidbody.velocity.normalized;
 		this.Follow(this.enemy.transform.position + enemyDir);
-		var distToEnemy = UnityEngine.Vector3.Distance(this.transform.position, this.enemy.transform.position);
+		var distToEnemy = Vector3.Distance(this.transform.position, this.enemy.transform.position);
 		// Thrust scales with distance: full range gives 1.15, contact gives 0.15, so the ship
 		// never stops pushing toward the enemy. For example, at half of scanDist the factor is
 		// 0.65.
-		var proxiPower = UnityEngine.Mathf.Clamp01(distToEnemy / this.scanDist) + 0.15f;
+		var proxiPower = Mathf.Clamp01(distToEnemy / this.scanDist) + 0.15f;
 		var force = this.thrustForce * proxiPower;
 		this.Thrust(force);
 	}
@@ -253,11 +227,11 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 		float distToHome = 0;
 		if (this.home)
 		{
-			distToHome = UnityEngine.Vector3.Distance(this.home.transform.position, this.transform.position);
+			distToHome = Vector3.Distance(this.home.transform.position, this.transform.position);
 		}
 		if (distToHome >= this.exploreDist)
 		{
-			var homeDir = UnityEngine.Vector3.Normalize(this.home.transform.position - this.transform.position);
+			var homeDir = Vector3.Normalize(this.home.transform.position - this.transform.position);
 			// Beyond exploreDist the destination is pulled back to 0.9 of exploreDist from home;
 			// at distance 450 with exploreDist 400 the ship heads 90 units homeward.
 			var homeVec = (distToHome - 0.9f * this.exploreDist) * homeDir;
@@ -270,7 +244,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 			var randX = UnityEngine.Random.Range(- this.exploreDist * 0.1f, (this.exploreDist * 0.1f));
 			var randY = UnityEngine.Random.Range(- this.exploreDist * 0.1f, (this.exploreDist * 0.1f));
 			var randZ = UnityEngine.Random.Range(- this.exploreDist * 0.1f, (this.exploreDist * 0.1f));
-			var randV = new UnityEngine.Vector3(randX, randY, randZ);
+			var randV = new Vector3(randX, randY, randZ);
 			this.destination = this.transform.position + randV;
 		}
 		this.Follow(this.destination);
@@ -280,25 +254,22 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 	public virtual void Mine()
 	{
 		this.Follow(this.mineTarget.transform.position);
-		UnityEngine.RaycastHit hit;
-		hit = new UnityEngine.RaycastHit();
-		var mineTargetDist = UnityEngine.Vector3.Distance(this.transform.position, this.mineTarget.transform.position);
+		RaycastHit hit = new RaycastHit();
+		var mineTargetDist = Vector3.Distance(this.transform.position, this.mineTarget.transform.position);
 		var ray = this.mineTarget.transform.position - this.transform.position;
 		// When the ray hits the target's collider, the distance to its surface replaces the center
 		// distance, so large bodies are reachable within mineDist of their surface.
-		if (UnityEngine.Physics.Raycast(this.transform.position, ray, out hit))
+		if (Physics.Raycast(this.transform.position, ray, out hit))
 		{
 			if (hit.transform.gameObject == this.mineTarget)
 			{
-				mineTargetDist = UnityEngine.Vector3.Distance(this.transform.position, hit.point);
+				mineTargetDist = Vector3.Distance(this.transform.position, hit.point);
 			}
 		}
 		if (!(mineTargetDist > this.mineDist))
 		{
-			UnityEngine.Vector2 toMine;
-			toMine = new UnityEngine.Vector2(((Res)this.transform.GetComponent(typeof(Res))).metal, ((Res)this.transform.GetComponent(typeof(Res))).maxMetal);
-			UnityEngine.Vector2 toHarvest;
-			toHarvest = new UnityEngine.Vector2(((Res)this.transform.GetComponent(typeof(Res))).hydrogen, ((Res)this.transform.GetComponent(typeof(Res))).maxHydrogen);
+			Vector2 toMine = new Vector2(((Res)this.transform.GetComponent(typeof(Res))).metal, ((Res)this.transform.GetComponent(typeof(Res))).maxMetal);
+			Vector2 toHarvest = new Vector2(((Res)this.transform.GetComponent(typeof(Res))).hydrogen, ((Res)this.transform.GetComponent(typeof(Res))).maxHydrogen);
 			this.lineRenderer.enabled = true;
 			this.lineRenderer.SetPosition(0, this.laser.transform.position);
 			this.lineRenderer.SetPosition(1, this.mineTarget.transform.position);
@@ -307,7 +278,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 				if (!(toMine.x >= toMine.y))
 				{
 					this.lineRenderer.enabled = true;
-					var addRscMetal = this.mineSpeed * UnityEngine.Time.deltaTime;
+					var addRscMetal = this.mineSpeed * Time.deltaTime;
 					// Each frame's take is capped by the remaining hold space and then by what the
 					// target still holds, so neither side goes negative or overfills.
 					if (addRscMetal > toMine.y - toMine.x)
@@ -325,7 +296,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 					// frame when it was already empty, one frame after it runs out.
 					if (metal <= 0)
 					{
-						this.mineTarget.SendMessage("Death", UnityEngine.SendMessageOptions.DontRequireReceiver);
+						this.mineTarget.SendMessage("Death", SendMessageOptions.DontRequireReceiver);
 						this.mineTarget = null;
 						this.lineRenderer.enabled = false;
 					}
@@ -338,7 +309,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 					if (!(toHarvest.x >= toHarvest.y))
 					{
 						this.lineRenderer.enabled = true;
-						var addRscHydrogen = this.mineSpeed * UnityEngine.Time.deltaTime;
+						var addRscHydrogen = this.mineSpeed * Time.deltaTime;
 						if (addRscHydrogen > toHarvest.y - toHarvest.x)
 						{
 							addRscHydrogen = toHarvest.y - toHarvest.x;
@@ -352,7 +323,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 						((Res)this.transform.GetComponent(typeof(Res))).hydrogen = (((Res)this.transform.GetComponent(typeof(Res))).hydrogen + addRscHydrogen);
 						if (hydrogen <= 0)
 						{
-							this.mineTarget.SendMessage("Death", UnityEngine.SendMessageOptions.DontRequireReceiver);
+							this.mineTarget.SendMessage("Death", SendMessageOptions.DontRequireReceiver);
 							this.mineTarget = null;
 							this.lineRenderer.enabled = false;
 						}
@@ -373,17 +344,16 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 
 	public virtual void GoHome()
 	{
-		UnityEngine.RaycastHit hit;
-		hit = new UnityEngine.RaycastHit();
-		var distToHome = UnityEngine.Vector3.Distance(this.transform.position, this.home.transform.position);
+		RaycastHit hit = new RaycastHit();
+		var distToHome = Vector3.Distance(this.transform.position, this.home.transform.position);
 		var ray = this.home.transform.position - this.transform.position;
-		if (UnityEngine.Physics.Raycast(this.transform.position, ray, out hit))
+		if (Physics.Raycast(this.transform.position, ray, out hit))
 		{
 			// Docking uses the distance to the home's surface when the ray reaches it, so big home
 			// bodies still dock at dockDist from their edge.
 			if (hit.transform.gameObject == this.home)
 			{
-				distToHome = UnityEngine.Vector3.Distance(this.transform.position, hit.point);
+				distToHome = Vector3.Distance(this.transform.position, hit.point);
 			}
 		}
 		if (distToHome > this.dockDist)
@@ -414,7 +384,7 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 			}
 			else
 			{
-				this.gameObject.BroadcastMessage("Death", UnityEngine.SendMessageOptions.DontRequireReceiver);
+				this.gameObject.BroadcastMessage("Death", SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		else if (this.empire == null)
@@ -424,12 +394,12 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 		}
 		// Scans are skipped while going home or attacking, so those objectives persist until
 		// GoHome docks or the enemy is destroyed.
-		if (!(UnityEngine.Time.time <= (this.lastScan + this.scanWait)) && this.objective != Objective.gohome && this.objective != Objective.attack)
+		if (!(Time.time <= (this.lastScan + this.scanWait)) && this.objective != Objective.gohome && this.objective != Objective.attack)
 		{
 			this.Scan();
 		}
-		UnityEngine.Vector2 toMine;
-		UnityEngine.Vector2 toHarvest;
+		Vector2 toMine;
+		Vector2 toHarvest;
 		if (this.objective == Objective.attack)
 		{
 			if (this.enemy != null)
@@ -448,8 +418,8 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 			{
 				if (this.mineTarget != null)
 				{
-					toMine = new UnityEngine.Vector2(((Res)this.transform.GetComponent(typeof(Res))).metal, ((Res)this.transform.GetComponent(typeof(Res))).maxMetal);
-					toHarvest = new UnityEngine.Vector2(((Res)this.transform.GetComponent(typeof(Res))).hydrogen, ((Res)this.transform.GetComponent(typeof(Res))).maxHydrogen);
+					toMine = new Vector2(((Res)this.transform.GetComponent(typeof(Res))).metal, ((Res)this.transform.GetComponent(typeof(Res))).maxMetal);
+					toHarvest = new Vector2(((Res)this.transform.GetComponent(typeof(Res))).hydrogen, ((Res)this.transform.GetComponent(typeof(Res))).maxHydrogen);
 					// Either hold being full sends the ship home, even if the other resource still
 					// has room.
 					if (toMine.x == toMine.y || toHarvest.x == toHarvest.y)
@@ -485,32 +455,28 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 		{
 			this.audio.Stop();
 		}
-		UnityEngine.Collider[] obstacles;
+		Collider[] obstacles;
 		// The avoidance radius scales with the ship's x scale so larger ships react from farther
 		// away.
-		obstacles = UnityEngine.Physics.OverlapSphere(this.transform.position, this.objAvoidDist * this.transform.localScale.x);
-		UnityEngine.Collider obstacle;
-		int i_obstacle = 0;
-		int onlyAssignOnce_obstacle = obstacles.Length;
-		for (; i_obstacle < onlyAssignOnce_obstacle; i_obstacle++)
+		obstacles = Physics.OverlapSphere(this.transform.position, this.objAvoidDist * this.transform.localScale.x);
+		foreach (Collider obstacle in obstacles)
 		{
-			obstacle = obstacles[i_obstacle];
 			if (!(obstacle))
 			{
 				continue;
 			}
-			if (obstacle.GetComponent(typeof(Gravity)) && !(UnityEngine.Time.timeScale <= 0))
+			if (obstacle.GetComponent(typeof(Gravity)) && !(Time.timeScale <= 0))
 			{
 				var obsPoint = obstacle.ClosestPointOnBounds(this.transform.position);
-				var dotVec = UnityEngine.Vector3.Normalize(obsPoint - this.transform.position) * this.transform.localScale.x * this.avoidCalcRadius;
-				var dist = UnityEngine.Vector3.Distance(obsPoint, this.transform.position);
+				var dotVec = Vector3.Normalize(obsPoint - this.transform.position) * this.transform.localScale.x * this.avoidCalcRadius;
+				var dist = Vector3.Distance(obsPoint, this.transform.position);
 				var forceVec = obsPoint - this.transform.position - dotVec;
 				if (!(forceVec.magnitude <= 0.01f))
 				{
 					// Gravity bodies push the ship away with a force proportional to the product
 					// of masses over distance squared, halved. Non-asteroids are capped at
 					// maxAvoid/2, the others at maxAvoid.
-					var force = 0.5f * ((this.transform.rigidbody.mass * obstacle.rigidbody.mass) / UnityEngine.Mathf.Pow(dist, 2));
+					var force = 0.5f * ((this.transform.rigidbody.mass * obstacle.rigidbody.mass) / Mathf.Pow(dist, 2));
 					if ((force > this.maxAvoid / 2 * this.rigidbody.mass) && !(obstacle.tag == "Asteroid"))
 					{
 						force = this.maxAvoid / 2 * this.rigidbody.mass;
@@ -525,15 +491,15 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 					this.rigidbody.AddForce(forceVec.normalized * -force);
 				}
 			}
-			if (((obstacle.tag == "Ship") && !(UnityEngine.Time.timeScale <= 0)) && (obstacle.gameObject != this.gameObject))
+			if (((obstacle.tag == "Ship") && !(Time.timeScale <= 0)) && (obstacle.gameObject != this.gameObject))
 			{
 				var obsPoint = obstacle.ClosestPointOnBounds(this.transform.position);
-				var dotVec = UnityEngine.Vector3.Normalize(obsPoint - this.transform.position) * this.transform.localScale.x * this.avoidCalcRadius;
-				var dist = UnityEngine.Vector3.Distance(obsPoint, this.transform.position);
+				var dotVec = Vector3.Normalize(obsPoint - this.transform.position) * this.transform.localScale.x * this.avoidCalcRadius;
+				var dist = Vector3.Distance(obsPoint, this.transform.position);
 				var forceVec = obsPoint - this.transform.position - dotVec;
 				if (!(forceVec.magnitude <= 0.01f))
 				{
-					var shipForce = (this.transform.rigidbody.mass + obstacle.rigidbody.mass) / UnityEngine.Mathf.Pow(dist, 2);
+					var shipForce = (this.transform.rigidbody.mass + obstacle.rigidbody.mass) / Mathf.Pow(dist, 2);
 					if (shipForce > this.maxAvoid * this.rigidbody.mass)
 					{
 						shipForce = this.maxAvoid * this.rigidbody.mass;
@@ -550,68 +516,50 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 		// it mines.
 		this.rigidbody.drag = this.initDrag;
 		this.rigidbody.angularDrag = this.initAngDrag;
-		UnityEngine.GameObject[] thrusters;
-		thrusters = this.thrusters;
-		int i_thruster = 0;
-		int onlyAssignOnce_thruster = thrusters.Length;
-		for (; i_thruster < onlyAssignOnce_thruster; i_thruster++)
+		foreach (GameObject thruster in this.thrusters)
 		{
-			UnityEngine.GameObject thruster;
-			thruster = thrusters[i_thruster];
 			thruster.transform.particleSystem.enableEmission = true;
 		}
 		// Force is multiplied by mass and scale so ships of any size accelerate alike, and by
 		// deltaTime so thrust does not depend on frame rate.
-		var thrustDir = (this.transform.forward) * force * this.rigidbody.mass * this.transform.localScale.x * UnityEngine.Time.deltaTime;
+		var thrustDir = (this.transform.forward) * force * this.rigidbody.mass * this.transform.localScale.x * Time.deltaTime;
 		this.transform.rigidbody.AddForce(thrustDir);
 	}
 
 	public virtual void ThrustOff()
 	{
-		UnityEngine.GameObject[] thrusters;
-		thrusters = this.thrusters;
-		int i_thruster = 0;
-		int onlyAssignOnce_thruster = thrusters.Length;
-		for (; i_thruster < onlyAssignOnce_thruster; i_thruster++)
+		foreach (GameObject thruster in this.thrusters)
 		{
-			UnityEngine.GameObject thruster;
-			thruster = thrusters[i_thruster];
 			thruster.transform.particleSystem.enableEmission = false;
 			this.rigidbody.drag = 2;
 			this.rigidbody.angularDrag = 2;
 		}
 	}
 
-	public virtual void Follow(UnityEngine.Vector3 target)
+	public virtual void Follow(Vector3 target)
 	{
-		var hitRot = UnityEngine.Quaternion.LookRotation(target - this.transform.position);
+		var hitRot = Quaternion.LookRotation(target - this.transform.position);
 		// Slerp with rotateSpeed times deltaTime turns the ship gradually toward the target
 		// instead of snapping to it.
-		this.transform.rotation = UnityEngine.Quaternion.Slerp(this.transform.rotation, hitRot, this.rotateSpeed * UnityEngine.Time.deltaTime);
+		this.transform.rotation = Quaternion.Slerp(this.transform.rotation, hitRot, this.rotateSpeed * Time.deltaTime);
 	}
 
-	public virtual void DistressCall(UnityEngine.Transform newEnemy)
+	public virtual void DistressCall(Transform newEnemy)
 	{
 		// A distress call is ignored while the ship is going home or already attacking, and when
 		// the enemy is beyond helpDist.
-		if (!(this.objective == Objective.gohome) && !(this.objective == Objective.attack) && !(UnityEngine.Vector3.Distance(this.transform.position, newEnemy.position) > this.helpDist))
+		if (!(this.objective == Objective.gohome) && !(this.objective == Objective.attack) && !(Vector3.Distance(this.transform.position, newEnemy.position) > this.helpDist))
 		{
 			this.objective = Objective.attack;
 			this.enemy = newEnemy.gameObject;
 		}
 	}
 
-	public virtual void SetEmpire(UnityEngine.Transform t)
+	public virtual void SetEmpire(Transform t)
 	{
 		this.empire = t;
-		UnityEngine.Component[] weapons;
-		weapons = this.transform.GetComponentsInChildren(typeof(Weapon));
-		UnityEngine.Component weapon;
-		int i_weapon = 0;
-		int onlyAssignOnce_weapon = weapons.Length;
-		for (; i_weapon < onlyAssignOnce_weapon; i_weapon++)
+		foreach (Component weapon in this.transform.GetComponentsInChildren(typeof(Weapon)))
 		{
-			weapon = weapons[i_weapon];
 			// The new empire is forwarded to every child weapon so that they share the ship's
 			// allegiance.
 			weapon.SendMessage("SetEmpire", this.empire);
@@ -620,19 +568,13 @@ public class SpaceVehicle : UnityEngine.MonoBehaviour
 
 	public virtual void EnableWeapons(bool @bool)
 	{
-		UnityEngine.Component[] weapons;
-		weapons = this.transform.GetComponentsInChildren(typeof(Weapon));
-		UnityEngine.Component weapon;
-		int i_weapon = 0;
-		int onlyAssignOnce_weapon = weapons.Length;
-		for (; i_weapon < onlyAssignOnce_weapon; i_weapon++)
+		foreach (Component weapon in this.transform.GetComponentsInChildren(typeof(Weapon)))
 		{
-			weapon = weapons[i_weapon];
 			((Weapon)weapon).enabled = @bool;
 		}
 	}
 
-	public virtual void SetSource(UnityEngine.GameObject g)
+	public virtual void SetSource(GameObject g)
 	{
 		this.home = g;
 	}
