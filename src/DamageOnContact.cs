@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Deals damage per second of contact by scaling damage with deltaTime, so the total does not
@@ -19,7 +18,7 @@ public class DamageOnContact : MonoBehaviour
 		// When removeOnContact is set, the object is removed after its first contact frame.
 		if (removeOnContact)
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			UnityEngine.Object.Destroy(gameObject);
 		}
 	}
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Holds the empires this one is at war with and passes distress calls on to its ships.
@@ -39,7 +38,7 @@ public class Empire : MonoBehaviour
 				{
 					// The name test is on this empire, so an empire named Unaligned ends up at war
 					// with nobody.
-					if (empires[i] != base.gameObject && base.transform.name != "Unaligned")
+					if (empires[i] != gameObject && transform.name != "Unaligned")
 					{
 						enemies.Add(empires[i]);
 					}
@@ -64,7 +63,7 @@ public class Empire : MonoBehaviour
 		{
 			// Every Ship-tagged object is cast to SpaceVehicle without a null check, so each one
 			// must carry that component.
-			if (ships[i] && ((SpaceVehicle)ships[i].GetComponent(typeof(SpaceVehicle))).empire == base.transform)
+			if (ships[i] && ((SpaceVehicle)ships[i].GetComponent(typeof(SpaceVehicle))).empire == transform)
 			{
 				ships[i].BroadcastMessage("DistressCall", dest);
 			}

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Keeps ships docked and inactive, and every scanWait seconds releases fighters toward an enemy or
@@ -101,9 +100,9 @@ public class Hangar : MonoBehaviour
 					continue;
 				}
 				// An Unaligned hangar treats every ship from another home as an enemy.
-				if (empire.name == "Unaligned" && ((SpaceVehicle)bodies[i].GetComponent(typeof(SpaceVehicle))).home != base.gameObject)
+				if (empire.name == "Unaligned" && ((SpaceVehicle)bodies[i].GetComponent(typeof(SpaceVehicle))).home != gameObject)
 				{
-					dist = Vector3.Distance(base.transform.position, bodies[i].transform.position);
+					dist = Vector3.Distance(transform.position, bodies[i].transform.position);
 				}
 				else if (((SpaceVehicle)bodies[i].GetComponent(typeof(SpaceVehicle))).empire != empire && empire && ((Empire)empire.GetComponent(typeof(Empire))).warringEmpires != null)
 				{
@@ -112,7 +111,7 @@ public class Hangar : MonoBehaviour
 					{
 						if (((SpaceVehicle)bodies[i].GetComponent(typeof(SpaceVehicle))).empire == warringEmpires[j].transform)
 						{
-							dist = Vector3.Distance(base.transform.position, bodies[i].transform.position);
+							dist = Vector3.Distance(transform.position, bodies[i].transform.position);
 						}
 					}
 				}
@@ -145,7 +144,7 @@ public class Hangar : MonoBehaviour
 		{
 			if (bodies[i].tag == "Asteroid" || bodies[i].tag == "Nebula")
 			{
-				dist = Vector3.Distance(base.transform.position, bodies[i].transform.position);
+				dist = Vector3.Distance(transform.position, bodies[i].transform.position);
 			}
 			if (!(dist >= minDist))
 			{
@@ -183,7 +182,7 @@ public class Hangar : MonoBehaviour
 		dockedShips = docked;
 		ships++;
 		// Parenting the ship makes it move with the hangar while docked.
-		go.transform.parent = base.transform;
+		go.transform.parent = transform;
 		go.SetActive(false);
 	}
 
@@ -209,7 +208,7 @@ public class Hangar : MonoBehaviour
 					ship.transform.parent = null;
 					// Spawns on a sphere around the hangar; at scale 2 the radius is 10 * 2 + 5 =
 					// 25.
-					ship.transform.position = base.transform.position + UnityEngine.Random.onUnitSphere * (10f * base.transform.localScale.x + 5f);
+					ship.transform.position = transform.position + UnityEngine.Random.onUnitSphere * (10f * transform.localScale.x + 5f);
 					continue;
 				}
 				remaining[i - 1] = dockedShips[i];
@@ -222,7 +221,7 @@ public class Hangar : MonoBehaviour
 			GameObject ship = dockedShips[0];
 			ship.active = true;
 			ship.transform.parent = null;
-			ship.transform.position = base.transform.position + UnityEngine.Random.onUnitSphere * (10f * base.transform.localScale.x + 5f);
+			ship.transform.position = transform.position + UnityEngine.Random.onUnitSphere * (10f * transform.localScale.x + 5f);
 			// With one ship left the array becomes null, and Dock copies no old entries when ships
 			// is 0.
 			dockedShips = null;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Two-click god power: the first hit is stored in hitObj1, the second picks the body it will
@@ -28,7 +27,7 @@ public class Portal : MonoBehaviour
 		{
 			RaycastHit raycastHit = default(RaycastHit);
 			// Only the press frame counts, so holding the button does not chain selections.
-			if (Input.GetButtonDown("GodPower") && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance))
+			if (Input.GetButtonDown("GodPower") && Physics.Raycast(transform.position, transform.forward, out raycastHit, distance))
 			{
 				if (GameObject.FindWithTag("KongStats") != null)
 				{

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Held-button pull along the aim ray, with force scaled by mass so every body gets the same
@@ -27,10 +26,10 @@ public class Pull : MonoBehaviour
 		RaycastHit raycastHit = default(RaycastHit);
 		if (Time.timeScale != 0f)
 		{
-			if (Input.GetButton("GodPower") && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance) && raycastHit.rigidbody)
+			if (Input.GetButton("GodPower") && Physics.Raycast(transform.position, transform.forward, out raycastHit, distance) && raycastHit.rigidbody)
 			{
 				// Points from the hit point back to the caster, so the force draws the body in.
-				Vector3 direction = Vector3.Normalize(base.transform.position - raycastHit.point);
+				Vector3 direction = Vector3.Normalize(transform.position - raycastHit.point);
 				float strength = force * raycastHit.rigidbody.mass;
 				if (Application.loadedLevelName != "Multiplayer")
 				{
@@ -40,12 +39,12 @@ public class Pull : MonoBehaviour
 				{
 					// In multiplayer the force goes to the object's SendForce handler, and it is
 					// aimed opposite the view direction rather than at the caster.
-					raycastHit.transform.SendMessage("SendForce", strength * -base.transform.forward);
+					raycastHit.transform.SendMessage("SendForce", strength * -transform.forward);
 				}
 			}
 			// Stats and experience fire once per press, but the force is applied every frame the
 			// button is held.
-			if (Input.GetButtonDown("GodPower") && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance))
+			if (Input.GetButtonDown("GodPower") && Physics.Raycast(transform.position, transform.forward, out raycastHit, distance))
 			{
 				if (GameObject.FindWithTag("KongStats") != null)
 				{

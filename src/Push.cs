@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Held-button push along the view direction, with force scaled by mass as in Pull.
@@ -26,9 +25,9 @@ public class Push : MonoBehaviour
 		RaycastHit raycastHit = default(RaycastHit);
 		if (Time.timeScale != 0f)
 		{
-			if (Input.GetButton("GodPower") && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance) && raycastHit.rigidbody)
+			if (Input.GetButton("GodPower") && Physics.Raycast(transform.position, transform.forward, out raycastHit, distance) && raycastHit.rigidbody)
 			{
-				Vector3 push = force * raycastHit.rigidbody.mass * base.transform.forward;
+				Vector3 push = force * raycastHit.rigidbody.mass * transform.forward;
 				if (Application.loadedLevelName != "Multiplayer")
 				{
 					raycastHit.rigidbody.AddForceAtPosition(push, raycastHit.point);
@@ -39,7 +38,7 @@ public class Push : MonoBehaviour
 				}
 			}
 			// Rewards are counted once per press, not once per frame.
-			if (Input.GetButtonDown("GodPower") && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance))
+			if (Input.GetButtonDown("GodPower") && Physics.Raycast(transform.position, transform.forward, out raycastHit, distance))
 			{
 				GameObject.FindWithTag("KongStats").BroadcastMessage("GPUse", "physics", SendMessageOptions.DontRequireReceiver);
 				Camera.main.BroadcastMessage("Experience", experience);

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// One-click delete of whatever the ray hits, shown with a laser line.
@@ -24,7 +23,7 @@ public class Remover : MonoBehaviour
 
 	public virtual void Start()
 	{
-		lineRenderer = (LineRenderer)base.gameObject.GetComponent(typeof(LineRenderer));
+		lineRenderer = (LineRenderer)gameObject.GetComponent(typeof(LineRenderer));
 		lineRenderer.enabled = false;
 	}
 
@@ -34,8 +33,8 @@ public class Remover : MonoBehaviour
 		{
 			RaycastHit raycastHit = default(RaycastHit);
 			// The beam start tracks the caster every frame, even while the line is hidden.
-			lineRenderer.SetPosition(0, base.transform.position + offset);
-			if (Input.GetButtonDown("GodPower") && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance))
+			lineRenderer.SetPosition(0, transform.position + offset);
+			if (Input.GetButtonDown("GodPower") && Physics.Raycast(transform.position, transform.forward, out raycastHit, distance))
 			{
 				lineRenderer.enabled = true;
 				lineRenderer.SetPosition(1, raycastHit.point);

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Grows the target with the left button and shrinks it with the right, at a rate per second that
@@ -32,7 +31,7 @@ public class Resizer : MonoBehaviour
 
 	public virtual void Start()
 	{
-		lineRenderer = (LineRenderer)base.gameObject.GetComponent(typeof(LineRenderer));
+		lineRenderer = (LineRenderer)gameObject.GetComponent(typeof(LineRenderer));
 		lineRenderer.enabled = false;
 	}
 
@@ -44,8 +43,8 @@ public class Resizer : MonoBehaviour
 		if (!(Time.timeScale <= 0f))
 		{
 			RaycastHit raycastHit = default(RaycastHit);
-			lineRenderer.SetPosition(0, base.transform.position + offset);
-			if (Input.GetMouseButton(0) && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance))
+			lineRenderer.SetPosition(0, transform.position + offset);
+			if (Input.GetMouseButton(0) && Physics.Raycast(transform.position, transform.forward, out raycastHit, distance))
 			{
 				Vector3 localScale = raycastHit.transform.localScale;
 				// Growth is proportional, so the scale compounds over time instead of growing in a
@@ -78,7 +77,7 @@ public class Resizer : MonoBehaviour
 					UnityEngine.Object.Instantiate(modHit, raycastHit.point, Quaternion.LookRotation(raycastHit.normal));
 				}
 			}
-			else if (Input.GetMouseButton(1) && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance))
+			else if (Input.GetMouseButton(1) && Physics.Raycast(transform.position, transform.forward, out raycastHit, distance))
 			{
 				Vector3 localScale = raycastHit.transform.localScale;
 				Vector3 newScale = localScale * (1f - modRate * Time.deltaTime);
@@ -106,12 +105,12 @@ public class Resizer : MonoBehaviour
 			}
 			// Rewards come once per press of either button, even when the scale limit blocks the
 			// change.
-			if (Input.GetMouseButtonDown(0) && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance))
+			if (Input.GetMouseButtonDown(0) && Physics.Raycast(transform.position, transform.forward, out raycastHit, distance))
 			{
 				GameObject.FindWithTag("KongStats").BroadcastMessage("GPUse", "editor", SendMessageOptions.DontRequireReceiver);
 				Camera.main.BroadcastMessage("Experience", experience);
 			}
-			if (Input.GetMouseButtonDown(1) && Physics.Raycast(base.transform.position, base.transform.forward, out raycastHit, distance))
+			if (Input.GetMouseButtonDown(1) && Physics.Raycast(transform.position, transform.forward, out raycastHit, distance))
 			{
 				GameObject.FindWithTag("KongStats").BroadcastMessage("GPUse", "editor", SendMessageOptions.DontRequireReceiver);
 				Camera.main.BroadcastMessage("Experience", experience);
