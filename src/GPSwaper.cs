@@ -1,5 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
+using System.Linq;
 using UnityEngine;
 
 [Serializable]
@@ -58,7 +58,7 @@ public class GPSwaper : MonoBehaviour
 	{
 		// gps is ordered editors, weapons, physics, spawns, so each category owns a contiguous
 		// index range.
-		gps = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), editors, weapons), physics), spawns);
+		gps = editors.Concat(weapons).Concat(physics).Concat(spawns).ToArray();
 	}
 
 	/// <summary>

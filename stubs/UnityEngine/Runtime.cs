@@ -1,5 +1,5 @@
 // Stand-in for the scripting-runtime helpers the game's compiled scripts call
-// (UnityScript.Lang, Boo.Lang.Runtime) and for the image-effect components, of which only
+// (UnityScript.Lang) and for the image-effect components, of which only
 // `enabled` is used. Not the real runtime or effects.
 using System;
 using System.Collections;
@@ -43,20 +43,6 @@ namespace UnityScript.Lang
             if (t.GetProperty(name, Flags) is PropertyInfo p) return p.GetValue(target);
             if (t.GetField(name, Flags) is FieldInfo f) return f.GetValue(target);
             throw new MissingMemberException(t.Name, name);
-        }
-    }
-}
-
-namespace Boo.Lang.Runtime
-{
-    public static class RuntimeServices
-    {
-        public static System.Array AddArrays(Type elementType, System.Array lhs, System.Array rhs)
-        {
-            System.Array result = System.Array.CreateInstance(elementType, lhs.Length + rhs.Length);
-            System.Array.Copy(lhs, result, lhs.Length);
-            System.Array.Copy(rhs, 0, result, lhs.Length, rhs.Length);
-            return result;
         }
     }
 }
