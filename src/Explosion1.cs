@@ -32,7 +32,7 @@ public class Explosion1 : MonoBehaviour {
 		var center = transform.position;
 		var parts = Physics.OverlapSphere(center, radius);
 		foreach (Collider hit in parts) {
-			if (!(hit != null)) {
+			if (hit == null) {
 				continue;
 			}
 			

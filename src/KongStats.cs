@@ -77,7 +77,7 @@ public class KongStats : MonoBehaviour {
 		
 		// The GUI text is pinned 10 pixels from the right and bottom edges, and playTime is
 		// rounded to tenths, for example 12.34 becomes 12.3.
-		if (!(tInfo == null)) {
+		if (tInfo != null) {
 			tInfo.guiText.text = "Total Time This Session: " + (Mathf.RoundToInt((playTime * 10.0f)) / 10.0f).ToString() + " Seconds";
 			var offset = tInfo.guiText.pixelOffset;
 			offset.x = Screen.width - 10;

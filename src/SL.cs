@@ -108,16 +108,16 @@ public class SL : MonoBehaviour {
 			PlayerPrefs.SetFloat("sObj" + i.ToString() + "SX", obj.transform.localScale.x);
 			PlayerPrefs.SetFloat("sObj" + i.ToString() + "SY", obj.transform.localScale.y);
 			PlayerPrefs.SetFloat("sObj" + i.ToString() + "SZ", obj.transform.localScale.z);
-			string src = null;
+			string empireName = null;
 			// Planet is checked first, so an object with both Planet and SpaceVehicle stores the
 			// Planet's empire name.
 			if( obj.GetComponent(typeof(Planet)) ) {
-				src = ((Planet)obj.GetComponent(typeof(Planet))).empire.gameObject.name;
-				PlayerPrefs.SetString("sEmpire" + i.ToString(), src);
+				empireName = ((Planet)obj.GetComponent(typeof(Planet))).empire.gameObject.name;
+				PlayerPrefs.SetString("sEmpire" + i.ToString(), empireName);
 			}
 			else if( obj.GetComponent(typeof(SpaceVehicle)) ) {
-				src = ((SpaceVehicle)obj.GetComponent(typeof(SpaceVehicle))).empire.gameObject.name;
-				PlayerPrefs.SetString("sEmpire" + i.ToString(), src);
+				empireName = ((SpaceVehicle)obj.GetComponent(typeof(SpaceVehicle))).empire.gameObject.name;
+				PlayerPrefs.SetString("sEmpire" + i.ToString(), empireName);
 			}
 			// Metal and MaxMetal are always written as a pair, and only when maxMetal is above
 			// zero. Load and DeleteSave test for "Metal" alone and assume "MaxMetal" is present
